@@ -10,12 +10,8 @@ namespace backuper_client
         English
     }
 
-    [Serializable]
-    class Language
+    partial class Language
     {
-        LanguageString language;
-        CultureInfo cultureInfo;
-
         /// <summary>
         /// Gets the current language string.
         /// </summary>
@@ -34,38 +30,5 @@ namespace backuper_client
             language = lang;
             cultureInfo = getCultureInfoFromLanguageString(lang);
         }
-
-        /// <summary>
-        /// Gets the CultureInfo for the current language.
-        /// </summary>
-        /// <returns>Culture info for the current language</returns>
-        public CultureInfo getCurrentCultureInfo()
-        {
-            if (cultureInfo == null)
-            {
-                cultureInfo = getCultureInfoFromLanguageString(language);
-            }
-            return cultureInfo;
-        }
-
-        /// <summary>
-        /// Gets the culture info from language string.
-        /// </summary>
-        /// <param name="lang">Language to get from</param>
-        /// <returns></returns>
-        private CultureInfo getCultureInfoFromLanguageString(LanguageString lang)
-        {
-            switch (lang)
-            {
-                case LanguageString.Polish:
-                    return CultureInfo.CreateSpecificCulture("pl-PL");
-                case LanguageString.Default:
-                    return CultureInfo.CreateSpecificCulture("pl-PL");
-                case LanguageString.English:
-                    return CultureInfo.CreateSpecificCulture("en-US");
-                default:
-                    return CultureInfo.CreateSpecificCulture("en-US");
-            }
-        } 
     }
 }

@@ -13,61 +13,8 @@ namespace backuper_client
     /// <summary>
     /// Represents current account limits.
     /// </summary>
-    [Serializable]
-    class Limits
+    partial class Limits
     {
-        private long diskSpaceUsed;
-        private long diskSpaceAvailable;
-        private DateTime lastUpdate;
-        private DateTime lastWarning;
-        private bool hideMessages;
-
-        public AccountVersion AccountVersion { get; set; }
-
-        private string accountType;
-        private bool forbidSearch;
-        private bool forbidVersions;
-        private DateTime validThrough;
-        private bool notActivated;
-        
-        private bool hasNewMessages;
-        private Int32 lastGlobalMsgID;
-
-        public void fileUploaded(long size, bool firstRun)
-        {
-        }
-
-        public void updateFromString(string msg)
-        {
-        }
-
-        public void checkLimits()
-        {
-            bool d = diskSpaceAvailable == -1;
-        }
-
-        /// <summary>
-        /// Check if limits are exceeded
-        /// </summary>
-        public bool LimitsExceeded
-        {
-            get
-            {
-                if (diskSpaceAvailable == -1) return false;
-                else if ((diskSpaceUsed >= diskSpaceAvailable)) return true;
-                else return false;
-            }
-        }
-
-        /// <summary>
-        /// Check if the given file can be uploaded
-        /// </summary>
-        /// <param name="size">Size on the file to upload</param>
-        /// <returns>true if the file can be uploaded</returns>
-        public bool canUpload(long size)
-        {
-            return true;
-        }
         /// <summary>
         /// Gets or sets the last update time.
         /// </summary>
@@ -104,18 +51,6 @@ namespace backuper_client
             }
         }
 
-        public bool HideMessages
-        {
-            get
-            {
-                return hideMessages;
-            }
-            set
-            {
-                hideMessages = value;
-            }
-        }
-
         /// <summary>
         /// Gets or sets the disk space used.
         /// </summary>
@@ -149,93 +84,6 @@ namespace backuper_client
             set
             {
                 diskSpaceAvailable = value;
-            }
-        }
-
-        #region Obsolete Properties
-
-        public bool ForbidVersions
-        {
-            get
-            {
-                return forbidVersions;
-            }
-            set
-            {
-                forbidVersions = value;
-            }
-        }
-
-        public bool ForbidSearch
-        {
-            get
-            {
-                return forbidSearch;
-            }
-            set
-            {
-                forbidSearch = value;
-            }
-        }
-
-        public string AccountType
-        {
-            get
-            {
-                return accountType;
-            }
-            set
-            {
-                accountType = value;
-            }
-        }
-
-        public DateTime ValidThrough
-        {
-            get
-            {
-                return validThrough;
-            }
-            set
-            {
-                validThrough = value;
-            }
-        }
-
-        public bool NotActivated
-        {
-            get
-            {
-                return notActivated;
-            }
-            set
-            {
-                notActivated = value;
-            }
-        }
-        #endregion
-
-        public bool HasNewMessages
-        {
-            get
-            {
-                return hasNewMessages;
-            }
-            set
-            {
-                hasNewMessages = value;
-            }
-        }
-
-        public Int32 LastGlobalMsgID
-        {
-            get
-            {
-                return lastGlobalMsgID;
-            }
-            set
-            {
-                lastGlobalMsgID = value;
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Net;
 using backuper_client.pl.auto_backup.main;
+using AutoBackupUnInstallQuestion;
 using System.Runtime.InteropServices;
 
 

@@ -9,21 +9,10 @@ namespace backuper_client
 	/// Serializable keeps both the language and its cached culture.
 	/// </summary>
 	[Serializable]
-	class Language
+	partial class Language
 	{
 		LanguageString language;
         CultureInfo cultureInfo;
-
-		public LanguageString getCurrentLanguageString()
-		{
-			return this.language;
-		}
-
-		public void setCurrentLanguage(LanguageString lang)
-		{
-			this.language = lang;
-            this.cultureInfo = getCultureInfoFromLanguageString(lang);
-		}
 
         public CultureInfo getCurrentCultureInfo()
         {

@@ -1,6 +1,7 @@
 namespace backuper_client
 {
     using backuper_client.pl.auto_backup.main;
+    using AutoBackupUnInstallQuestion;
     using System;
     using System.ComponentModel;
     using System.Data;

@@ -7,7 +7,7 @@ namespace backuper_client
      /// Serializable, so renaming or retyping fields changes the stored form of this object.
      /// </summary>
      [Serializable]
-    class Limits
+    partial class Limits
     {
         private long diskSpaceUsed;
         private long diskSpaceAvailable;
@@ -98,46 +98,10 @@ namespace backuper_client
             else return true;
         }
 
-        public DateTime LastUpdate
-        {
-            get
-            {
-                return lastUpdate;
-            }
-            set
-            {
-                lastUpdate = value;
-            }
-        }
-
-        public DateTime LastWarning
-        {
-            get
-            {
-                return lastWarning;
-            }
-            set
-            {
-                lastWarning = value;
-            }
-        }
-
         public bool HideMessages
         {
             get { return hideMessages; }
             set { hideMessages = value; }
-        }
-
-        public long DiskSpaceUsed
-        {
-            get { return diskSpaceUsed; }
-            set { diskSpaceUsed = value; }
-        }
-
-        public long DiskSpaceAvailable
-        {
-            get { return diskSpaceAvailable; }
-            set { diskSpaceAvailable = value; }
         }
 
         public bool ForbidVersions

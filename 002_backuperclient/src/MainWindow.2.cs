@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Drawing;
 using backuper_client.Forms;
-using Component_CommonLib;
 
 namespace backuper_client {
     partial class MainWindow : Form {
@@ -25,7 +24,7 @@ namespace backuper_client {
                 else icon = icons["normal"];
             }
              // This runs after the pause and state choice, so the offline icon overrides both.
-             if (!this.main.ApplicationOnLine) { icon = Backuper_Commons.Icons.task_noconnection; }
+             if (!this.main.ApplicationOnLine) { icon = Icons.task_noconnection; }
 
             // Later matches overwrite earlier ones. States not listed here leave msg empty, so the
             // status cell keeps its previous text.
@@ -74,7 +73,7 @@ namespace backuper_client {
                         else icon = icons["normal"];
                     }
                     
-                    if (!this.main.ApplicationOnLine) { icon = Backuper_Commons.Icons.task_noconnection; }
+                    if (!this.main.ApplicationOnLine) { icon = Icons.task_noconnection; }
 
                     r.Cells[0].Value = icon;
                 }

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using BackuperCommons;
+using System.ServiceProcess;
 using Timer = System.Timers.Timer;
 
 namespace backuper_client

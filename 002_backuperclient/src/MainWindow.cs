@@ -930,14 +930,6 @@ namespace backuper_client
             }
         }
 
-        public enum TrayIcon
-        {
-            Normal,
-            Sending,
-            Paused,
-            Offline
-        }
-
         /// <summary>
         /// Can be called from any thread; off the UI thread it re-enters itself through Invoke, and
         /// failures of that Invoke are dropped.

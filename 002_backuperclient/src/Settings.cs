@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Win32;
-using NetLoader;
 using System.Collections.Generic;
 
 namespace backuper_client
@@ -9,7 +8,7 @@ namespace backuper_client
 	/// Zawiera ustawienia programu i loginy itp
 	/// </summary>
 	[Serializable]
-	class Settings
+	partial class Settings
 	{
 		private string chomikName, chomikPass, userWindowsID;
 		[NonSerialized] private bool startMinimized;
@@ -186,53 +185,6 @@ namespace backuper_client
 		{
 			get { return serializeCipherKey; }
 			set { serializeCipherKey = value; }
-		}
-		public String StringCipherKey
-		{
-			get { return stringCipherKey; }
-			set { stringCipherKey = value;
-			System.Text.ASCIIEncoding enc = new System.Text.ASCIIEncoding();
-			if (serializeCipherKey)
-			{
-				AESkey = enc.GetBytes(StringCipherKey);
-			}
-			else
-			{
-				AESkeyNS = enc.GetBytes(StringCipherKey);
-			}
-			}
-		}
-		public byte[] CipherKey
-		{
-			get
-			{
-				if (serializeCipherKey)
-					return AESkey; 
-				return AESkeyNS;
-			}
-			set
-			{
-				if (serializeCipherKey)
-				{ 
-					AESkey = value;
-				}
-				else
-				{
-					AESkeyNS = value;
-					AESkey = new byte[16];
-				}
-			}
-		}
-		public byte[] IV
-		{
-			get
-			{
-				return IVk;
-			}
-			set
-			{
-				IVk = value;
-			}
 		}
 
 

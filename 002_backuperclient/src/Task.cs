@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
-using Commons;
 
 namespace backuper_client {
     [Serializable]
@@ -69,6 +68,12 @@ namespace backuper_client {
         /// ChomikPass then fall back to the values in the global settings. The id comes from Config
         /// and also names the task's log files.
         /// </summary>
+        /// <summary>
+        /// A task that logs in with the account of the global settings.
+        /// </summary>
+        public Task(string name, long interval, DateTime startTime) : this(name, interval, startTime, null, null) {
+        }
+
         public Task(string name, long interval, DateTime startTime, string userName, string userPass) {
             this.firstRun = true;
             this.nextRun = startTime;

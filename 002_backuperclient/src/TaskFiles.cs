@@ -4,7 +4,6 @@ using System.IO;
 using System.Data.SQLite;
 using BackuperCommons;
 using System.Windows.Forms;
-using BackuperCommons.Config;
 
 namespace backuper_client
 {

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using UICommons.Classes;
 using System.IO;
 using System.Threading;
 using backuper_client.Classes;
-using AutoBackupCommons;
-using AutoBackuperAPI.Classes;
-using Auto_Backup_Client;
 
 
 namespace backuper_client

@@ -12,10 +12,6 @@ using BackuperCommons;
 using TabControlEx;
 using backuper_client.Properties;
 using System.Threading.Tasks;
-using backuper_client.Helper;
-using backuper_client.BackupProcess;
-using backuper_client.Forms.Helper;
-using LauncherV2.Forms;
 
 namespace backuper_client
 {

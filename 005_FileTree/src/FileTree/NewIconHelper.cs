@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using SHFILEINFO = IconHelper.Shell32.SHFILEINFO;
 
 
 namespace FileTree
