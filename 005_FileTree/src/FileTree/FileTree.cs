@@ -854,7 +854,7 @@ namespace FileTree
                 }
                 // The earlier Contains also matches the name deeper in a path. Only a first
                 // segment equal to the name is mapped, so "C:\Pulpit" stays as it is.
-                if (path.Remove(path.IndexOf('\\')) == DesktopName)
+                else if (path.Remove(path.IndexOf('\\')) == DesktopName)
                 {
                     path = DesktopPath + rest;
                 }
@@ -865,7 +865,7 @@ namespace FileTree
                 {
                     path = MyDocumentsPath + rest;
                 }
-                if (path.Remove(path.IndexOf('\\')) == MyDocumentsName)
+                else if (path.Remove(path.IndexOf('\\')) == MyDocumentsName)
                 {
                     path = MyDocumentsPath + rest;
                 }
