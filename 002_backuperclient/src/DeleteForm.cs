@@ -986,9 +986,9 @@ namespace backuper_client
             this.fileRestoreTree1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.fileRestoreTree1.FileNotExistLocallyColor = System.Drawing.Color.Maroon;
             this.fileRestoreTree1.FileTreeRole = TreeRole.NormalRestore;
-            this.fileRestoreTree1.FinalnaListaPlikow = ((System.Collections.Generic.Dictionary<int, BackuperCommons.RecoverFileInfo>)(resources.GetObject("fileRestoreTree1.FinalnaListaPlikow")));
-            this.fileRestoreTree1.ListaFolderow = ((System.Collections.Generic.Dictionary<int, string>)(resources.GetObject("fileRestoreTree1.ListaFolderow")));
-            this.fileRestoreTree1.ListaPlikow = ((System.Collections.Generic.List<BackuperCommons.DownFileInfo>)(resources.GetObject("fileRestoreTree1.ListaPlikow")));
+            this.fileRestoreTree1.FinalnaListaPlikow = new System.Collections.Generic.Dictionary<int, BackuperCommons.RecoverFileInfo>();
+            this.fileRestoreTree1.ListaFolderow = new System.Collections.Generic.Dictionary<int, string>();
+            this.fileRestoreTree1.ListaPlikow = new System.Collections.Generic.List<BackuperCommons.DownFileInfo>();
             this.fileRestoreTree1.Localize_ChooseAppSettings = "Wybierz programy dla których chcesz przywrócić ustawienia: ";
             this.fileRestoreTree1.Localize_ColumnName = "Name";
             this.fileRestoreTree1.Localize_ColumnSize = "Size";
