@@ -15,7 +15,15 @@ namespace backuper_client
         public static string getWindowsCurrentUserID()
         {
             // Returns the current Windows user's SID string.
-            return Convert.ToString(WindowsIdentity.GetCurrent().User.Value);
+            try
+            {
+                return Convert.ToString(WindowsIdentity.GetCurrent().User.Value);
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no SIDs (User throws); the user name identifies the user there.
+                return WindowsIdentity.GetCurrent().Name;
+            }
         }
 
         public static string getWindowsCurrentUserGroups()
