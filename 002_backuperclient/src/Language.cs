@@ -6,12 +6,13 @@ using System.Resources;
 namespace backuper_client
 {
 	/// <summary>
-	/// Serializable keeps both the language and its cached culture.
+	/// Serializable keeps the language; the cached culture is rebuilt from it after loading.
 	/// </summary>
 	[Serializable]
 	partial class Language
 	{
 		LanguageString language;
+        [NonSerialized]
         CultureInfo cultureInfo;
 
         public CultureInfo getCurrentCultureInfo()

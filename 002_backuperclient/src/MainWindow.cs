@@ -1024,13 +1024,13 @@ namespace backuper_client
             {
                 try
                 {
-                    // The lock is held across the Sleep. A SetTrayIcon call on the UI thread may
-                    // therefore wait up to about one second for this loop to let go.
+                    // The lock is let go before the Sleep; held across it, the loop took it back at
+                    // once and a SetTrayIcon call on the UI thread could wait for it indefinitely.
                     lock (notifyIconLocker)
                     {
                         notifyIcon1.Icon = notifyIcon1.Icon;
-                        Thread.Sleep(czas);
                     }
+                    Thread.Sleep(czas);
                 }
                 catch
                 {
