@@ -228,7 +228,7 @@ namespace backuper_client
                 this.label_login.Text = Config.Cfg.RM.GetString("SFLPlabel_login");
                 this.chomikLoginTbx.Enabled = true;
                 this.chomikPassTbx.Enabled = false;
-                Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLchangeEmail));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLchangeEmail));
             }
             else
             {
@@ -236,7 +236,7 @@ namespace backuper_client
                 this.label_pass.Text = Config.Cfg.RM.GetString("SFLPlabel_pass");
                 this.chomikPassTbx.Enabled = true;
                 this.chomikLoginTbx.Enabled = false;
-                Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLchangePass));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLchangePass));
             }
         }
 
@@ -411,6 +411,7 @@ namespace backuper_client
                 {
                     this.sf.SFUserPass = this.chomikPassTbx.Text;
                 }
+                Config.Cfg.saveSettings();
                 base.Close();
             }
         }
@@ -427,11 +428,11 @@ namespace backuper_client
         {
             if (this.action == ToChange.Login)
             {
-                Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLchangeEmail));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLchangeEmail));
             }
             else
             {
-                Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLchangePass));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLchangePass));
             }
         }
 
