@@ -70,6 +70,8 @@ namespace backuper_client
                 if (t.State == TaskState.Running || t.State == TaskState.Pending)
                     main.cancelTask(t);
                 t.State = TaskState.Deleting;
+                t.RunningState = RunningTaskState.Deleting;
+                if (main.Window != null) main.Window.updateIcon(t);
             }
             Thread worker = new Thread(new ThreadStart(deleteTasks));
             worker.IsBackground = true;

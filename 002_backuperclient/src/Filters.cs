@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 
 namespace backuper_client
@@ -11,6 +12,7 @@ namespace backuper_client
     [Serializable]
     class Filters
     {
+        [NonSerialized]
         List<Regex>[] filters;
         string[] origFilterStr;
         string[] filterStr = new string[5];
@@ -22,7 +24,17 @@ namespace backuper_client
         public Filters(string[] filterStr)
         {
             origFilterStr = filterStr;
-            this.filterStr = (string[])filterStr.Clone();
+            rebuildFilters(new StreamingContext());
+        }
+
+        /// <summary>
+        /// Regex objects do not serialize under Mono, so only the patterns are saved and the
+        /// lists are rebuilt from them after loading.
+        /// </summary>
+        [OnDeserialized]
+        private void rebuildFilters(StreamingContext context)
+        {
+            this.filterStr = (string[])origFilterStr.Clone();
             filters = new List<Regex>[5];
             for (int i = 0; i < filters.Length; i++)
             {

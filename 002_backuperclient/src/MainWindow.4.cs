@@ -439,6 +439,8 @@ namespace backuper_client
                     {
                         panel_AccountNotActivated.Visible = false;
                         panel_AccountBusinessBanned.Visible = false;
+                        panel_AccountBusinessBlocked.Visible = false;
+                        panel_mw_security_prompt.Visible = true;
                         // With protection on, the lock panel and hidden layout are left as they
                         // are, so activation does not bypass the password.
                         if (!Config.Cfg.Settings.ProtectMainWindow)

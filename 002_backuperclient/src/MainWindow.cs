@@ -745,6 +745,7 @@ namespace backuper_client
             // The event list is fetched before the lock is taken; the lock then guards only the
             // iteration.
             List<MainLogEvent> list = Config.Cfg.MainLog.getEvents(status);
+            currentStatus = status;
             MainLogView.Rows.Clear();
 
             Image picError = Resources.error;
