@@ -375,16 +375,17 @@ namespace backuper_client {
                     result = this.filters.checkFile(fi.Name);
                 if (this.customFilters != null)
                     resultCustom = this.customFilters.checkFile(fi.Name);
-                // With only one filter set present, any result other than None rejects the file.
-                // With both present, the file is rejected only when the custom result is not None.
+                // With only one filter set present, any result other than Include rejects the file.
+                // With both present, a custom Include keeps it, else the preset must include it
+                // and the custom filter must not exclude it (as TaskWizardHelper counts).
                 if (this.filters != null && this.customFilters == null) {
-                    if (result != FilterResult.None)
+                    if (result != FilterResult.Include)
                         return;
                 } else if (this.filters == null && this.customFilters != null) {
-                    if (resultCustom != FilterResult.None)
+                    if (resultCustom != FilterResult.Include)
                         return;
-                } else if ((result != FilterResult.None || resultCustom == FilterResult.Exclude)) {
-                    if (resultCustom != FilterResult.None) {
+                } else if ((result != FilterResult.Include || resultCustom == FilterResult.Exclude)) {
+                    if (resultCustom != FilterResult.Include) {
                         return;
                     }
                 }
