@@ -733,7 +733,8 @@ namespace backuper_client
 
         private void textBox_taskName_Enter(object sender, EventArgs e)
         {
-            if (presetCustom.Checked == false && presetDesktop.Checked == false && presetMyDocs.Checked == false)
+            if (presetCustom.Checked == false && presetDesktop.Checked == false && presetMyDocs.Checked == false
+                && presetMyDocsAndDesktop.Checked == false && presetAppSettings.Checked == false)
             {
                 presetCustom.Checked = true;
             }

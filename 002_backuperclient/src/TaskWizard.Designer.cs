@@ -105,6 +105,8 @@ namespace backuper_client
             this.appFlowLayoutPanel = Add(new FlowLayoutPanel(), "appFlowLayoutPanel", appSettingsPanel, 0, 22, 510, 304);
             this.appFlowLayoutPanel.AutoScroll = true;
             this.filetree1 = Add(new FileTree.FileTree(), "filetree1", tabPage3, 8, 62, 510, 326);
+            this.filetree1.localize_ColumnName = "Name";
+            this.filetree1.localize_ColumnSize = "Size";
             // The older source list with its buttons stays hidden; the file tree replaced it.
             this.sourceList = Add(new DataGridView(), "sourceList", tabPage3, 8, 62, 510, 290);
             this.Nazwa_lokalzacji = new DataGridViewTextBoxColumn();
@@ -125,6 +127,14 @@ namespace backuper_client
             this.label_istep2_title = Add(new Label(), "label_istep2_title", tabPage4, 12, 6, 500, 20);
             this.label_istep2_title.Font = bold;
             this.label_istep2_subtitle = Add(new Label(), "label_istep2_subtitle", tabPage4, 12, 28, 500, 34);
+            // In front of panel3, which grows over it for the app-settings preset.
+            this.panel5 = Add(new Panel(), "panel5", tabPage4, 8, 353, 509, 44);
+            this.panel_size_podsumowanie = Add(new Panel(), "panel_size_podsumowanie", panel5, 0, 0, 340, 44);
+            this.panel_size_podsumowanie.Visible = false;
+            this.label_size_sumatxt = Add(new Label(), "label_size_sumatxt", panel_size_podsumowanie, 0, 4, 226, 40);
+            this.label_size_suma = Add(new Label(), "label_size_suma", panel_size_podsumowanie, 230, 4, 110, 24);
+            this.lbllDisk = Add(new Label(), "lbllDisk", panel5, 344, 2, 100, 30);
+            this.lblDisk = Add(new Label(), "lblDisk", panel5, 444, 9, 65, 20);
             this.panel3 = Add(new Panel(), "panel3", tabPage4, 8, 66, 509, 52);
             this.label_inspection_info = Add(new Label(), "label_inspection_info", panel3, 6, 5, 496, 26);
             this.label_inspection_after_info = Add(new Label(), "label_inspection_after_info", panel3, 3, 5, 496, 43);
@@ -166,59 +176,57 @@ namespace backuper_client
             this.pictureBox2.BackgroundImage = global::backuper_client.Properties.Resources.choose_files_error_order_button;
             this.pictureBox2.Cursor = Cursors.Hand;
             this.panel_limit_exceed.Visible = this.panel_importantFilesSelected.Visible = this.panel_importantFilesNoSelection.Visible = false;
-            this.panel5 = Add(new Panel(), "panel5", tabPage4, 8, 353, 509, 34);
-            this.panel_size_podsumowanie = Add(new Panel(), "panel_size_podsumowanie", panel5, 0, 0, 340, 34);
-            this.panel_size_podsumowanie.Visible = false;
-            this.label_size_sumatxt = Add(new Label(), "label_size_sumatxt", panel_size_podsumowanie, 0, 8, 226, 22);
-            this.label_size_suma = Add(new Label(), "label_size_suma", panel_size_podsumowanie, 230, 8, 110, 22);
-            this.lbllDisk = Add(new Label(), "lbllDisk", panel5, 344, 2, 100, 30);
-            this.lblDisk = Add(new Label(), "lblDisk", panel5, 444, 9, 65, 20);
 
-            // tab 4: versions, schedule, low priority and notification
-            this.label_step3_title = Add(new Label(), "label_step3_title", tabPage5, 12, 6, 500, 20);
+            // tab 4: schedule (left), versions, low priority and notification (right)
+            this.label_step3_title = Add(new Label(), "label_step3_title", tabPage5, 12, 6, 292, 20);
             this.label_step3_title.Font = bold;
-            this.label_step3_subtitle = Add(new Label(), "label_step3_subtitle", tabPage5, 12, 28, 500, 32);
+            this.label_step3_subtitle = Add(new Label(), "label_step3_subtitle", tabPage5, 12, 28, 292, 32);
+            this.label_step4_title = Add(new Label(), "label_step4_title", tabPage5, 314, 6, 204, 20);
+            this.label_step4_title.Font = bold;
+            this.label_step4_desc = Add(new Label(), "label_step4_desc", tabPage5, 314, 28, 204, 32);
             // The white panel covers the schedule while the hourly default stands; its button
             // uncovers it.
             this.button_time_zmien = Add(new Button(), "button_time_zmien", tabPage5, 100, 350, 110, 26);
-            this.panelBigWhite = Add(new Panel(), "panelBigWhite", tabPage5, 8, 62, 292, 324);
+            this.panelBigWhite = Add(new Panel(), "panelBigWhite", tabPage5, 8, 62, 300, 324);
             this.panelBigWhite.BackColor = Color.White;
-            this.label_step3_Remeber_title = Add(new Label(), "label_step3_Remeber_title", panelBigWhite, 10, 20, 272, 20);
+            this.label_step3_Remeber_title = Add(new Label(), "label_step3_Remeber_title", panelBigWhite, 10, 20, 280, 20);
             this.label_step3_Remeber_title.Font = bold;
-            this.label_step3_remember_text = Add(new Label(), "label_step3_remember_text", panelBigWhite, 10, 46, 272, 200);
-            this.timeBox = Add(new GroupBox(), "timeBox", tabPage5, 8, 62, 292, 324);
-            this.label3 = Add(new Label(), "label3", timeBox, 8, 18, 276, 18);
-            this.time15min = Add(new RadioButton(), "time15min", timeBox, 8, 40, 90, 22);
-            this.timeHourly = Add(new RadioButton(), "timeHourly", timeBox, 8, 64, 90, 22);
-            this.timeDaily = Add(new RadioButton(), "timeDaily", timeBox, 8, 88, 90, 22);
-            this.dailyTime = TimePicker("dailyTime", 100, 88);
-            this.timeWeekly = Add(new RadioButton(), "timeWeekly", timeBox, 8, 140, 90, 22);
-            this.weeklyDay = Add(new ComboBox(), "weeklyDay", timeBox, 100, 140, 92, 21);
-            this.label2 = Add(new Label(), "label2", timeBox, 194, 143, 22, 18);
-            this.weeklyTime = TimePicker("weeklyTime", 216, 140);
-            this.timeEvery = Add(new RadioButton(), "timeEvery", timeBox, 8, 192, 90, 22);
-            this.timeEveryAmount = Add(new MaskedTextBox(), "timeEveryAmount", timeBox, 100, 192, 36, 20);
+            this.label_step3_remember_text = Add(new Label(), "label_step3_remember_text", panelBigWhite, 10, 46, 280, 200);
+            this.timeBox = Add(new GroupBox(), "timeBox", tabPage5, 8, 62, 300, 324);
+            this.time15min = Add(new RadioButton(), "time15min", timeBox, 8, 22, 280, 22);
+            this.timeHourly = Add(new RadioButton(), "timeHourly", timeBox, 8, 48, 280, 22);
+            this.timeDaily = Add(new RadioButton(), "timeDaily", timeBox, 8, 74, 118, 22);
+            this.label3 = Add(new Label(), "label3", timeBox, 128, 77, 20, 18);
+            this.dailyTime = TimePicker("dailyTime", 150, 74);
+            this.timeWeekly = Add(new RadioButton(), "timeWeekly", timeBox, 8, 140, 118, 22);
+            this.weeklyDay = Add(new ComboBox(), "weeklyDay", timeBox, 128, 140, 80, 21);
+            this.label2 = Add(new Label(), "label2", timeBox, 210, 143, 16, 18);
+            this.weeklyTime = TimePicker("weeklyTime", 228, 140);
+            this.timeEvery = Add(new RadioButton(), "timeEvery", timeBox, 8, 206, 118, 22);
+            this.timeEveryAmount = Add(new MaskedTextBox(), "timeEveryAmount", timeBox, 128, 206, 36, 20);
             this.timeEveryAmount.Mask = "999";
             this.timeEveryAmount.PromptChar = ' ';
-            this.timeEveryValue = Add(new ComboBox(), "timeEveryValue", timeBox, 140, 192, 100, 21);
-            this.timeRequestOnly = Add(new RadioButton(), "timeRequestOnly", timeBox, 8, 220, 110, 22);
-            // Only its Top moves (next to the chosen schedule), so it sits right of the radio buttons.
-            this.checkBox_taskStartAfterWizard = Add(new CheckBox(), "checkBox_taskStartAfterWizard", timeBox, 120, 221, 168, 22);
+            this.timeEveryAmount.Text = "1";
+            this.timeEveryValue = Add(new ComboBox(), "timeEveryValue", timeBox, 168, 206, 100, 21);
+            this.timeRequestOnly = Add(new RadioButton(), "timeRequestOnly", timeBox, 8, 236, 118, 22);
+            // Only its Top moves (below the daily or weekly row, beside "on request"), so it sits
+            // right of the radio buttons.
+            this.checkBox_taskStartAfterWizard = Add(new CheckBox(), "checkBox_taskStartAfterWizard", timeBox, 128, 237, 166, 34);
             this.weeklyDay.DropDownStyle = this.timeEveryValue.DropDownStyle = ComboBoxStyle.DropDownList;
             this.dailyTime.Visible = this.weeklyDay.Visible = this.label2.Visible = this.weeklyTime.Visible = false;
             this.timeEveryAmount.Visible = this.timeEveryValue.Visible = this.checkBox_taskStartAfterWizard.Visible = false;
-            this.groupBox_arch = Add(new GroupBox(), "groupBox_arch", tabPage5, 306, 62, 212, 172);
-            this.label_Arch_title = Add(new Label(), "label_Arch_title", groupBox_arch, 6, 16, 200, 30);
-            this.checkBox1 = Add(new CheckBox(), "checkBox1", groupBox_arch, 6, 50, 18, 18);
+            this.groupBox_arch = Add(new GroupBox(), "groupBox_arch", tabPage5, 314, 62, 204, 190);
+            this.label_Arch_title = Add(new Label(), "label_Arch_title", groupBox_arch, 6, 16, 192, 18);
+            this.checkBox1 = Add(new CheckBox(), "checkBox1", groupBox_arch, 6, 38, 18, 18);
             this.checkBox1.Checked = true;
-            this.label_arch_newest = Add(new Label(), "label_arch_newest", groupBox_arch, 24, 51, 182, 30);
-            this.checkBox_arch_ver = Add(new CheckBox(), "checkBox_arch_ver", groupBox_arch, 6, 86, 18, 18);
-            this.label_arch_previous_versions_count = Add(new Label(), "label_arch_previous_versions_count", groupBox_arch, 24, 87, 124, 30);
-            this.numericUpDown_archversion = Add(new NumericUpDown(), "numericUpDown_archversion", groupBox_arch, 150, 85, 54, 20);
-            this.checkBox_arch_days = Add(new CheckBox(), "checkBox_arch_days", groupBox_arch, 6, 124, 18, 18);
-            this.label_arch_previous_versions_days = Add(new Label(), "label_arch_previous_versions_days", groupBox_arch, 24, 125, 124, 30);
-            this.numericUpDown_archdays = Add(new NumericUpDown(), "numericUpDown_archdays", groupBox_arch, 150, 123, 54, 20);
-            this.label_arch_days_text = Add(new Label(), "label_arch_days_text", groupBox_arch, 24, 152, 182, 16);
+            this.label_arch_newest = Add(new Label(), "label_arch_newest", groupBox_arch, 24, 39, 174, 30);
+            this.checkBox_arch_ver = Add(new CheckBox(), "checkBox_arch_ver", groupBox_arch, 6, 72, 18, 18);
+            this.label_arch_previous_versions_count = Add(new Label(), "label_arch_previous_versions_count", groupBox_arch, 24, 73, 174, 30);
+            this.numericUpDown_archversion = Add(new NumericUpDown(), "numericUpDown_archversion", groupBox_arch, 24, 104, 54, 20);
+            this.checkBox_arch_days = Add(new CheckBox(), "checkBox_arch_days", groupBox_arch, 6, 130, 18, 18);
+            this.label_arch_previous_versions_days = Add(new Label(), "label_arch_previous_versions_days", groupBox_arch, 24, 131, 174, 30);
+            this.numericUpDown_archdays = Add(new NumericUpDown(), "numericUpDown_archdays", groupBox_arch, 24, 162, 54, 20);
+            this.label_arch_days_text = Add(new Label(), "label_arch_days_text", groupBox_arch, 82, 165, 110, 18);
             this.numericUpDown_archversion.Minimum = 1;
             this.numericUpDown_archversion.Maximum = 50;
             this.numericUpDown_archversion.Value = 10;
@@ -226,31 +234,28 @@ namespace backuper_client
             this.numericUpDown_archdays.Maximum = 365;
             this.numericUpDown_archdays.Value = 30;
             this.numericUpDown_archversion.Enabled = this.numericUpDown_archdays.Enabled = false;
-            this.groupBox_wtle = Add(new GroupBox(), "groupBox_wtle", tabPage5, 306, 238, 212, 148);
-            this.checkBox_lowprio = Add(new CheckBox(), "checkBox_lowprio", groupBox_wtle, 6, 16, 200, 22);
-            this.label_lowprio_desc = Add(new Label(), "label_lowprio_desc", groupBox_wtle, 24, 40, 182, 44);
+            this.groupBox_wtle = Add(new GroupBox(), "groupBox_wtle", tabPage5, 314, 256, 204, 130);
+            this.checkBox_lowprio = Add(new CheckBox(), "checkBox_lowprio", groupBox_wtle, 6, 14, 192, 22);
+            this.label_lowprio_desc = Add(new Label(), "label_lowprio_desc", groupBox_wtle, 24, 36, 174, 50);
             this.label_lowprio_desc.Visible = false;
-            this.checkBox_notification = Add(new CheckBox(), "checkBox_notification", groupBox_wtle, 6, 88, 18, 18);
+            this.checkBox_notification = Add(new CheckBox(), "checkBox_notification", groupBox_wtle, 6, 90, 18, 18);
             this.checkBox_notification.Checked = true;
-            this.label_infonotsendfiles = Add(new Label(), "label_infonotsendfiles", groupBox_wtle, 24, 89, 182, 56);
+            this.label_infonotsendfiles = Add(new Label(), "label_infonotsendfiles", groupBox_wtle, 24, 91, 174, 36);
 
             // tab 5: name and summary
-            this.label_step4_title = Add(new Label(), "label_step4_title", tabPage6, 12, 6, 500, 20);
-            this.label_step4_title.Font = bold;
-            this.label_step4_desc = Add(new Label(), "label_step4_desc", tabPage6, 12, 28, 500, 32);
-            this.panel_taskname = Add(new Panel(), "panel_taskname", tabPage6, 8, 62, 510, 54);
+            this.label_fstep_gratulacje = Add(new Label(), "label_fstep_gratulacje", tabPage6, 12, 8, 500, 24);
+            this.label_fstep_gratulacje.Font = title;
+            this.label_fstep_gratulacje_text = Add(new Label(), "label_fstep_gratulacje_text", tabPage6, 12, 36, 500, 36);
+            this.panel_taskname = Add(new Panel(), "panel_taskname", tabPage6, 8, 78, 510, 54);
             this.label_task_name_info = Add(new Label(), "label_task_name_info", panel_taskname, 4, 4, 500, 18);
             this.textBox_taskName = Add(new TextBox(), "textBox_taskName", panel_taskname, 4, 26, 500, 22);
-            this.fTaskName = Add(new Label(), "fTaskName", tabPage6, 12, 126, 500, 20);
+            this.fTaskName = Add(new Label(), "fTaskName", tabPage6, 12, 144, 500, 20);
             this.fTaskName.Font = bold;
-            this.fFileInfo_label_fcount = Add(new Label(), "fFileInfo_label_fcount", tabPage6, 12, 152, 200, 18);
-            this.fFileInfo_files_count = Add(new Label(), "fFileInfo_files_count", tabPage6, 216, 152, 300, 18);
-            this.fFileInfo_label_fsize = Add(new Label(), "fFileInfo_label_fsize", tabPage6, 12, 174, 200, 18);
-            this.fFileInfo_files_MB = Add(new Label(), "fFileInfo_files_MB", tabPage6, 216, 174, 300, 18);
-            this.pelnaListaPlikow = Add(new LinkLabel(), "pelnaListaPlikow", tabPage6, 12, 198, 300, 18);
-            this.label_fstep_gratulacje = Add(new Label(), "label_fstep_gratulacje", tabPage6, 12, 240, 500, 24);
-            this.label_fstep_gratulacje.Font = title;
-            this.label_fstep_gratulacje_text = Add(new Label(), "label_fstep_gratulacje_text", tabPage6, 12, 268, 500, 110);
+            this.fFileInfo_label_fcount = Add(new Label(), "fFileInfo_label_fcount", tabPage6, 12, 170, 200, 18);
+            this.fFileInfo_files_count = Add(new Label(), "fFileInfo_files_count", tabPage6, 216, 170, 300, 18);
+            this.fFileInfo_label_fsize = Add(new Label(), "fFileInfo_label_fsize", tabPage6, 12, 192, 200, 18);
+            this.fFileInfo_files_MB = Add(new Label(), "fFileInfo_files_MB", tabPage6, 216, 192, 300, 18);
+            this.pelnaListaPlikow = Add(new LinkLabel(), "pelnaListaPlikow", tabPage6, 12, 216, 300, 18);
 
             // navigation bar
             this.panel1.Name = "panel1";
@@ -381,7 +386,7 @@ namespace backuper_client
 
         private DateTimePicker TimePicker(string name, int x, int y)
         {
-            DateTimePicker p = Add(new DateTimePicker(), name, timeBox, x, y, 70, 20);
+            DateTimePicker p = Add(new DateTimePicker(), name, timeBox, x, y, 66, 20);
             p.Format = DateTimePickerFormat.Custom;
             p.CustomFormat = "HH:mm";
             p.ShowUpDown = true;

@@ -575,6 +575,9 @@ namespace backuper_client
             mode = TaskWizardMode.Context;
             tp = TaskPreset.Custom;
             presetCustom.Checked = true;
+            // Unticking the task's own preset above clears dirs; its folders are kept.
+            foreach (KeyValuePair<string, bool> d in task.Directories)
+                if (!dirs.ContainsKey(d.Key)) dirs.Add(d.Key, d.Value);
             dirsOrFilesListsChanged = true;
             foreach (string path in paths)
             {
@@ -600,8 +603,9 @@ namespace backuper_client
         /// <summary>
         /// Adds every ancestor of the path as not-full and the last segment with the given flag.
         /// Keys already present keep their value. Both slash kinds are split, and the key is
-        /// rebuilt with backslashes. Example: "C:/A/B" with full gives "C:" false, "C:\A" false,
-        /// "C:\A\B" true. With full false the last folder is not added at all.
+        /// rebuilt with the platform's separator (a backslash on Windows). Example: "C:/A/B" with
+        /// full gives "C:" false, "C:\A" false, "C:\A\B" true. With full false the last folder is
+        /// not added at all.
         /// </summary>
         private void AddDirectoryWithParents(string path, Boolean full)
         {
@@ -611,9 +615,11 @@ namespace backuper_client
             {
                 if (numer_folderu > 0)
                 {
-                    _path += '\\';
+                    _path += Path.DirectorySeparatorChar;
                 }
                 _path += folders[numer_folderu].ToString();
+                // A path that starts at the root ("/home/a") has an empty first piece, no folder.
+                if (_path.Length == 0) continue;
                 // czy mam dany folder
                 if (!dirs.ContainsKey(_path))
                 {
