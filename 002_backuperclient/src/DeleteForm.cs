@@ -767,7 +767,7 @@ namespace backuper_client
         {
             try
             {
-                System.Diagnostics.Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
             }
             catch
             {

@@ -177,7 +177,7 @@ namespace backuper_client
         /// No key is known while the key Settings.CipherKey selects is missing (the in-memory copy
         /// is not serialized) or still all zero bytes, as Settings creates it.
         /// </summary>
-        private static bool noCipherKey()
+        internal static bool noCipherKey()
         {
             byte[] key = Config.Cfg.Settings.CipherKey;
             if (key == null)

@@ -549,11 +549,11 @@ namespace backuper_client
 
                 if (Config.Cfg.Limits.AccountVersion == AccountVersion.Business)
                 {
-                    System.Diagnostics.Process.Start("http://www.vendor-site.example/biznes");
+                    WebPage.open("http://www.vendor-site.example/biznes");
                 }
                 else
                     {
-                        System.Diagnostics.Process.Start("http://www.vendor-site.example");
+                        WebPage.open("http://www.vendor-site.example");
                     }
             }
             catch

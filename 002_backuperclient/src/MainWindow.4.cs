@@ -177,7 +177,7 @@ namespace backuper_client
             try
             {
                 // Failures to start the browser are ignored.
-                System.Diagnostics.Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
             }
             catch { }
         }
@@ -513,7 +513,7 @@ namespace backuper_client
         {
             try
             {
-                System.Diagnostics.Process.Start(Config.Cfg.URLAccountActivationHelp);
+                WebPage.open(Config.Cfg.URLAccountActivationHelp);
             }
             catch { }
         }

@@ -608,7 +608,7 @@ namespace backuper_client
             {
                 // Failure to start the browser is swallowed, so a click never interrupts the
                 // wizard.
-                System.Diagnostics.Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
             }
             catch { }
         }
@@ -627,7 +627,7 @@ namespace backuper_client
         {
             try
             {
-                System.Diagnostics.Process.Start(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
+                WebPage.open(Config.Cfg.prepareAddress(Config.Cfg.URLsales));
             }
             catch { }
         }
