@@ -84,7 +84,7 @@ namespace backuper_client
             this.viewOnly = viewOnly;
             this.localize();
             th = new Thread(getFileLists);
-            th.Start();
+            Load += delegate { th.Start(); };   // the list thread reports through Invoke, which needs the window
         }
 
 

@@ -85,7 +85,7 @@ namespace backuper_client
             localize();
             FileRecovery.Instance.Form = this;
             th = new Thread(new ThreadStart(getFileLists));
-            th.Start();
+            Load += delegate { th.Start(); };   // the list thread reports through Invoke, which needs the window
         }
 
         private void getFileLists()

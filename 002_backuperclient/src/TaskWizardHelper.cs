@@ -853,6 +853,7 @@ namespace backuper_client
 
                 // Folder excludes use the raw slot 3 text, not the regexes: "*tmp*" becomes
                 // "\tmp\", matched as a whole segment within the path.
+                tempFileName = tempFileName.Replace(Path.DirectorySeparatorChar, '\\');   // "\name\" segments on every platform
                 String[] dirsToExclude = customFiltersTable[3].Split(',');
                 foreach (String dir in dirsToExclude)
                 {
