@@ -13,6 +13,9 @@ namespace backuper_client
     {
         public static void open(string url)
         {
+            // No page configured (the URL keys are missing from the exe config): nothing to open.
+            if (string.IsNullOrEmpty(url))
+                return;
             try
             {
                 Process.Start(url);
