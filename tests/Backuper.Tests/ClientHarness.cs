@@ -142,6 +142,7 @@ namespace Backuper.Tests
         public void Dispose()
         {
             StopServer();
+            try { Directory.Delete(Root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
     }
 
