@@ -54,7 +54,7 @@ namespace backuper_client
             }
         }
 
-        private string preparePath(string path)
+        internal static string preparePath(string path)
         {
             // Tokens are replaced one by one in this order, and every occurrence of each is
             // replaced; a path with no tokens comes back unchanged. Matching is case-sensitive, so
