@@ -9,11 +9,11 @@
 //
 // Data folder (plain files; edit them while the server runs, they are read on every call):
 //   DIR/accounts.txt   one account a line, fields separated by spaces, '#' starts a comment line:
-//                        login password quotaBytes [free|paid|business] [activated|notactivated|banned|blocked]
+//                        login password quotaBytes [activated|notactivated|banned|blocked]
 //                                                  [forbidsearch] [forbidversions] [valid=yyyy-MM-dd]
-//                      quotaBytes -1 = no limit. Defaults: free, activated. The password is plain
-//                      text; clients send its MD5 (lowercase hex of the ASCII bytes).
-//                      Example:  alice secret 104857600 paid activated
+//                      quotaBytes -1 = no limit. Default: activated. Every account is unpaid (Free).
+//                      The password is plain text; clients send its MD5 (lowercase hex of the ASCII bytes).
+//                      Example:  alice secret 104857600 activated
 //                      loginCheck answers 4 for notactivated, 5 for banned, 6 for blocked.
 //                      A missing file is created with one account "demo demo 1073741824".
 //   DIR/messages.txt   one message a line, fields separated by TABs, '#' starts a comment line:

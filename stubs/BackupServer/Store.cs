@@ -16,7 +16,6 @@ namespace BackupServer
     {
         public string Login, Password, State = "activated";
         public long Quota = -1, ValidTicks;
-        public int Version; // (int)AccountVersion of the client: 0 Free, 1 Paid, 2 Business
         public bool ForbidSearch, ForbidVersions;
     }
 
@@ -64,7 +63,7 @@ namespace BackupServer
             Directory.CreateDirectory(Path.Combine(dir, "users"));
             string acc = Path.Combine(dir, "accounts.txt");
             if (!File.Exists(acc))
-                File.WriteAllText(acc, "# login password quotaBytes [free|paid|business] [activated|notactivated|banned|blocked] [forbidsearch] [forbidversions] [valid=yyyy-MM-dd]\n" +
+                File.WriteAllText(acc, "# login password quotaBytes [activated|notactivated|banned|blocked] [forbidsearch] [forbidversions] [valid=yyyy-MM-dd]\n" +
                                        "demo demo 1073741824\n");
         }
 
@@ -86,10 +85,7 @@ namespace BackupServer
                 Account a = new Account { Login = f[0], Password = f[1], Quota = long.Parse(f[2]) };
                 foreach (string opt in f.Skip(3).Select(o => o.ToLowerInvariant()))
                 {
-                    if (opt == "free") a.Version = 0;
-                    else if (opt == "paid") a.Version = 1;
-                    else if (opt == "business") a.Version = 2;
-                    else if (opt == "activated" || opt == "notactivated" || opt == "banned" || opt == "blocked") a.State = opt;
+                    if (opt == "activated" || opt == "notactivated" || opt == "banned" || opt == "blocked") a.State = opt;
                     else if (opt == "forbidsearch") a.ForbidSearch = true;
                     else if (opt == "forbidversions") a.ForbidVersions = true;
                     else if (opt.StartsWith("valid=")) a.ValidTicks = DateTime.ParseExact(opt.Substring(6), "yyyy-MM-dd", CultureInfo.InvariantCulture).Ticks;
@@ -146,7 +142,7 @@ namespace BackupServer
                 f[12] = (a.State != "notactivated").ToString();
                 f[13] = hasNew.ToString();
                 f[14] = lastGlobal.ToString();
-                f[15] = a.Version.ToString();
+                f[15] = "0"; // (int)AccountVersion.Free: every account of the stand-in is unpaid
                 return string.Join("|", f);
             }
         }
