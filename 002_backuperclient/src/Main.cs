@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using AutoBackupUnInstallQuestion;
@@ -461,7 +462,7 @@ namespace backuper_client {
 
         /// <summary>
         /// Stops the threads (the scheduler, a running transfer, a recovery), saves the tasks and
-        /// settings and exits the application.
+        /// settings and ends the process.
         /// </summary>
         public void closeApp() {
             if (applicationIsClosing)
@@ -484,7 +485,13 @@ namespace backuper_client {
             } catch (Exception e) {
                 ErrorLog.errorCaught(e);
             }
-            Application.Exit();
+            // Exit also ends the dialogs still open (the first run's key dialog). The forms and the
+            // window's tray icon are disposed first: their finalizers fail once the display is gone.
+            foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                f.Dispose();
+            if (window != null)
+                window.Dispose();
+            Environment.Exit(0);
         }
 
         /// <summary>

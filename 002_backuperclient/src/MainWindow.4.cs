@@ -616,6 +616,9 @@ namespace backuper_client
             if (disposing && (components != null))
             {
                 components.Dispose();
+                // Mono's NotifyIcon joins no container, and RefreshTrayIcon makes new ones: the
+                // current tray icon is disposed here, or its finalizer fails after the display is gone.
+                notifyIcon1.Dispose();
             }
             base.Dispose(disposing);
         }
