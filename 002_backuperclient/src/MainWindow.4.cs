@@ -403,8 +403,7 @@ namespace backuper_client
 
         private void GUI_LOADMWMC_messages()
         {
-
-
+            MessageCenter_IconBlink(Config.Cfg.Settings.MsgCenter.InboxState() == 1);
         }
         private void pictureBox9_MouseEnter(object sender, EventArgs e)
         {

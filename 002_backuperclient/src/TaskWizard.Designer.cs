@@ -353,6 +353,7 @@ namespace backuper_client
             this.numericUpDown_archversion.ValueChanged += new EventHandler(this.numericUpDown1_ValueChanged);
             this.numericUpDown_archdays.ValueChanged += new EventHandler(this.numericUpDown2_ValueChanged);
             this.checkBox_lowprio.CheckedChanged += new EventHandler(this.checkBox_lowprio_CheckedChanged);
+            this.checkBox_notification.CheckedChanged += (s, e) => this.notifyNotSendedFiles = this.checkBox_notification.Checked;
             this.checkBox_lowprio.MouseEnter += new EventHandler(this.checkBox_lowprio_MouseEnter);
             this.checkBox_lowprio.MouseLeave += new EventHandler(this.checkBox_lowprio_MouseLeave);
             this.pelnaListaPlikow.LinkClicked += new LinkLabelLinkClickedEventHandler(this.pelnaListaPlikow_LinkClicked);

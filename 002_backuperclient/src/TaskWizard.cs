@@ -512,6 +512,7 @@ namespace backuper_client
             // The advanced values are copied from the task so they stay as they were if the user
             // never changes them.
             notifyNotSendedFiles = task.NotifyNotSendedFiles;
+            checkBox_notification.Checked = notifyNotSendedFiles;
             lowPriority = task.LowPriority;
             checkBox_lowprio.Checked = lowPriority;
             archiveDays = task.ArchiveDays;

@@ -255,6 +255,43 @@ namespace Backuper.Tests
             }
         }
 
+        // J7: while the inbox holds an unread message the inbox button blinks; reading it (the
+        // "more" cell) and closing the inbox stops the blinking.
+        [Fact]
+        public void Messages_UnreadMessageBlinksTheInboxButtonUntilRead()
+        {
+            string subject = "J7 blink " + Guid.NewGuid();
+            File.AppendAllText(Path.Combine(h.ServiceData, "messages.txt"), ClientHarness.Login + "\t" + subject + "\ttext\n");
+            List<SMessage> unread = Inbox().Where(m => !m.Readed).ToList();
+            unread.ForEach(m => m.Readed = true);
+            PictureBox button = Field<PictureBox>(h.Window, "pictureBox_msg_btn"), close = Field<PictureBox>(h.Window, "pictureBox9");
+            Func<bool> blinking = () => h.UI(() => Field<System.Timers.Timer>(h.Window, "MessageCenterTimer")?.Enabled == true);
+            try
+            {
+                h.Main.updateLimits();
+                h.UI(() => { Click(button); Click(close); });
+                Assert.True(blinking());
+
+                h.UI(() =>
+                {
+                    Click(button);
+                    DataGridView grid = Field<DataGridView>(h.Window, "MessageCenter");
+                    int row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[3].Value == subject).Index;
+                    typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(4, row) });
+                    Click(close);
+                });
+                Assert.False(blinking());
+            }
+            finally
+            {
+                h.UI(() => { foreach (WhitePanel p in Application.OpenForms.OfType<WhitePanel>().ToList()) p.Close(); });
+                unread.ForEach(m => m.Readed = false);
+                Config.Cfg.Settings.MsgCenter.Inbox.RemoveAll(m => m.Subject == subject);
+                Config.Cfg.saveSettings();
+                h.UI(() => h.Window.MessageCenter_Refresh());
+            }
+        }
+
         // ---------- J11 delete tasks ----------
 
         [Fact]
