@@ -284,12 +284,12 @@ namespace backuper_client
         }
 
         /// <summary>
-        /// Keeps the text after the last backslash. With no backslash, LastIndexOf returns -1, so
-        /// the whole string is returned.
+        /// Keeps the text after the last backslash or separator of this platform. With neither,
+        /// LastIndexOfAny returns -1, so the whole string is returned.
         /// </summary>
         private String dirOrFileCutPath(String fullpath)
         {
-            return fullpath.Substring(fullpath.LastIndexOf('\\') + 1);
+            return fullpath.Substring(fullpath.LastIndexOfAny(new char[] { '\\', System.IO.Path.DirectorySeparatorChar }) + 1);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -186,17 +187,22 @@ namespace Backuper.Tests
         }
 
         // J27: the view button → DeleteForm(main, true) lists the service's files read-only:
-        // no check boxes, nothing picked, Next finishes, the file is still held.
+        // no check boxes, nothing picked, Next finishes, the file is still held. A file gone from
+        // this computer is drawn in the "moved or deleted" colour, one still there and its folder
+        // are not.
         [Fact]
         public void View_ListsTheServicesFilesReadOnly()
         {
             string dir;
-            Task t = Backup("view", out dir, 1, "v.txt");
+            Task t = Backup("view", out dir, 1, "v.txt", "gone.txt");
             string file = Path.Combine(dir, "v.txt");
+            File.Delete(Path.Combine(dir, "gone.txt"));
             try
             {
                 DeleteForm df = OpenDelete(true);
-                TreeNode n = WaitNode(df, file);
+                TreeNode n = WaitNode(df, file), gone = WaitNode(df, Path.Combine(dir, "gone.txt"));
+                Color missing = h.UI(() => TreeOf(df).FileNotExistLocallyColor);
+                Assert.Equal(new[] { false, false, true }, h.UI(() => new[] { n.Parent.ForeColor == missing, n.ForeColor == missing, gone.ForeColor == missing }));
                 Assert.Equal(S("RFFinish"), h.UI(() => F<Button>(df, "btnNext").Text));
                 Assert.False(h.UI(() => TreeOf(df).Tree.CheckBoxes));
                 h.UI(() => n.Checked = true);

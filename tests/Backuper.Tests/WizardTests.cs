@@ -183,8 +183,9 @@ namespace Backuper.Tests
         }
 
         // J8: btnNewTask → custom preset over a folder → the scan sizes each category → a custom
-        // filter → hourly → an empty and a duplicate name are refused → Finish adds the task with
-        // the folder, filter and interval, and its own scan keeps what the wizard counted.
+        // filter → hourly, no notice of unsent files → the folder's name is proposed; an empty and
+        // a duplicate name are refused → Finish adds the task with the folder, filter, interval and
+        // notice setting, and its own scan keeps what the wizard counted.
         [Fact]
         public void NewTask_CustomFolderFilterAndSchedule_FinishAddsIt()
         {
@@ -215,9 +216,10 @@ namespace Backuper.Tests
                 Assert.Equal(3000, h.UI(() => F<long>(w, "size_custom_selection")));
 
                 f.Next(w);
-                h.UI(() => { F<Button>(w, "button_time_zmien").PerformClick(); F<RadioButton>(w, "timeHourly").Checked = true; });
+                h.UI(() => { F<Button>(w, "button_time_zmien").PerformClick(); F<RadioButton>(w, "timeHourly").Checked = true; F<CheckBox>(w, "checkBox_notification").Checked = false; });
                 f.Next(w);
                 TextBox nameBox = h.UI(() => F<TextBox>(w, "textBox_taskName"));
+                Assert.Equal(Path.GetFileName(dir), h.UI(() => nameBox.Text));
                 foreach (string refused in new[] { "", taken.Name.ToUpper() })
                 {
                     h.UI(() => nameBox.Text = refused);
@@ -235,6 +237,7 @@ namespace Backuper.Tests
                 Assert.Equal(new Dictionary<string, bool> { { dir, true } }, t.Directories);
                 Assert.Equal("*.doc, *.jpg", t.customFilterStr[0]);
                 Assert.Equal(3600, t.Interval);
+                Assert.False(t.NotifyNotSendedFiles);
                 f.Remove(t);
                 Assert.Equal(new[] { "a.doc", "b.jpg" }, t.prepareUpload().Select(u => Path.GetFileName(u.FullName)).OrderBy(n => n));
             }
@@ -246,13 +249,89 @@ namespace Backuper.Tests
             }
         }
 
-        // J9: edit from the main window → TaskWizard(task, main) shows the task's name, schedule
-        // and types → a daily schedule → editTask keeps the same task (id, folder), now daily.
+        // J8 custom selection on this platform: in the wizard's folder tree a folder under the
+        // root "/" is opened and ticked as a user does, then one of its subfolders and, in the
+        // file list, its own file unticked and ticked again; the selection holds real paths (the
+        // folder whole or partly, its parents partly, what stays ticked while it is partly), and
+        // the size step counts it all.
+        [Fact]
+        public void CustomTree_FolderUnderTheRootTickedWithItsRealPath()
+        {
+            string dir = h.NewFolder("tree");
+            string file = EngineKit.Write(dir, "a.doc", new byte[1000]);
+            EngineKit.Write(dir, "sub/b.jpg", new byte[2000]);
+            EngineKit.Write(dir, "sub2/c.mp3", new byte[4000]);
+            try
+            {
+                TaskWizard w = f.NewWizard();
+                f.Next(w);
+                h.UI(() => F<RadioButton>(w, "presetCustom").Checked = true);
+                f.Next(w);
+                FileTree.FileTree ft = h.UI(() => F<FileTree.FileTree>(w, "filetree1"));
+                TreeView tree = F<TreeView>(ft, "Ft_dirs");
+                ListView list = F<ListView>(ft, "listView_files");
+                FieldInfo asUser = typeof(FileTree.FileTree).GetField("wymuszone", BindingFlags.NonPublic | BindingFlags.Instance);  // a change counts as the user's
+                Action<TreeNode, bool> tick = (n, on) =>
+                {
+                    h.UI(() => { asUser.SetValue(ft, true); n.Checked = on; });
+                    // the node's files are listed before the user goes on
+                    ClientHarness.WaitFor(() => (F<System.Threading.Thread>(ft, "thread").ThreadState & System.Threading.ThreadState.Stopped) != 0
+                        && h.UI(() => list.Items.Count > 0 && ft.Cursor != Cursors.WaitCursor), 10);
+                };
+                Func<string[]> whole = () => h.UI(() => ft.lista_Folderow.Where(d => d.Value).Select(d => d.Key).ToArray());
+                string sub2 = Path.Combine(dir, "sub2");
+                TreeNode node = null, sub = null;
+                ClientHarness.WaitFor(() => (node = h.UI(() => tree.Nodes.Find("/", false).FirstOrDefault())) != null, 20);
+                h.UI(() =>
+                {
+                    string path = "";
+                    foreach (string segment in dir.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        node.Expand();
+                        node = node.Nodes.Find(path += "/" + segment, false).Single();
+                    }
+                });
+                tick(node, true);
+                h.UI(() => { node.Expand(); sub = node.Nodes.Find(Path.Combine(dir, "sub"), false).Single(); });
+                Assert.Equal(new[] { dir }, whole());
+                Assert.All(h.UI(() => ft.lista_Folderow.Keys), d => Assert.True(d == dir || dir.StartsWith(d) && Directory.Exists(d), d));
+
+                tick(sub, false);
+                Assert.Equal(new[] { sub2 }, whole());
+                Assert.False(h.UI(() => ft.lista_Folderow[dir]));
+                Assert.Equal(new[] { file }, h.UI(() => ft.lista_Plikow));
+                tick(sub, true);
+                Assert.Equal(new[] { dir }, whole());
+
+                h.UI(() =>   // the folder clicked: its own file listed
+                {
+                    tree.SelectedNode = node;
+                    typeof(TreeView).GetMethod("OnAfterSelect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { new TreeViewEventArgs(node, TreeViewAction.ByMouse) });
+                });
+                ClientHarness.WaitFor(() => h.UI(() => list.Items.Count == 1 && ((FileInfo)list.Items[0].Tag).FullName == file && ft.Cursor != Cursors.WaitCursor), 10);
+                h.UI(() => { list.Select(); list.Items[0].Checked = false; });
+                Assert.Equal(new[] { Path.Combine(dir, "sub"), sub2 }, whole().OrderBy(d => d, StringComparer.Ordinal));
+                h.UI(() => list.Items[0].Checked = true);
+                Assert.Equal(new[] { dir }, whole());
+                f.Next(w);
+                f.WaitScan(w);
+                Assert.Equal(7000, h.UI(() => F<TaskWizardHelper>(w, "twh").SizeOfAll));
+            }
+            finally
+            {
+                f.CloseLeftovers();
+            }
+        }
+
+        // J9: edit from the main window → TaskWizard(task, main) shows the task's name, schedule,
+        // types and notice setting → a daily schedule → editTask keeps the same task (id, folder,
+        // notice setting), now daily.
         [Fact]
         public void EditTask_PreFilled_ChangesTheScheduleOfTheSameTask()
         {
             string dir = CategoryFolder("wiz-edit");
             Task t = OnRequestTask(dir);
+            t.NotifyNotSendedFiles = false;
             int id = t.ID, count = h.Main.Tasks.Count;
             try
             {
@@ -260,7 +339,7 @@ namespace Backuper.Tests
                 f.PostHandler("btnEditTask_Click");
                 TaskWizard w = h.WaitForForm<TaskWizard>(10);
                 Assert.Equal(t.Name, h.UI(() => F<TextBox>(w, "textBox_taskName").Text));
-                Assert.True(h.UI(() => F<RadioButton>(w, "timeRequestOnly").Checked && F<CheckBox>(w, "btnTypDocs").Checked && !F<CheckBox>(w, "btnTypPic").Checked));
+                Assert.True(h.UI(() => F<RadioButton>(w, "timeRequestOnly").Checked && F<CheckBox>(w, "btnTypDocs").Checked && !F<CheckBox>(w, "btnTypPic").Checked && !F<CheckBox>(w, "checkBox_notification").Checked));
                 f.Next(w);
                 f.Next(w);
                 f.Next(w);
@@ -272,6 +351,7 @@ namespace Backuper.Tests
                 Assert.Equal(86400, t.Interval);
                 Assert.InRange(t.NextRun, DateTime.Now, DateTime.Now.AddDays(1));
                 Assert.True(t.Directories[dir]);
+                Assert.False(t.NotifyNotSendedFiles);
             }
             finally
             {

@@ -21,6 +21,9 @@ namespace FileTree
 
         }
         
+        /// <summary>The separators of a path: the backslash, and this system's own.</summary>
+        internal static readonly char[] PathSeparators = { '\\', System.IO.Path.DirectorySeparatorChar };
+
         //Skladowe
         public Dictionary<string, bool> dirs_List = new Dictionary<string,bool>();
         public List<string> parentOfSelectedDirs_List = new List<string>();
@@ -152,7 +155,7 @@ namespace FileTree
             // Builds fullpath and each ancestor. For example, "C:\a\b" yields "C:\a\b", "C:\a" and
             // "C:\". The path then counts as covered if any of these was added with subfolders
             // included.
-            String[] rozbity = fullpath.Split('\\');
+            String[] rozbity = fullpath.Split(PathSeparators);
             String[] rodzice = new string[rozbity.Length];
 
             rodzice[0] = fullpath;
@@ -160,7 +163,7 @@ namespace FileTree
             for(int i=1;i<rozbity.Length;i++) 
             {
                 t = rodzice[i - 1];
-                rodzice[i] = t.Substring(0,t.LastIndexOf('\\'));
+                rodzice[i] = t.Substring(0,t.LastIndexOfAny(PathSeparators));
 
                 // Stripping the last separator from "C:\a" leaves "C:", so the backslash is put
                 // back to match the stored drive root key.
@@ -226,8 +229,8 @@ namespace FileTree
             foreach (String i in files_List)
             {
                 // Counts only files directly in sciezka by comparing the text before the last
-                // backslash. A path with no backslash throws.
-                if (i.Remove(i.LastIndexOf('\\')) == sciezka)
+                // separator. A path with no separator throws.
+                if (i.Remove(i.LastIndexOfAny(PathSeparators)) == sciezka)
                 {
                     ilosc++;
                 }

@@ -823,9 +823,10 @@ namespace FileTree
 
         /// <summary>
         /// Turns a node's display FullPath into a file system path. Drive roots show Text "C:"
-        /// while their Name is "C:\". Special roots show DesktopName or MyDocumentsName. So "C:"
-        /// becomes "C:\", and "Pulpit\Projects\A" becomes DesktopPath + "\Projects\A". A FullPath
-        /// with no backslash makes Substring throw, which leaves rest empty.
+        /// while their Name is "C:\" (the root "/" of other systems shows ""). Special roots show
+        /// DesktopName or MyDocumentsName. So "C:" becomes "C:\", and "Pulpit\Projects\A" becomes
+        /// DesktopPath + "\Projects\A". A FullPath with no backslash makes Substring throw, which
+        /// leaves rest empty. The backslashes of the display path end as this system's separator.
         /// </summary>
         private string Popraw_litery_dyskow(string abc)
         {
@@ -839,7 +840,7 @@ namespace FileTree
             {
                 rest = string.Empty;
             }
-            if (path.Contains(":") && path.Length < 3)
+            if ((path.Contains(":") && path.Length < 3) || path.Length == 0)
             {
                 path += '\\';
             }
@@ -870,7 +871,7 @@ namespace FileTree
                     path = MyDocumentsPath + rest;
                 }
             }
-            return path;
+            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         private string Popraw_litery_dyskow_dla_wypelnij_drzewko(string abc)
@@ -1298,13 +1299,13 @@ namespace FileTree
         /// </summary>
         private bool Uporządkuj_liste_folderow_sprawdz_rodzica(string dirfullpath)
         {
-            string[] parts = dirfullpath.Split('\\');
+            string[] parts = dirfullpath.Split(FFList.PathSeparators);
             string[] ancestors = new string[parts.Length];
             ancestors[0] = dirfullpath;
             for (int i = 1; i < parts.Length; i++)
             {
                 string previous = ancestors[i - 1];
-                ancestors[i] = previous.Substring(0, previous.LastIndexOf('\\'));
+                ancestors[i] = previous.Substring(0, previous.LastIndexOfAny(FFList.PathSeparators));
                 if (ancestors[i].Length < 3 && ancestors[i].Contains(":"))
                 {
                     ancestors[i] += '\\';
@@ -1355,13 +1356,8 @@ namespace FileTree
             string parentPath = Popraw_litery_dyskow(node.Parent.FullPath);
             foreach (string file in FFlist.files_List)
             {
-                // A file directly on a drive gives "C:", which becomes "C:\" to match the parent
-                // path.
-                string fileFolder = file.Substring(0, file.LastIndexOf('\\'));
-                if (fileFolder.Length < 3)
-                {
-                    fileFolder += '\\';
-                }
+                // A file directly on a drive gives the drive, "C:\", to match the parent path.
+                string fileFolder = Path.GetDirectoryName(file);
                 if (parentPath == fileFolder)
                 {
                     checkedFiles++;
@@ -1545,18 +1541,9 @@ namespace FileTree
             // the old state. That is why the changed item is counted as checked separately.
             ListViewItem changedItem = listView_files.Items[e.Index];
             FileInfo file = (FileInfo)changedItem.Tag;
-            string folderPath = file.FullName;
-            // Derives the item's folder from the file path. "C:\Data\a.txt" gives "C:\Data\" and
-            // then "C:\Data". "C:\a.txt" gives "C:\", which is four characters or fewer, so its
-            // backslash is kept to match the drive node's Name.
-            if (folderPath.Contains(":"))
-            {
-                folderPath = folderPath.Remove(folderPath.LastIndexOf('\\') + 1);
-                if (folderPath.Length > 4)
-                {
-                    folderPath = folderPath.Remove(folderPath.LastIndexOf('\\'));
-                }
-            }
+            // The item's folder: "C:\Data\a.txt" gives "C:\Data", and "C:\a.txt" the drive "C:\",
+            // to match the drive node's Name.
+            string folderPath = file.DirectoryName;
             // Takes the first node with that Name, so the folder must already be loaded in the
             // tree. It is, because the list only shows files of a node that was expanded or
             // selected.
@@ -1622,15 +1609,7 @@ namespace FileTree
             int checkedChildren = 0;
             ListViewItem changedItem = listView_files.Items[e.Index];
             FileInfo file = (FileInfo)changedItem.Tag;
-            string folderPath = file.FullName;
-            if (folderPath.Contains(":"))
-            {
-                folderPath = folderPath.Remove(folderPath.LastIndexOf('\\') + 1);
-                if (folderPath.Length > 4)
-                {
-                    folderPath = folderPath.Remove(folderPath.LastIndexOf('\\'));
-                }
-            }
+            string folderPath = file.DirectoryName;
             ThreeStateTreeNode folderNode = (ThreeStateTreeNode)Ft_dirs.Nodes.Find(folderPath, true)[0];
 
             // Here the changed item is excluded, so the counts describe the list as it will be
