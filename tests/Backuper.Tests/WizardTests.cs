@@ -103,6 +103,17 @@ namespace Backuper.Tests
             return h.WaitForForm<TaskWizard>(10);
         }
 
+        /// <summary>The new-task wizard on its folder tree step (the custom preset).</summary>
+        public TaskWizard NewCustomWizard()
+        {
+            TaskWizard w = NewWizard();
+            Next(w);
+            h.UI(() => F<RadioButton>(w, "presetCustom").Checked = true);
+            Next(w);
+            Assert.Equal(2, Tab(w));
+            return w;
+        }
+
         public int Tab(TaskWizard w)
         {
             return h.UI(() => F<TabControl>(w, "tabControlEx1").SelectedIndex);
@@ -195,11 +206,7 @@ namespace Backuper.Tests
             string name = Unique("J8");
             try
             {
-                TaskWizard w = f.NewWizard();
-                f.Next(w);
-                h.UI(() => F<RadioButton>(w, "presetCustom").Checked = true);
-                f.Next(w);
-                Assert.Equal(2, f.Tab(w));
+                TaskWizard w = f.NewCustomWizard();
                 h.UI(() => F<FileTree.FileTree>(w, "filetree1").lista_Folderow = new Dictionary<string, bool> { { dir, true } });
                 f.Next(w);
                 f.WaitScan(w);
@@ -263,10 +270,7 @@ namespace Backuper.Tests
             EngineKit.Write(dir, "sub2/c.mp3", new byte[4000]);
             try
             {
-                TaskWizard w = f.NewWizard();
-                f.Next(w);
-                h.UI(() => F<RadioButton>(w, "presetCustom").Checked = true);
-                f.Next(w);
+                TaskWizard w = f.NewCustomWizard();
                 FileTree.FileTree ft = h.UI(() => F<FileTree.FileTree>(w, "filetree1"));
                 TreeView tree = F<TreeView>(ft, "Ft_dirs");
                 ListView list = F<ListView>(ft, "listView_files");
