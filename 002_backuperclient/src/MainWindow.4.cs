@@ -283,6 +283,7 @@ namespace backuper_client
             }
             else
             {
+                GUI_LOADMWMC_messages();
                 panel_inbox.SendToBack();
                 panel_inbox.Visible = false;
                 pictureBox2.Visible = true;
@@ -367,6 +368,7 @@ namespace backuper_client
             else
             {
                 MessageCenter_Fill();
+                GUI_LOADMWMC_messages();
             }
         }
 

@@ -268,8 +268,9 @@ namespace Backuper.Tests
             Func<bool> blinking = () => h.UI(() => Field<System.Timers.Timer>(h.Window, "MessageCenterTimer")?.Enabled == true);
             try
             {
-                h.Main.updateLimits();
                 h.UI(() => { Click(button); Click(close); });
+                Assert.False(blinking());
+                h.Main.updateLimits();
                 Assert.True(blinking());
 
                 h.UI(() =>
@@ -278,7 +279,7 @@ namespace Backuper.Tests
                     DataGridView grid = Field<DataGridView>(h.Window, "MessageCenter");
                     int row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[3].Value == subject).Index;
                     typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(4, row) });
-                    Click(close);
+                    Click(button);
                 });
                 Assert.False(blinking());
             }
