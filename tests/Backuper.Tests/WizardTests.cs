@@ -259,8 +259,8 @@ namespace Backuper.Tests
         // J8 custom selection on this platform: in the wizard's folder tree a folder under the
         // root "/" is opened and ticked as a user does, then one of its subfolders and, in the
         // file list, its own file unticked and ticked again; the selection holds real paths (the
-        // folder whole or partly, its parents partly, what stays ticked while it is partly), and
-        // the size step counts it all.
+        // folder whole or partly, its parents partly, what stays ticked while it is partly); then
+        // the folder is unticked and its subfolders ticked one by one, and the size step counts them.
         [Fact]
         public void CustomTree_FolderUnderTheRootTickedWithItsRealPath()
         {
@@ -317,9 +317,14 @@ namespace Backuper.Tests
                 Assert.Equal(new[] { Path.Combine(dir, "sub"), sub2 }, whole().OrderBy(d => d, StringComparer.Ordinal));
                 h.UI(() => list.Items[0].Checked = true);
                 Assert.Equal(new[] { dir }, whole());
+
+                tick(node, false);   // the folder open but not ticked: its subfolders ticked one after the other stay whole
+                tick(sub, true);
+                tick(h.UI(() => node.Nodes.Find(sub2, false).Single()), true);
+                Assert.Equal(new[] { Path.Combine(dir, "sub"), sub2 }, whole().OrderBy(d => d, StringComparer.Ordinal));
                 f.Next(w);
                 f.WaitScan(w);
-                Assert.Equal(7000, h.UI(() => F<TaskWizardHelper>(w, "twh").SizeOfAll));
+                Assert.Equal(6000, h.UI(() => F<TaskWizardHelper>(w, "twh").SizeOfAll));
             }
             finally
             {

@@ -1837,7 +1837,8 @@ namespace FileTree
 
             Ft_dirs.BeginUpdate();
             // The node is going from unchecked to checked: its entry is replaced by a true one and
-            // its ancestors are reconsidered. When unchecking, the entry is simply removed.
+            // its ancestors are reconsidered, which reads the node as still unchecked, so its entry
+            // is stored true again after. When unchecking, the entry is simply removed.
             if (!e.Node.Checked)
             {
                 try
@@ -1849,6 +1850,7 @@ namespace FileTree
                 }
                 FFlist.ListaFolderow_DodajFolder(Popraw_litery_dyskow(e.Node.FullPath), true);
                 Ft_dirs_SprawdzRodzica(e.Node);
+                FFlist.ListaFolderow_DodajFolder(Popraw_litery_dyskow(e.Node.FullPath), true);
                 return;
             }
             FFlist.ListaFolderow_KasujFolder(Popraw_litery_dyskow(e.Node.FullPath));
