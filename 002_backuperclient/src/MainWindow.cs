@@ -258,12 +258,12 @@ namespace backuper_client
         {
             try
             {
-                // The DLL name is relative and is resolved against the current working directory,
-                // not the executable's folder.
-                string argument = "/s \"ABEx.dll\"";
+                // The DLL is named by its full path in the program's folder, and regsvr32 by its
+                // path in the system folder, so neither is looked for in the working directory.
+                string argument = "/s \"" + System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ABEx.dll") + "\"";
 
                 Process pro = new Process();
-                pro.StartInfo.FileName = "regsvr32.exe";
+                pro.StartInfo.FileName = System.IO.Path.Combine(Environment.SystemDirectory, "regsvr32.exe");
                 pro.StartInfo.Arguments = argument;
                 pro.StartInfo.UseShellExecute = false;
                 pro.StartInfo.CreateNoWindow = true;

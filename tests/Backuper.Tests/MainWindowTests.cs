@@ -27,6 +27,31 @@ namespace Backuper.Tests
             this.h = h;
         }
 
+        // ---------- J1 start ----------
+
+        // The shell extension is registered from the program's own folder, not from the working
+        // directory; without regsvr32 (as here) the registration fails quietly.
+        [Fact]
+        public void Start_RegistersTheShellExtensionFromTheProgramFolder()
+        {
+            string bin = h.NewFolder("regsvr32"), work = h.NewFolder("cwd"), args = Path.Combine(bin, "args");
+            string script = Path.Combine(bin, "regsvr32.exe"), path = Environment.GetEnvironmentVariable("PATH"), cwd = Environment.CurrentDirectory;
+            File.WriteAllText(script, "#!/bin/sh\necho \"$@\" > '" + args + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+            File.WriteAllText(Path.Combine(work, "ABEx.dll"), "");
+            MethodInfo register = typeof(MainWindow).GetMethod("RegisterContextMenu", Any);
+            try
+            {
+                Environment.CurrentDirectory = work;
+                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                register.Invoke(h.Window, null);
+                Assert.Equal("/s " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ABEx.dll"), File.ReadAllText(args).Trim());
+                Environment.SetEnvironmentVariable("PATH", path);
+                register.Invoke(h.Window, null);
+            }
+            finally { Environment.SetEnvironmentVariable("PATH", path); Environment.CurrentDirectory = cwd; }
+        }
+
         // ---------- J2 task list ----------
 
         [Fact]
