@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
 using System.Drawing;
@@ -199,8 +200,9 @@ namespace backuper_client {
             progressUpdate(100, 0, 0, 0);
 
             try {
-                // Closes tray message panels that asked to close when the task ends.
-                foreach (Form f in Application.OpenForms) {
+                // Closes tray message panels that asked to close when the task ends (walking a
+                // copy of the list, since each Close takes the form out of it).
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) {
                     if (f.Name == "TrayMsgPanel" && ((TrayMsgPanel)f).CloseAfterTaskEnded) {
                         f.Close();
                     }

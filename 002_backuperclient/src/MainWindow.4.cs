@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
@@ -17,8 +18,8 @@ namespace backuper_client
         private void longSendigTaskNotifierMethod(double curreta, double averageSpeed)
         {
             // Closes any panel that is already open, so at most one panel is on screen after this
-            // call.
-            foreach (Form f in Application.OpenForms)
+            // call. A copy of the list is walked, since each Close takes the form out of it.
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (f.Name == "TrayMsgPanel")
                 {
@@ -97,7 +98,7 @@ namespace backuper_client
                             if (main.Paused && !main.UserPaused) main.unPause();
                             break;
                         case PowerBroadcastStatus.QuerySuspend:
-                            if (main.Paused && !main.UserPaused) main.unPause();
+                            if (!main.Paused) main.pause(Main.PauseReason.SystemStandby);
                             break;
                         default:
                             break;

@@ -346,6 +346,32 @@ namespace Backuper.Tests
             finally { Remove(t); }
         }
 
+        // ---------- J14 long-transfer notice ----------
+
+        // A second long-transfer notice replaces the panel that is still open.
+        [Fact]
+        public void LongTransfer_NoticeReplacesTheOpenPanel()
+        {
+            Task t = NewTask("J14long");
+            bool dontShow = Config.Cfg.Settings.DoNotShowTrayMsgPanel;
+            Config.Cfg.Settings.DoNotShowTrayMsgPanel = false;
+            Func<List<Form>> panels = () => h.UI(() => Application.OpenForms.Cast<Form>().Where(f => f.Name == "TrayMsgPanel").ToList());
+            try
+            {
+                h.Window.runningTask(t);
+                h.Window.longSendigTaskNotifier(2 * 3600, 100);
+                Form first = panels().Single();
+                h.Window.longSendigTaskNotifier(6 * 3600, 100);
+                Assert.NotSame(first, Assert.Single(panels()));
+            }
+            finally
+            {
+                panels().ForEach(f => h.UI(() => f.Close()));
+                Config.Cfg.Settings.DoNotShowTrayMsgPanel = dontShow;
+                h.Window.taskEnded(String.Empty, false);
+            }
+        }
+
         // ---------- J18 logs ----------
 
         [Fact]
