@@ -485,17 +485,20 @@ namespace backuper_client
 
 
         /// <summary>
-        /// Only a true argument configures the timer. False returns without touching it.
+        /// True starts the hover timer that shows the feedback popup; false stops it.
         /// </summary>
         private void FeedbackWindow_timer(bool stan)
         {
             if (!stan)
             {
+                czasomierz.Stop();
                 return;
             }
 
             czasomierz.Interval = 750;
+            czasomierz.Tick -= new EventHandler(czasomierz_tick);
             czasomierz.Tick += new EventHandler(czasomierz_tick);
+            czasomierz.Start();
         }
 
         private void iconUpdaterTick(object sender, EventArgs e)

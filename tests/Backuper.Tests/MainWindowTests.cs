@@ -422,6 +422,27 @@ namespace Backuper.Tests
             finally { t.deleteLog(); t.deleteShortLog(); Remove(t); }
         }
 
+        // ---------- J24 feedback ----------
+
+        // Resting the mouse on the feedback link of the active window opens the feedback popup
+        // (Xvfb has no window manager to activate the window, so the test raises Activated).
+        [Fact]
+        public void Feedback_HoverOnTheLinkOpensThePopup()
+        {
+            Control link = Field<Control>(h.Window, "linkLabel_feedback");
+            Form popup = Field<Form>(h.Window, "FeedbackForm");
+            try
+            {
+                h.UI(() =>
+                {
+                    typeof(Form).GetMethod("OnActivated", Any).Invoke(h.Window, new object[] { EventArgs.Empty });
+                    typeof(Control).GetMethod("OnMouseEnter", Any).Invoke(link, new object[] { EventArgs.Empty });
+                });
+                ClientHarness.WaitFor(() => h.UI(() => popup.Visible), 10);
+            }
+            finally { h.UI(() => popup.Hide()); }
+        }
+
         // ---------- helpers ----------
 
         private static string S(string key)
