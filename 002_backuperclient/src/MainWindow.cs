@@ -329,11 +329,10 @@ namespace backuper_client
             czasomierz = new Timer();
             FeedbackForm = new Feedback(false);
             FeedbackForm.Left = -1 + main.Window.Left + tableLayoutPanel4.Left + tableLayoutPanel4.Width - FeedbackForm.Width;
-            Convert.ToInt16(tableLayoutPanel4.Height -
+            FeedbackForm.Top = Convert.ToInt16(tableLayoutPanel4.Height -
                             tableLayoutPanel4.RowStyles[2].Height -
                             FeedbackForm.Height + 
                             main.Window.Top);
-            FeedbackForm.Top = 1;
             // Called here and again in Load; when start-minimized is set, the window is sent to
             // the tray through the closing handler.
             checkIfStartMinimized();
@@ -1018,8 +1017,8 @@ namespace backuper_client
         private void notifyIconRefresher()
         {
             // Runs on its own thread. It reassigns the tray icon to itself about once a second so
-            // the shell keeps showing it. The loop ends only when main.ApplicationIsClosing
-            // becomes true, and any exception just waits 500 ms and tries again.
+            // the shell keeps showing it. The loop ends when main.ApplicationIsClosing becomes
+            // true or this window is disposed, and any exception just waits 500 ms and tries again.
             int czas = 1000;
             do
             {
@@ -1038,7 +1037,7 @@ namespace backuper_client
                     Thread.Sleep(500);
                 }
             }
-            while (!main.ApplicationIsClosing);
+            while (!main.ApplicationIsClosing && !IsDisposed);
         }
 
 
