@@ -327,10 +327,12 @@ namespace backuper_client {
                 if (task.State != TaskState.Ready) { main.cancelTask(task); }
                 TaskWizard twiz = new TaskWizard(task, main);
                 twiz.ShowDialog(this);
+                twiz.Dispose();
                 
                 // The cursor is reset after the first wizard closes, even when more rows follow.
                 Cursor = Cursors.Arrow;
             }
+            Cursor = Cursors.Arrow;
         }
 
         public void ContextNewTask(List<String> paths) {
@@ -638,7 +640,7 @@ namespace backuper_client {
         private void pauzaToolStripMenuItem_Click(object sender, System.EventArgs e) {
             if (!this.main.ApplicationOnLine) return;
 
-            // Unlike btnPause_Click, resuming here leaves UserPaused as it is.
+            // Resuming here clears UserPaused too (main.unPause does it).
             if (main.Paused) { main.unPause(); pauzaToolStripMenuItem.Text = Config.Cfg.RM.GetString("MWbtnPause"); return; }
 
             PauseDialog pd = new PauseDialog(main);
