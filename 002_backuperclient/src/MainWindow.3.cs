@@ -679,6 +679,7 @@ namespace backuper_client
             {
                 DeleteForm delf = new DeleteForm(main, true); //weryfikacja okna ze względu na usunięcia plików
                 delf.ShowDialog();
+                delf.Dispose();
             }
             catch(OutOfMemoryException)
             {
@@ -686,8 +687,9 @@ namespace backuper_client
                 // the dialog is abandoned.
                 GC.Collect();                
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBoxShow(ex.Message, MessageBoxIcon.Error);
             }
         }
 
@@ -697,6 +699,7 @@ namespace backuper_client
             {
                 DeleteForm delf = new DeleteForm(main, false);
                 delf.ShowDialog();
+                delf.Dispose();
             }
             catch (OutOfMemoryException)
             {

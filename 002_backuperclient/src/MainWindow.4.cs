@@ -381,6 +381,7 @@ namespace backuper_client
                 MessageCenterTimer = new Timer();
                 MessageCenterTimer.AutoReset = true;
                 MessageCenterTimer.Interval = 700;
+                MessageCenterTimer.SynchronizingObject = this;
                 MessageCenterTimer.Elapsed += new System.Timers.ElapsedEventHandler(MessageCenterTimer_Elapsed);
             }
             if (enabled)
@@ -596,9 +597,10 @@ namespace backuper_client
             {
                 DeleteForm tmp = new DeleteForm(main, true);
                 tmp.ShowDialog();
+                tmp.Dispose();
             }
             catch (OutOfMemoryException) { GC.Collect(); }
-            catch (Exception) { }
+            catch (Exception ex) { MessageBoxShow(ex.Message, MessageBoxIcon.Error); }
         }
 
         private void usunPlikiToolStripMenuItem_Click(object sender, EventArgs e)
@@ -607,6 +609,7 @@ namespace backuper_client
             {
                 DeleteForm tmp = new DeleteForm(main, false);
                 tmp.ShowDialog();
+                tmp.Dispose();
             }
             catch (OutOfMemoryException) { GC.Collect(); }
             catch (Exception) { }
