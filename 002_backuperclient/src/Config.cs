@@ -13,7 +13,7 @@ namespace backuper_client
 {
     /// <summary>
     /// The program's configuration: one object, created on first use of <see cref="Cfg"/>.
-    /// Settings, tasks and the id counter / GUID persist with BinaryFormatter in AppDataDir;
+    /// Settings, tasks and the id counter / GUID / database key persist with BinaryFormatter in AppDataDir;
     /// the web pages come from the exe config (appSettings); the task databases are SQLite
     /// files in AppDataDir. The program runs with AppDataDir as its current directory.
     /// </summary>
@@ -69,13 +69,15 @@ namespace backuper_client
         }
 
         /// <summary>
-        /// NextID and GUID, persisted together.
+        /// NextID, GUID and the task databases' key, persisted together.
         /// </summary>
         [Serializable]
         private class State
         {
             public int NextID = 1;
             public string GUID;
+            [System.Runtime.Serialization.OptionalField]
+            public byte[] DBKey;
         }
 
         private readonly object saveLock = new object();
@@ -116,6 +118,12 @@ namespace backuper_client
             if (string.IsNullOrEmpty(state.GUID))
             {
                 state.GUID = Guid.NewGuid().ToString();
+                stateChanged = true;
+            }
+            if (state.DBKey == null)
+            {
+                state.DBKey = new byte[16];
+                new System.Security.Cryptography.RNGCryptoServiceProvider().GetBytes(state.DBKey);
                 stateChanged = true;
             }
             foreach (Task t in tasks)
@@ -276,6 +284,14 @@ namespace backuper_client
         public string GUID
         {
             get { return state.GUID; }
+        }
+
+        /// <summary>
+        /// The key of the task databases: random, generated on the first start and kept since.
+        /// </summary>
+        public byte[] DBKey
+        {
+            get { return state.DBKey; }
         }
 
         /// <summary>

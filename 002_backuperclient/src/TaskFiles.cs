@@ -330,6 +330,7 @@ namespace backuper_client
             }
             else
             {
+                rekey(dbFilePath);
                 return 1;
             }
         }
@@ -348,6 +349,7 @@ namespace backuper_client
             }
             else
             {
+                rekey(dbFilePath);
                 return 1;
             }
         }
@@ -367,8 +369,7 @@ namespace backuper_client
                 try
                 {
                     sqliteConnection.Open();
-                    byte[] password = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
-                    sqliteConnection.ChangePassword(password);
+                    sqliteConnection.ChangePassword(Config.Cfg.DBKey);
                     // path is the primary key, so each file has at most one row and the count in
                     // setFile is only ever 0 or 1.
                     SQLiteCommand sqlite_cmd = new SQLiteCommand("CREATE TABLE IF NOT EXISTS Files(path TEXT PRIMARY KEY UNIQUE,lastWriteTime INTEGER)", sqliteConnection);
@@ -397,8 +398,7 @@ namespace backuper_client
                 try
                 {
                     sqliteConnection.Open();
-                    byte[] password = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
-                    sqliteConnection.ChangePassword(password);
+                    sqliteConnection.ChangePassword(Config.Cfg.DBKey);
 
                     SQLiteCommand sqlite_cmd =
                         new SQLiteCommand("CREATE TABLE IF NOT EXISTS TaskFiles(path TEXT, task_id INTEGER, PRIMARY KEY(path,task_id))", sqliteConnection);
@@ -419,16 +419,42 @@ namespace backuper_client
         }
 
         /// <summary>
-        /// Every connection gets the same key before opening; SetPassword has to come before Open
-        /// to decrypt an existing file.
+        /// Every connection gets the same key (Config.Cfg.DBKey) before opening; SetPassword has
+        /// to come before Open to decrypt an existing file.
         /// </summary>
         private static SQLiteConnection createConnection(string dbFilePath)
         {
             string connection = string.Format("Data Source =" + dbFilePath + "; New=True;Version=3");
             SQLiteConnection sqliteConnection = new SQLiteConnection(connection);
-            byte[] password = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
-            sqliteConnection.SetPassword(password);
+            sqliteConnection.SetPassword(Config.Cfg.DBKey);
             return sqliteConnection;
+        }
+
+        /// <summary>
+        /// A database made before Config.Cfg.DBKey existed is keyed with the former built-in key;
+        /// it gets the database key here, so its rows stay readable.
+        /// </summary>
+        private static void rekey(string dbFilePath)
+        {
+            SQLiteConnection sqliteConnection = createConnection(dbFilePath);
+            try
+            {
+                sqliteConnection.Open();
+                using (SQLiteCommand check = new SQLiteCommand("SELECT count(*) FROM sqlite_master", sqliteConnection))
+                    check.ExecuteScalar();
+            }
+            catch (Exception)
+            {
+                sqliteConnection.Close();
+                sqliteConnection.SetPassword(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+                try
+                {
+                    sqliteConnection.Open();
+                    sqliteConnection.ChangePassword(Config.Cfg.DBKey);
+                }
+                catch (Exception) { }
+            }
+            sqliteConnection.Close();
         }
 
         /// <summary>

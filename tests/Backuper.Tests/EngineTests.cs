@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -352,6 +353,47 @@ namespace Backuper.Tests
             Assert.True(f.checkDir("docs"));
             Assert.False(f.checkDir("tmp"));
             Assert.Equal(FilterResult.None, new Filters(new[] { "*" }).checkFile("a.jpg"));
+        }
+
+        private static bool OpensWith(string db, byte[] key)
+        {
+            using (SQLiteConnection c = new SQLiteConnection("Data Source=" + db))
+            {
+                c.SetPassword(key);
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT count(*) FROM sqlite_master", c))
+                    try { c.Open(); cmd.ExecuteScalar(); return true; }
+                    catch (SQLiteException) { return false; }
+            }
+        }
+
+        // J14/J11 change databases: keyed per installation, not with the old built-in key (one
+        // keyed with that is re-keyed at start and keeps its rows).
+        [Fact]
+        public void ChangeDatabases_OwnKey()
+        {
+            string db = Config.Cfg.TaskDBPath, files = Config.Cfg.TaskFilesDBPath;
+            byte[] oldKey = { 1, 2, 3, 4, 5, 6, 7, 8 }, saved = File.ReadAllBytes(db);
+            Assert.False(OpensWith(db, oldKey));
+            Assert.False(OpensWith(files, oldKey));
+            DateTime time = new DateTime(2020, 5, 6, 7, 8, 9);
+            try
+            {
+                File.Delete(db);
+                using (SQLiteConnection c = new SQLiteConnection("Data Source=" + db))
+                {
+                    c.SetPassword(oldKey);
+                    c.Open();
+                    using (SQLiteCommand cmd = new SQLiteCommand("CREATE TABLE Files(path TEXT PRIMARY KEY UNIQUE,lastWriteTime INTEGER); INSERT INTO Files VALUES('x'," + time.ToBinary() + ")", c))
+                        cmd.ExecuteNonQuery();
+                }
+                Assert.Equal(1, TaskFiles.checkTaskDB(db));
+                Assert.False(OpensWith(db, oldKey));
+                Assert.Equal(time, TaskFiles.readFileLastWriteTime("x"));
+            }
+            finally
+            {
+                File.WriteAllBytes(db, saved);
+            }
         }
 
         // Limits rules: the limits line fills the fields, a short line changes only used/quota;
