@@ -26,10 +26,12 @@ namespace backuper_client
             {
                 sqliteConnection.Open();
 
-                SQLiteCommand commandRead = new SQLiteCommand("SELECT count(path) from Files WHERE path=@file_path", sqliteConnection);
-                SQLiteParameter readPath = new SQLiteParameter("@file_path", file_path);
-                commandRead.Parameters.Add(readPath);
-                dbFileCount = Convert.ToInt32(commandRead.ExecuteScalar());
+                using (SQLiteCommand commandRead = new SQLiteCommand("SELECT count(path) from Files WHERE path=@file_path", sqliteConnection))
+                {
+                    SQLiteParameter readPath = new SQLiteParameter("@file_path", file_path);
+                    commandRead.Parameters.Add(readPath);
+                    dbFileCount = Convert.ToInt32(commandRead.ExecuteScalar());
+                }
             }
             catch (Exception) { }   //najczesciej wynika z braku pliku - sprawdzamy to za pomoca funkcji checkTaskDB
 
@@ -39,13 +41,15 @@ namespace backuper_client
             {
                 try
                 {
-                    SQLiteCommand commandInsert =
-                    new SQLiteCommand("INSERT INTO FILES(path,lastWriteTime) VALUES(@file_name,@date)", sqliteConnection);
-                    SQLiteParameter pathInsert = new SQLiteParameter("@file_name", file_path);
-                    SQLiteParameter dateInsert = new SQLiteParameter("@date", lastWriteTime.ToBinary());
-                    commandInsert.Parameters.Add(pathInsert);
-                    commandInsert.Parameters.Add(dateInsert);
-                    commandInsert.ExecuteNonQuery();
+                    using (SQLiteCommand commandInsert =
+                    new SQLiteCommand("INSERT INTO FILES(path,lastWriteTime) VALUES(@file_name,@date)", sqliteConnection))
+                    {
+                        SQLiteParameter pathInsert = new SQLiteParameter("@file_name", file_path);
+                        SQLiteParameter dateInsert = new SQLiteParameter("@date", lastWriteTime.ToBinary());
+                        commandInsert.Parameters.Add(pathInsert);
+                        commandInsert.Parameters.Add(dateInsert);
+                        commandInsert.ExecuteNonQuery();
+                    }
                 }
                 catch (Exception) { }
             }
@@ -53,13 +57,15 @@ namespace backuper_client
             {
                 try
                 {
-                    SQLiteCommand commandUpdate =
-                    new SQLiteCommand("UPDATE FILES SET lastWriteTime = @date WHERE path = @file_name", sqliteConnection);
-                    SQLiteParameter pathUpdate = new SQLiteParameter("@file_name", file_path);
-                    SQLiteParameter dateUpdate = new SQLiteParameter("@date", lastWriteTime.ToBinary());
-                    commandUpdate.Parameters.Add(pathUpdate);
-                    commandUpdate.Parameters.Add(dateUpdate);
-                    commandUpdate.ExecuteNonQuery();
+                    using (SQLiteCommand commandUpdate =
+                    new SQLiteCommand("UPDATE FILES SET lastWriteTime = @date WHERE path = @file_name", sqliteConnection))
+                    {
+                        SQLiteParameter pathUpdate = new SQLiteParameter("@file_name", file_path);
+                        SQLiteParameter dateUpdate = new SQLiteParameter("@date", lastWriteTime.ToBinary());
+                        commandUpdate.Parameters.Add(pathUpdate);
+                        commandUpdate.Parameters.Add(dateUpdate);
+                        commandUpdate.ExecuteNonQuery();
+                    }
                 }
                 catch (Exception) { }
             }
@@ -151,6 +157,10 @@ namespace backuper_client
                     }
                     catch (Exception) { }
                 }
+                commandCount.Dispose();
+                commandInsert.Dispose();
+                commandUpdate.Dispose();
+                commandDelete.Dispose();
                 trns.Commit();
             }
             sqliteConnection.Close();
@@ -171,12 +181,14 @@ namespace backuper_client
             
             try
             {
-                SQLiteCommand insert = new SQLiteCommand("INSERT INTO TASKFILES(path,task_id) VALUES(@file_name,@id)", sqliteConnection);
-                SQLiteParameter param = new SQLiteParameter("@file_name", file_path);
-                SQLiteParameter idParam = new SQLiteParameter("@id", task_id);
-                insert.Parameters.Add(param);
-                insert.Parameters.Add(idParam);
-                insert.ExecuteNonQuery();
+                using (SQLiteCommand insert = new SQLiteCommand("INSERT INTO TASKFILES(path,task_id) VALUES(@file_name,@id)", sqliteConnection))
+                {
+                    SQLiteParameter param = new SQLiteParameter("@file_name", file_path);
+                    SQLiteParameter idParam = new SQLiteParameter("@id", task_id);
+                    insert.Parameters.Add(param);
+                    insert.Parameters.Add(idParam);
+                    insert.ExecuteNonQuery();
+                }
             }
             catch (Exception)
             {
@@ -210,6 +222,7 @@ namespace backuper_client
                     try{command.ExecuteNonQuery();}
                     catch{}
                 }
+                command.Dispose();
                 trns.Commit();
             }
             sqliteConnection.Close();
@@ -222,14 +235,17 @@ namespace backuper_client
             try
             {
                 sqliteConnection.Open();
-                SQLiteCommand deleteCmd = new SQLiteCommand("DELETE FROM TASKFILES WHERE path=@file_path AND task_id=@task_id", sqliteConnection);
-                SQLiteParameter pathParam = new SQLiteParameter("@file_path", file_path);
-                SQLiteParameter idParam = new SQLiteParameter("@task_id", task_id);
-                deleteCmd.Parameters.Add(pathParam);
-                deleteCmd.Parameters.Add(idParam);
-                deleteCmd.ExecuteNonQuery();
+                using (SQLiteCommand deleteCmd = new SQLiteCommand("DELETE FROM TASKFILES WHERE path=@file_path AND task_id=@task_id", sqliteConnection))
+                {
+                    SQLiteParameter pathParam = new SQLiteParameter("@file_path", file_path);
+                    SQLiteParameter idParam = new SQLiteParameter("@task_id", task_id);
+                    deleteCmd.Parameters.Add(pathParam);
+                    deleteCmd.Parameters.Add(idParam);
+                    deleteCmd.ExecuteNonQuery();
+                }
             }
             catch (Exception) {} 
+            sqliteConnection.Close();
         }
         /// <summary>
         /// Unlike the single-path delete, one failing row here aborts the loop and the transaction
@@ -244,20 +260,23 @@ namespace backuper_client
 
                 using (SQLiteTransaction trns = sqliteConnection.BeginTransaction())
                 {
-                    SQLiteCommand deleteCmd = new SQLiteCommand("DELETE FROM TASKFILES WHERE path=@path AND task_id=@task_id", sqliteConnection);
-                    SQLiteParameter pathParam = new SQLiteParameter("@path");
-                    SQLiteParameter idParam = new SQLiteParameter("@task_id",task_id);
-                    deleteCmd.Parameters.Add(pathParam);
-                    deleteCmd.Parameters.Add(idParam);
-                    foreach (var file in files)
+                    using (SQLiteCommand deleteCmd = new SQLiteCommand("DELETE FROM TASKFILES WHERE path=@path AND task_id=@task_id", sqliteConnection))
                     {
-                        pathParam.Value = file;
-                        deleteCmd.ExecuteNonQuery();
+                        SQLiteParameter pathParam = new SQLiteParameter("@path");
+                        SQLiteParameter idParam = new SQLiteParameter("@task_id",task_id);
+                        deleteCmd.Parameters.Add(pathParam);
+                        deleteCmd.Parameters.Add(idParam);
+                        foreach (var file in files)
+                        {
+                            pathParam.Value = file;
+                            deleteCmd.ExecuteNonQuery();
+                        }
                     }
                     trns.Commit();
                 }
             }
             catch (Exception) { }
+            sqliteConnection.Close();
         }
         /// <summary>
         /// Returns an empty list when the database cannot be opened or the task has no files.
@@ -269,21 +288,25 @@ namespace backuper_client
             try
             {
                 sqliteConnection.Open();
-                SQLiteCommand readCmd = new SQLiteCommand("SELECT path FROM TASKFILES WHERE task_id=@task_id", sqliteConnection);
-                SQLiteParameter taskParam = new SQLiteParameter("@task_id", task_id);
-                readCmd.Parameters.Add(taskParam);
-                SQLiteDataReader sqliteDataReader = readCmd.ExecuteReader();
-
-                while (sqliteDataReader.Read())
+                using (SQLiteCommand readCmd = new SQLiteCommand("SELECT path FROM TASKFILES WHERE task_id=@task_id", sqliteConnection))
                 {
-                    try
+                    SQLiteParameter taskParam = new SQLiteParameter("@task_id", task_id);
+                    readCmd.Parameters.Add(taskParam);
+                    using (SQLiteDataReader sqliteDataReader = readCmd.ExecuteReader())
                     {
-                        files_list.Add(sqliteDataReader[0].ToString());
+                        while (sqliteDataReader.Read())
+                        {
+                            try
+                            {
+                                files_list.Add(sqliteDataReader[0].ToString());
+                            }
+                            catch { }
+                        }
                     }
-                    catch { }
                 }
             }
             catch (Exception) { } //najczesciej wynika z braku pliku - sprawdzamy to za pomoca funkcji checkTaskDB
+            sqliteConnection.Close();
             return files_list;
         }
 
@@ -298,16 +321,19 @@ namespace backuper_client
             try
             {
                 sqliteConnection.Open();
-                SQLiteCommand readCmd = new SQLiteCommand("SELECT lastWriteTime from Files WHERE path=@file_path", sqliteConnection);
-                SQLiteParameter readParam = new SQLiteParameter("@file_path", file_path);
-                readCmd.Parameters.Add(readParam);
-                try
+                using (SQLiteCommand readCmd = new SQLiteCommand("SELECT lastWriteTime from Files WHERE path=@file_path", sqliteConnection))
                 {
-                    last_write = DateTime.FromBinary((long)readCmd.ExecuteScalar());
+                    SQLiteParameter readParam = new SQLiteParameter("@file_path", file_path);
+                    readCmd.Parameters.Add(readParam);
+                    try
+                    {
+                        last_write = DateTime.FromBinary((long)readCmd.ExecuteScalar());
+                    }
+                    catch (Exception) { } //nie istnieje
                 }
-                catch (Exception) { } //nie istnieje
             }
             catch (Exception) { } //najczesciej wynika z braku pliku - sprawdzamy to za pomoca funkcji checkTaskDB
+            sqliteConnection.Close();
             return last_write;
         }
 
@@ -465,55 +491,60 @@ namespace backuper_client
         public static void synchronize(Dictionary<string,DateTime> files_on_server)
         {
             SQLiteConnection sqliteConnection = createConnection(Config.Cfg.TaskDBPath);
-            sqliteConnection.Open();
-            using (SQLiteTransaction trns = sqliteConnection.BeginTransaction())
-            {
-                //czyszczenie bazy danych
-                try
-                {
-                    // A failed clear is only shown in debug mode; the inserts still run and can
-                    // then hit the primary key on leftover rows.
-                    SQLiteCommand del_cmd = new SQLiteCommand("DELETE FROM FILES", sqliteConnection);
-                    del_cmd.ExecuteNonQuery();
-                }
-                catch(Exception e)
-                {
-                        if (Config.Cfg.Debug)
-                        {
-                            MessageBox.Show(e.ToString());
-                        }
-                }
-                
-                using (SQLiteCommand synchronize_cmd = new SQLiteCommand(sqliteConnection))
-                {
-                    SQLiteParameter pathParam = new SQLiteParameter("@path");
-                    SQLiteParameter dateParam = new SQLiteParameter("@date");
-
-                    synchronize_cmd.CommandText = "INSERT INTO FILES(path,lastWriteTime) VALUES(@path,@date)";
-                    synchronize_cmd.Parameters.Add(pathParam);
-                    synchronize_cmd.Parameters.Add(dateParam);
-                    
-                    foreach (KeyValuePair<string, DateTime> pair in files_on_server)
-                    {
-                        pathParam.Value = pair.Key;
-                        dateParam.Value = pair.Value.ToBinary();
-                        synchronize_cmd.ExecuteNonQuery();
-                    }
-
-                }
-                trns.Commit();
-            }
-            //zoptymalizowanie miejsca zajmowanego przez bazę danych
             try
             {
-                // VACUUM runs after the transaction is closed because SQLite does not allow it
-                // inside one.
-                SQLiteCommand vacuum = new SQLiteCommand("VACUUM  FILES", sqliteConnection);
-                vacuum.ExecuteNonQuery();
-            }
-            catch(Exception){}
+                sqliteConnection.Open();
+                using (SQLiteTransaction trns = sqliteConnection.BeginTransaction())
+                {
+                    //czyszczenie bazy danych
+                    try
+                    {
+                        // A failed clear is only shown in debug mode; the inserts still run and can
+                        // then hit the primary key on leftover rows.
+                        using (SQLiteCommand del_cmd = new SQLiteCommand("DELETE FROM FILES", sqliteConnection))
+                            del_cmd.ExecuteNonQuery();
+                    }
+                    catch(Exception e)
+                    {
+                            if (Config.Cfg.Debug)
+                            {
+                                MessageBox.Show(e.ToString());
+                            }
+                    }
+                
+                    using (SQLiteCommand synchronize_cmd = new SQLiteCommand(sqliteConnection))
+                    {
+                        SQLiteParameter pathParam = new SQLiteParameter("@path");
+                        SQLiteParameter dateParam = new SQLiteParameter("@date");
 
-            sqliteConnection.Close();
+                        synchronize_cmd.CommandText = "INSERT INTO FILES(path,lastWriteTime) VALUES(@path,@date)";
+                        synchronize_cmd.Parameters.Add(pathParam);
+                        synchronize_cmd.Parameters.Add(dateParam);
+                    
+                        foreach (KeyValuePair<string, DateTime> pair in files_on_server)
+                        {
+                            pathParam.Value = pair.Key;
+                            dateParam.Value = pair.Value.ToBinary();
+                            synchronize_cmd.ExecuteNonQuery();
+                        }
+
+                    }
+                    trns.Commit();
+                }
+                //zoptymalizowanie miejsca zajmowanego przez bazę danych
+                try
+                {
+                    // VACUUM runs after the transaction is closed because SQLite does not allow it
+                    // inside one.
+                    using (SQLiteCommand vacuum = new SQLiteCommand("VACUUM", sqliteConnection))
+                        vacuum.ExecuteNonQuery();
+                }
+                catch(Exception){}
+            }
+            finally
+            {
+                sqliteConnection.Close();
+            }
         }
 
 

@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using backuper_client;
@@ -355,6 +356,16 @@ namespace Backuper.Tests
             Assert.Equal(FilterResult.None, new Filters(new[] { "*" }).checkFile("a.jpg"));
         }
 
+        [DllImport("libc")]
+        private static extern int readlink(string path, byte[] buf, int size);
+
+        /// <summary>How many of this process's file handles are open on the file.</summary>
+        private static int OpenHandles(string file)
+        {
+            byte[] b = new byte[4096];
+            return Directory.GetFileSystemEntries("/proc/self/fd").Count(fd => { int n = readlink(fd, b, b.Length); return n > 0 && System.Text.Encoding.UTF8.GetString(b, 0, n) == file; });
+        }
+
         private static bool OpensWith(string db, byte[] key)
         {
             using (SQLiteConnection c = new SQLiteConnection("Data Source=" + db))
@@ -367,9 +378,9 @@ namespace Backuper.Tests
         }
 
         // J14/J11 change databases: keyed per installation, not with the old built-in key (one
-        // keyed with that is re-keyed at start and keeps its rows).
+        // keyed with that is re-keyed at start and keeps its rows); each call closes its file.
         [Fact]
-        public void ChangeDatabases_OwnKey()
+        public void ChangeDatabases_OwnKey_ClosedAfterEachCall()
         {
             string db = Config.Cfg.TaskDBPath, files = Config.Cfg.TaskFilesDBPath;
             byte[] oldKey = { 1, 2, 3, 4, 5, 6, 7, 8 }, saved = File.ReadAllBytes(db);
@@ -389,6 +400,15 @@ namespace Backuper.Tests
                 Assert.Equal(1, TaskFiles.checkTaskDB(db));
                 Assert.False(OpensWith(db, oldKey));
                 Assert.Equal(time, TaskFiles.readFileLastWriteTime("x"));
+
+                int before = OpenHandles(files);
+                TaskFiles.setFile(new List<string> { "y", "z" }, 999);
+                Assert.Equal(new[] { "y", "z" }, TaskFiles.getFilesFromTask(999).OrderBy(p => p));
+                TaskFiles.deleteFileFromTask("y", 999);
+                TaskFiles.deleteFilesFromTask(new List<string> { "z" }, 999);
+                Assert.Empty(TaskFiles.getFilesFromTask(999));
+                Assert.Equal(0, OpenHandles(db));
+                Assert.Equal(before, OpenHandles(files));
             }
             finally
             {
