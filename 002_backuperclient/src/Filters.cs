@@ -71,6 +71,9 @@ namespace backuper_client
                     filterStr[i] = filterStr[i].Replace("^", @"\^");
                     filterStr[i] = filterStr[i].Replace("$", @"\$");
                     filterStr[i] = filterStr[i].Replace("#", @"\#");
+                    filterStr[i] = filterStr[i].Replace("+", @"\+");
+                    filterStr[i] = filterStr[i].Replace("?", @"\?");
+                    filterStr[i] = filterStr[i].Replace("|", @"\|");
 
                     // The comma separates patterns, so a comma can never be part of a single
                     // pattern.

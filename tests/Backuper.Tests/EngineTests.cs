@@ -354,6 +354,11 @@ namespace Backuper.Tests
             Assert.True(f.checkDir("docs"));
             Assert.False(f.checkDir("tmp"));
             Assert.Equal(FilterResult.None, new Filters(new[] { "*" }).checkFile("a.jpg"));
+            Filters g = new Filters(new[] { "c++.txt, what?.txt, a|b.txt", "", "", "", "" });
+            Assert.Equal(FilterResult.Include, g.checkFile("c++.txt"));
+            Assert.Equal(FilterResult.Include, g.checkFile("what?.txt"));
+            Assert.Equal(FilterResult.None, g.checkFile("wha.txt"));
+            Assert.Equal(FilterResult.Include, g.checkFile("a|b.txt"));
         }
 
         [DllImport("libc")]
