@@ -35,6 +35,9 @@ namespace backuper_client
 
                catch
                {
+                   // A wrong key or IV or a damaged file: the caller must not take the partial
+                   // stream for the file.
+                   throw;
                }
             }
           }

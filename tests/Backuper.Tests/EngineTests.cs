@@ -666,7 +666,7 @@ namespace Backuper.Tests
         }
 
         // J26: restoring the newest version flat into a folder and to its own place gives the
-        // bytes back; an older version gives the older content.
+        // bytes back; an older version gives the older content; a wrong key restores nothing.
         [Fact]
         public void RecoverFiles_FlatOriginalAndOlderVersion()
         {
@@ -681,6 +681,23 @@ namespace Backuper.Tests
                 k.Recover(new RecoverFileInfo(d, d.Versions[0]), RecoveryType.Flat, older, Path.Combine(older, "doc.txt"), v1);
                 File.Delete(file);
                 k.Recover(new RecoverFileInfo(d), RecoveryType.Original, null, file, v2);
+
+                // A wrong key writes nothing (no garbled or empty file).
+                string wrong = h.NewFolder("wrongkey");
+                byte[] key = Config.Cfg.Settings.CipherKey;
+                Config.Cfg.Settings.CipherKey = System.Text.Encoding.ASCII.GetBytes("fedcba9876543210");
+                try
+                {
+                    RecoverFileInfo newest = new RecoverFileInfo(d);
+                    h.Main.recoverFiles(new Dictionary<int, RecoverFileInfo> { { newest.FileID, newest } }, RecoveryType.Flat, wrong);
+                    FieldInfo current = typeof(FileRecovery).GetField("current", BindingFlags.NonPublic | BindingFlags.Instance);
+                    ClientHarness.WaitFor(() => current.GetValue(FileRecovery.Instance) == null, 20);
+                }
+                finally
+                {
+                    Config.Cfg.Settings.CipherKey = key;
+                }
+                Assert.False(File.Exists(Path.Combine(wrong, "doc.txt")));
             }
             finally
             {
