@@ -12,8 +12,6 @@ namespace backuper_client
         public SMessageCenter()
         {
             inbox = new List<SMessage>();
-            inbox.Add(new SMessage(SMessage.SMessageType.MTprivate, DateTime.Now, "testowa", "ta wiadomosc nie zostala pobrana z serwera - byla tu zawsze :) ", "http://messages.example"));
-            inbox.Add(new SMessage(SMessage.SMessageType.MTprivate, DateTime.Now.AddDays(1), "cat", "The cat (Felis catus), also known as the domestic cat or house cat to distinguish it from other felines, is a small predatory carnivorous species of ...", "http://en.wikipedia.org/wiki/Cat"));
         }
 
         public void newPrivateMessage(object main, DateTime dt, string sub, string txt, string link)

@@ -244,6 +244,8 @@ namespace Backuper.Tests
                 Assert.True(h.UI(() => Field<Panel>(h.Window, "panel_inbox").Visible));
                 DataGridViewRow row = h.UI(() => Field<DataGridView>(h.Window, "MessageCenter").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[3].Value == priv));
                 Assert.True(h.UI(() => row.Cells[3].Style.Font.Bold));
+                string[] sent = File.ReadAllLines(Path.Combine(h.ServiceData, "messages.txt")).Where(l => l.Contains("\t")).Select(l => l.Split('\t')[1]).ToArray();
+                Assert.All(h.UI(() => Field<DataGridView>(h.Window, "MessageCenter").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[3].Value).ToList()), s => Assert.Contains(s, sent));
                 h.UI(() => Click(Field<PictureBox>(h.Window, "pictureBox9")));
                 Assert.False(h.UI(() => Field<Panel>(h.Window, "panel_inbox").Visible));
             }
