@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Security.Principal;
 
@@ -28,8 +30,9 @@ namespace backuper_client
 
         public static string getWindowsCurrentUserGroups()
         {
-            // Groups.ToString() gives the collection's type name, not the group names.
-            return Convert.ToString(WindowsIdentity.GetCurrent().Groups.ToString());
+            // The SID strings of the user's groups, comma separated (as getWindowsCurrentUserID
+            // gives the user's own SID).
+            return String.Join(",", WindowsIdentity.GetCurrent().Groups.Select(g => g.Value));
         }
 
         public static string getOsName()
@@ -50,9 +53,9 @@ namespace backuper_client
 
         public static string getOSupTime()
         {
-            // Environment.TickCount is milliseconds since boot; it is an int, so it wraps to
-            // negative after about 24.9 days.
-            return Environment.TickCount.ToString();
+            // Milliseconds since boot. Environment.TickCount would wrap to negative after about
+            // 24.9 days; the Stopwatch counter (also counted from boot) does not.
+            return (Stopwatch.GetTimestamp() / (Stopwatch.Frequency / 1000)).ToString();
         }
     }
 }
