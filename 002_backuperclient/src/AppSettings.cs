@@ -74,7 +74,8 @@ namespace backuper_client
                 // The registry key or value may be absent, making OpenSubKey or GetValue yield
                 // null and the chained call throw; the catch then falls back to the configured
                 // GUID so the token still expands.
-                path = path.Replace("*identity*", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Identities\\" + Registry.CurrentUser.OpenSubKey("Identities").GetValue("Default User ID").ToString());
+                using (RegistryKey identities = Registry.CurrentUser.OpenSubKey("Identities"))
+                    path = path.Replace("*identity*", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Identities\\" + identities.GetValue("Default User ID").ToString());
             } catch {
                 path = path.Replace("*identity*", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Identities\\" + Config.Cfg.GUID);
             }

@@ -136,7 +136,7 @@ public void writeConnLost()
 			{
 				double kbs = (uppedBytes * 1000/ runTime);
 				kbs = kbs / 1024;
-				sb.Append("\n"+String.Format(Config.Cfg.RM.GetString("LogTaskStats"),ts.Minutes,ts.Seconds,kbs.ToString("#0.00")));				
+				sb.Append("\n"+String.Format(Config.Cfg.RM.GetString("LogTaskStats"),(int)ts.TotalMinutes,ts.Seconds,kbs.ToString("#0.00")));				
 			}
 			sb.Append("\n"+Config.Cfg.RM.GetString("LogFilesNoUpdate"));
 			sb.Append(" ");

@@ -330,16 +330,17 @@ namespace backuper_client
 		{
 			try
 			{
-				RegistryKey regKey = Registry.CurrentUser.CreateSubKey(Config.AppRegKey);
-				//must be saved as string
-				regKey.SetValue("UseProxy", useProxy.ToString());
-				if (proxySettings != null)
+				using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey(Config.AppRegKey))
 				{
-					regKey.SetValue("ProxyUrl", proxySettings.Address.ToString());
-					regKey.SetValue("ProxyPort", proxySettings.Port.ToString());
+					//must be saved as string
+					regKey.SetValue("UseProxy", useProxy.ToString());
+					if (proxySettings != null)
+					{
+						regKey.SetValue("ProxyUrl", proxySettings.Address.ToString());
+						regKey.SetValue("ProxyPort", proxySettings.Port.ToString());
+					}
+					regKey.Flush();
 				}
-				Registry.CurrentUser.Flush();
-				Registry.CurrentUser.Close();
 			}
 			catch
 			{
