@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using backuper_client;
@@ -352,6 +354,71 @@ namespace Backuper.Tests
             Assert.True(f.checkDir("docs"));
             Assert.False(f.checkDir("tmp"));
             Assert.Equal(FilterResult.None, new Filters(new[] { "*" }).checkFile("a.jpg"));
+            Filters g = new Filters(new[] { "c++.txt, what?.txt, a|b.txt", "", "", "", "" });
+            Assert.Equal(FilterResult.Include, g.checkFile("c++.txt"));
+            Assert.Equal(FilterResult.Include, g.checkFile("what?.txt"));
+            Assert.Equal(FilterResult.None, g.checkFile("wha.txt"));
+            Assert.Equal(FilterResult.Include, g.checkFile("a|b.txt"));
+        }
+
+        [DllImport("libc")]
+        private static extern int readlink(string path, byte[] buf, int size);
+
+        /// <summary>How many of this process's file handles are open on the file.</summary>
+        private static int OpenHandles(string file)
+        {
+            byte[] b = new byte[4096];
+            return Directory.GetFileSystemEntries("/proc/self/fd").Count(fd => { int n = readlink(fd, b, b.Length); return n > 0 && System.Text.Encoding.UTF8.GetString(b, 0, n) == file; });
+        }
+
+        private static bool OpensWith(string db, byte[] key)
+        {
+            using (SQLiteConnection c = new SQLiteConnection("Data Source=" + db))
+            {
+                c.SetPassword(key);
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT count(*) FROM sqlite_master", c))
+                    try { c.Open(); cmd.ExecuteScalar(); return true; }
+                    catch (SQLiteException) { return false; }
+            }
+        }
+
+        // J14/J11 change databases: keyed per installation, not with the old built-in key (one
+        // keyed with that is re-keyed at start and keeps its rows); each call closes its file.
+        [Fact]
+        public void ChangeDatabases_OwnKey_ClosedAfterEachCall()
+        {
+            string db = Config.Cfg.TaskDBPath, files = Config.Cfg.TaskFilesDBPath;
+            byte[] oldKey = { 1, 2, 3, 4, 5, 6, 7, 8 }, saved = File.ReadAllBytes(db);
+            Assert.False(OpensWith(db, oldKey));
+            Assert.False(OpensWith(files, oldKey));
+            DateTime time = new DateTime(2020, 5, 6, 7, 8, 9);
+            try
+            {
+                File.Delete(db);
+                using (SQLiteConnection c = new SQLiteConnection("Data Source=" + db))
+                {
+                    c.SetPassword(oldKey);
+                    c.Open();
+                    using (SQLiteCommand cmd = new SQLiteCommand("CREATE TABLE Files(path TEXT PRIMARY KEY UNIQUE,lastWriteTime INTEGER); INSERT INTO Files VALUES('x'," + time.ToBinary() + ")", c))
+                        cmd.ExecuteNonQuery();
+                }
+                Assert.Equal(1, TaskFiles.checkTaskDB(db));
+                Assert.False(OpensWith(db, oldKey));
+                Assert.Equal(time, TaskFiles.readFileLastWriteTime("x"));
+
+                int before = OpenHandles(files);
+                TaskFiles.setFile(new List<string> { "y", "z" }, 999);
+                Assert.Equal(new[] { "y", "z" }, TaskFiles.getFilesFromTask(999).OrderBy(p => p));
+                TaskFiles.deleteFileFromTask("y", 999);
+                TaskFiles.deleteFilesFromTask(new List<string> { "z" }, 999);
+                Assert.Empty(TaskFiles.getFilesFromTask(999));
+                Assert.Equal(0, OpenHandles(db));
+                Assert.Equal(before, OpenHandles(files));
+            }
+            finally
+            {
+                File.WriteAllBytes(db, saved);
+            }
         }
 
         // Limits rules: the limits line fills the fields, a short line changes only used/quota;
@@ -599,7 +666,7 @@ namespace Backuper.Tests
         }
 
         // J26: restoring the newest version flat into a folder and to its own place gives the
-        // bytes back; an older version gives the older content.
+        // bytes back; an older version gives the older content; a wrong key restores nothing.
         [Fact]
         public void RecoverFiles_FlatOriginalAndOlderVersion()
         {
@@ -614,6 +681,23 @@ namespace Backuper.Tests
                 k.Recover(new RecoverFileInfo(d, d.Versions[0]), RecoveryType.Flat, older, Path.Combine(older, "doc.txt"), v1);
                 File.Delete(file);
                 k.Recover(new RecoverFileInfo(d), RecoveryType.Original, null, file, v2);
+
+                // A wrong key writes nothing (no garbled or empty file).
+                string wrong = h.NewFolder("wrongkey");
+                byte[] key = Config.Cfg.Settings.CipherKey;
+                Config.Cfg.Settings.CipherKey = System.Text.Encoding.ASCII.GetBytes("fedcba9876543210");
+                try
+                {
+                    RecoverFileInfo newest = new RecoverFileInfo(d);
+                    h.Main.recoverFiles(new Dictionary<int, RecoverFileInfo> { { newest.FileID, newest } }, RecoveryType.Flat, wrong);
+                    FieldInfo current = typeof(FileRecovery).GetField("current", BindingFlags.NonPublic | BindingFlags.Instance);
+                    ClientHarness.WaitFor(() => current.GetValue(FileRecovery.Instance) == null, 20);
+                }
+                finally
+                {
+                    Config.Cfg.Settings.CipherKey = key;
+                }
+                Assert.False(File.Exists(Path.Combine(wrong, "doc.txt")));
             }
             finally
             {
