@@ -815,13 +815,13 @@ namespace backuper_client
 
         private void btnKat_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
-            if (folderBrowserDialog1.SelectedPath != "" && new DirectoryInfo(folderBrowserDialog1.SelectedPath).Exists)
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK && folderBrowserDialog1.SelectedPath != "" && new DirectoryInfo(folderBrowserDialog1.SelectedPath).Exists)
             {
+                // A folder picked again takes the new answer.
                 if (MessageBox.Show(Config.Cfg.RM.GetString("WIZSubCatPromptText"), Config.Cfg.RM.GetString("WIZSUbCatPromptTitle"), MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    dirs.Add(folderBrowserDialog1.SelectedPath, true);
+                    dirs[folderBrowserDialog1.SelectedPath] = true;
                 else
-                    dirs.Add(folderBrowserDialog1.SelectedPath, false);
+                    dirs[folderBrowserDialog1.SelectedPath] = false;
                 updateSourceList();
             }
         }

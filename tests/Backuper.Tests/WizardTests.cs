@@ -256,6 +256,35 @@ namespace Backuper.Tests
             }
         }
 
+        // J8 folder button: the folder dialog picks a folder already in the list, then is
+        // cancelled; the list keeps the folder once and the wizard stays open.
+        [Fact]
+        public void FolderButton_SameFolderAgainThenCancelled_ListedOnce()
+        {
+            string dir = h.NewFolder("wiz-kat");
+            try
+            {
+                TaskWizard w = f.NewWizard();
+                MethodInfo kat = typeof(TaskWizard).GetMethod("btnKat_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+                h.UI(() => F<FolderBrowserDialog>(w, "folderBrowserDialog1").SelectedPath = dir);
+                foreach (bool ok in new[] { true, true, false })
+                {
+                    Func<bool> done = f.Post(() => kat.Invoke(w, new object[] { null, EventArgs.Empty }));
+                    Form dialog = null;
+                    ClientHarness.WaitFor(() => (dialog = h.UI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d.GetType().Name == "DialogForm" && d.Visible))) != null, 10);
+                    h.UI(() => ((Button)(ok ? dialog.AcceptButton : dialog.CancelButton)).PerformClick());
+                    if (ok) f.TakeMessageBox();   // the subfolders question, not answered yes
+                    ClientHarness.WaitFor(done, 10);
+                }
+                Assert.Equal(new Dictionary<string, bool> { { dir, false } }, h.UI(() => F<Dictionary<string, bool>>(w, "dirs")));
+                Assert.True(h.UI(() => w.Visible));
+            }
+            finally
+            {
+                f.CloseLeftovers();
+            }
+        }
+
         // J8 custom selection on this platform: in the wizard's folder tree a folder under the
         // root "/" is opened and ticked as a user does, then one of its subfolders and, in the
         // file list, its own file unticked and ticked again; the selection holds real paths (the
