@@ -364,11 +364,11 @@ namespace backuper_client
                                 }
                                 catch { }
                             }
-                            // The app path itself is taken with subfolders. If it was already
-                            // added as a parent, the catch keeps that earlier value.
+                            // The app path itself is taken with subfolders, also when it was
+                            // already added as another app's parent.
                             try
                             {
-                                dirs.Add(path, true);
+                                dirs[path] = true;
                             }
                             catch { }
                         }
