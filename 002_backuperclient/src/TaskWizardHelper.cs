@@ -854,6 +854,12 @@ namespace backuper_client
                 // Folder excludes use the raw slot 3 text, not the regexes: "*tmp*" becomes
                 // "\tmp\", matched as a whole segment within the path.
                 tempFileName = tempFileName.Replace(Path.DirectorySeparatorChar, '\\');   // "\name\" segments on every platform
+                // A path cut relative to the preset root gets a leading backslash, so its first
+                // segment can match too.
+                if (!tempFileName.StartsWith(@"\"))
+                {
+                    tempFileName = @"\" + tempFileName;
+                }
                 String[] dirsToExclude = customFiltersTable[3].Split(',');
                 foreach (String dir in dirsToExclude)
                 {

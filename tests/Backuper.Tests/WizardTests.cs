@@ -474,16 +474,21 @@ namespace Backuper.Tests
 
         // J8 rule (the size step with a custom filter): the wizard lists and counts what the task
         // will back up — a category, a custom include, a file exclude and a folder exclude (at
-        // any depth) as the backup scan applies them.
-        [Fact]
-        public void SizeScan_CustomFilterKeepsWhatTheBackupKeeps()
+        // any depth, also right under the Desktop of a Desktop task) as the backup scan applies them.
+        [Theory]
+        [InlineData(TaskPreset.Custom)]
+        [InlineData(TaskPreset.Desktop)]
+        public void SizeScan_CustomFilterKeepsWhatTheBackupKeeps(TaskPreset preset)
         {
-            string dir = h.NewFolder("scan-custom");
+            string dir = h.NewFolder("scan-custom"), desktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
             foreach (string n in new[] { "a.doc", "secret.doc", "b.xyz", "c.mp3", "cache/d.doc", "sub/e.doc", "sub/cache/f.doc" })
                 EngineKit.Write(dir, n, new byte[100]);
             string[] filters = { "*.xyz", "*", "secret*", "cache", "" };
+            if (preset == TaskPreset.Desktop)
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", dir);   // Mono's Desktop folder
             TaskWizardHelper twh = new TaskWizardHelper(new Dictionary<string, bool> { { dir, true } }, new List<string>(),
-                new List<TaskWizardHelper.FileCategory> { TaskWizardHelper.FileCategory.Dokumenty }, filters, TaskPreset.Custom);
+                new List<TaskWizardHelper.FileCategory> { TaskWizardHelper.FileCategory.Dokumenty }, filters, preset);
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
             Task t = new Task("scan", Int32.MaxValue, default(DateTime));
             t.addDirectory(dir, true);
             t.setPresetFilters(new List<PresetFilter> { PresetFilter.Dokumenty });
