@@ -275,6 +275,7 @@ namespace backuper_client
 
             if (this.taskCountAborted) return true;
 
+            nTask.Name = textBox_taskName.Text;   // the name filled in above
             fTaskName.Text = nTask.Name;
             fFileInfo_files_count.Text = String.Format(Config.Cfg.RM.GetString("WIZFileInfo_count"), OstatecznaListaPlikow.Count);
             fFileInfo_files_MB.Text = String.Format(Config.Cfg.RM.GetString("WIZFileInfo_mb"), SizeConverter.bytesToString(size_custom_selection));

@@ -194,9 +194,9 @@ namespace Backuper.Tests
         }
 
         // J8: btnNewTask → custom preset over a folder → the scan sizes each category → a custom
-        // filter → hourly, no notice of unsent files → the folder's name is proposed; an empty and
-        // a duplicate name are refused → Finish adds the task with the folder, filter, interval and
-        // notice setting, and its own scan keeps what the wizard counted.
+        // filter → hourly, no notice of unsent files → the folder's name is proposed and shown in
+        // the summary; an empty and a duplicate name are refused → Finish adds the task with the
+        // folder, filter, interval and notice setting, and its own scan keeps what the wizard counted.
         [Fact]
         public void NewTask_CustomFolderFilterAndSchedule_FinishAddsIt()
         {
@@ -226,7 +226,7 @@ namespace Backuper.Tests
                 h.UI(() => { F<Button>(w, "button_time_zmien").PerformClick(); F<RadioButton>(w, "timeHourly").Checked = true; F<CheckBox>(w, "checkBox_notification").Checked = false; });
                 f.Next(w);
                 TextBox nameBox = h.UI(() => F<TextBox>(w, "textBox_taskName"));
-                Assert.Equal(Path.GetFileName(dir), h.UI(() => nameBox.Text));
+                Assert.Equal(new[] { Path.GetFileName(dir), Path.GetFileName(dir) }, h.UI(() => new[] { nameBox.Text, F<Label>(w, "fTaskName").Text }));
                 foreach (string refused in new[] { "", taken.Name.ToUpper() })
                 {
                     h.UI(() => nameBox.Text = refused);
