@@ -193,7 +193,7 @@ namespace backuper_client
             if (presetCustom.Checked && textBox_taskName.Text.Length == 0)
             {
                 String przyrostek = String.Empty;
-                if (dirs.Count > 0)
+                if (dirs.Count > 0 || files.Count > 0)
                 {
                     String nazwa = String.Empty;
                     Int32 licznik = 0;
@@ -202,14 +202,13 @@ namespace backuper_client
                         if (p.Value == true)
                         {
                             licznik++;
-                            if (licznik > 1) nazwa += ", ";
+                            if (licznik == 2) nazwa += ", ";
                             if (licznik == 3) { przyrostek = " " + Config.Cfg.RM.GetString("WIZiinne"); break; }
                             nazwa += dirOrFileCutPath(p.Key);
                         }
                     }
                     // Only if no folder is checked are file names used: at most two, with the
-                    // suffix when there are three or more files. The file branch is reached only
-                    // when dirs is non-empty, since it sits inside the dirs.Count check.
+                    // suffix when there are three or more files.
                     if (licznik == 0)
                         foreach (String p in files)
                         {
@@ -247,9 +246,8 @@ namespace backuper_client
                 }
                 else if (tp == TaskPreset.AppSettings)
                 {
-                    // App settings: a single checked app names the task after itself. An unchecked
-                    // box met after two or more checked ones switches to the generic name; if the
-                    // checked boxes are the last ones, the first app's name stays.
+                    // App settings: a single checked app names the task after itself; two or more
+                    // checked apps give the generic name.
                     int licznik = 0;
                     foreach (CheckBox cb in appCheckBoxes)
                     {
@@ -267,6 +265,8 @@ namespace backuper_client
                             break;
                         }
                     }
+                    if (licznik > 1)
+                        textBox_taskName.Text = Config.Cfg.RM.GetString("WIZTAppSettings");
 
 
                 }
