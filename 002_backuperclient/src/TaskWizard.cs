@@ -341,8 +341,9 @@ namespace backuper_client
                 files.Clear();
                 size_custom_selection = 0;
                 dirsOrFilesListsChanged = true;
-                // Slot 3 collects omitted paths as " entry," pieces. It is emptied first so each
-                // pass builds the list again from the current ticks.
+                // Slots 2 and 3 collect omitted file names and paths as " entry," pieces. They are
+                // emptied first so each pass builds the lists again from the current ticks.
+                customFilters[2] = "";
                 customFilters[3] = "";
                 foreach (var checkbox in appCheckBoxes)
                 {
@@ -805,9 +806,8 @@ namespace backuper_client
 
                     case PresetFilter.Custom:
                         btnTypCustom.Checked = true;
-                        // The custom filter strings are taken from the task, replacing the
-                        // defaults.
-                        customFilters = task.customFilterStr;
+                        // A copy of the task's custom filter strings replaces the defaults.
+                        customFilters = (string[])task.customFilterStr.Clone();
                         break;
                 }
             }
