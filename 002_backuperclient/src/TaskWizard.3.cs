@@ -68,8 +68,12 @@ namespace backuper_client
                 dirsOrFilesListsChanged = false;
                 if (tp != TaskPreset.AppSettings)
                 {
-                    progressBar_inspection.Visible = false;
-                    groupBox_btns.Enabled = true;
+                    // A filtered recount started above ends in updater_Tick, which does this.
+                    if (!btnTypCustom.Checked)
+                    {
+                        progressBar_inspection.Visible = false;
+                        groupBox_btns.Enabled = true;
+                    }
                     label_inspection_after_info.Text = Config.Cfg.RM.GetString("WIZlabel_inspection_after_info");
                     label_size_sumatxt.Text = Config.Cfg.RM.GetString("WIZtypSeletionSumaTxt");
                 }
@@ -109,7 +113,7 @@ namespace backuper_client
         /// <summary>
         /// This starts a background recount restricted to the ticked categories plus the custom
         /// filters. The result arrives through updater_Tick, which polls every 10 ms until the
-        /// helper reports the filtered count done.
+        /// helper reports the filtered count done (or the wizard closes or the filter is unticked).
         /// </summary>
         private void CountSumOfSelectedFileTypesWithCustom()
         {
@@ -224,6 +228,12 @@ namespace backuper_client
 
         private void updater_Tick(object sender, EventArgs e)
         {
+            // A closed wizard or an unticked custom filter (its recount stopped) stops the polling.
+            if (!Visible || (tp != TaskPreset.AppSettings && !btnTypCustom.Checked))
+            {
+                ((System.Windows.Forms.Timer)sender).Dispose();
+                return;
+            }
             if (twh != null)
             {
                 // The total shown is the live partial sum, so the label grows while the filtered
@@ -488,6 +498,8 @@ namespace backuper_client
                 btnTypZIP.Checked = state;
             if (pf == PresetFilter.Pozostale)
                 btnTypAllOther.Checked = state;
+            if (pf == PresetFilter.Dokumenty)
+                btnTypDocs.Checked = state;
             if (pf == PresetFilter.Custom)
                 btnTypCustom.Checked = state;
          
@@ -768,6 +780,7 @@ namespace backuper_client
                 label_size_suma.Text = SizeConverter.bytesToString(size_custom_selection);
                 progressBar_inspection.Visible = true;
                 groupBox_btns.Enabled = false;
+                btnNextStep.Enabled = false;   // updateGui_Tick enables it once the scan is done
                 panel_size_podsumowanie.Visible = false;
                 // The scan is redone only when the input lists changed since the last one.
                 // Otherwise the existing helper and its cached sizes are reused.
