@@ -122,8 +122,9 @@ namespace backuper_client
                 // Added paths jump straight to step 3 with Back disabled.
                 this.btnPrevStep.Enabled = false;
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message, Config.Cfg.RM.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
