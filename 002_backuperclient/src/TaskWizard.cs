@@ -341,8 +341,9 @@ namespace backuper_client
                 files.Clear();
                 size_custom_selection = 0;
                 dirsOrFilesListsChanged = true;
-                // Slot 3 collects omitted paths as " entry," pieces. It is emptied first so each
-                // pass builds the list again from the current ticks.
+                // Slots 2 and 3 collect omitted file names and paths as " entry," pieces. They are
+                // emptied first so each pass builds the lists again from the current ticks.
+                customFilters[2] = "";
                 customFilters[3] = "";
                 foreach (var checkbox in appCheckBoxes)
                 {
@@ -364,11 +365,11 @@ namespace backuper_client
                                 }
                                 catch { }
                             }
-                            // The app path itself is taken with subfolders. If it was already
-                            // added as a parent, the catch keeps that earlier value.
+                            // The app path itself is taken with subfolders, also when it was
+                            // already added as another app's parent.
                             try
                             {
-                                dirs.Add(path, true);
+                                dirs[path] = true;
                             }
                             catch { }
                         }
@@ -805,9 +806,8 @@ namespace backuper_client
 
                     case PresetFilter.Custom:
                         btnTypCustom.Checked = true;
-                        // The custom filter strings are taken from the task, replacing the
-                        // defaults.
-                        customFilters = task.customFilterStr;
+                        // A copy of the task's custom filter strings replaces the defaults.
+                        customFilters = (string[])task.customFilterStr.Clone();
                         break;
                 }
             }
@@ -815,13 +815,13 @@ namespace backuper_client
 
         private void btnKat_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
-            if (folderBrowserDialog1.SelectedPath != "" && new DirectoryInfo(folderBrowserDialog1.SelectedPath).Exists)
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK && folderBrowserDialog1.SelectedPath != "" && new DirectoryInfo(folderBrowserDialog1.SelectedPath).Exists)
             {
+                // A folder picked again takes the new answer.
                 if (MessageBox.Show(Config.Cfg.RM.GetString("WIZSubCatPromptText"), Config.Cfg.RM.GetString("WIZSUbCatPromptTitle"), MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    dirs.Add(folderBrowserDialog1.SelectedPath, true);
+                    dirs[folderBrowserDialog1.SelectedPath] = true;
                 else
-                    dirs.Add(folderBrowserDialog1.SelectedPath, false);
+                    dirs[folderBrowserDialog1.SelectedPath] = false;
                 updateSourceList();
             }
         }

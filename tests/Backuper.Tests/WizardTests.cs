@@ -194,9 +194,9 @@ namespace Backuper.Tests
         }
 
         // J8: btnNewTask → custom preset over a folder → the scan sizes each category → a custom
-        // filter → hourly, no notice of unsent files → the folder's name is proposed; an empty and
-        // a duplicate name are refused → Finish adds the task with the folder, filter, interval and
-        // notice setting, and its own scan keeps what the wizard counted.
+        // filter → hourly, no notice of unsent files → the folder's name is proposed and shown in
+        // the summary; an empty and a duplicate name are refused → Finish adds the task with the
+        // folder, filter, interval and notice setting, and its own scan keeps what the wizard counted.
         [Fact]
         public void NewTask_CustomFolderFilterAndSchedule_FinishAddsIt()
         {
@@ -226,7 +226,7 @@ namespace Backuper.Tests
                 h.UI(() => { F<Button>(w, "button_time_zmien").PerformClick(); F<RadioButton>(w, "timeHourly").Checked = true; F<CheckBox>(w, "checkBox_notification").Checked = false; });
                 f.Next(w);
                 TextBox nameBox = h.UI(() => F<TextBox>(w, "textBox_taskName"));
-                Assert.Equal(Path.GetFileName(dir), h.UI(() => nameBox.Text));
+                Assert.Equal(new[] { Path.GetFileName(dir), Path.GetFileName(dir) }, h.UI(() => new[] { nameBox.Text, F<Label>(w, "fTaskName").Text }));
                 foreach (string refused in new[] { "", taken.Name.ToUpper() })
                 {
                     h.UI(() => nameBox.Text = refused);
@@ -253,6 +253,35 @@ namespace Backuper.Tests
                 f.CloseLeftovers();
                 f.Remove(f.ByName(name));
                 f.Remove(taken);
+            }
+        }
+
+        // J8 folder button: the folder dialog picks a folder already in the list, then is
+        // cancelled; the list keeps the folder once and the wizard stays open.
+        [Fact]
+        public void FolderButton_SameFolderAgainThenCancelled_ListedOnce()
+        {
+            string dir = h.NewFolder("wiz-kat");
+            try
+            {
+                TaskWizard w = f.NewWizard();
+                MethodInfo kat = typeof(TaskWizard).GetMethod("btnKat_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+                h.UI(() => F<FolderBrowserDialog>(w, "folderBrowserDialog1").SelectedPath = dir);
+                foreach (bool ok in new[] { true, true, false })
+                {
+                    Func<bool> done = f.Post(() => kat.Invoke(w, new object[] { null, EventArgs.Empty }));
+                    Form dialog = null;
+                    ClientHarness.WaitFor(() => (dialog = h.UI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d.GetType().Name == "DialogForm" && d.Visible))) != null, 10);
+                    h.UI(() => ((Button)(ok ? dialog.AcceptButton : dialog.CancelButton)).PerformClick());
+                    if (ok) f.TakeMessageBox();   // the subfolders question, not answered yes
+                    ClientHarness.WaitFor(done, 10);
+                }
+                Assert.Equal(new Dictionary<string, bool> { { dir, false } }, h.UI(() => F<Dictionary<string, bool>>(w, "dirs")));
+                Assert.True(h.UI(() => w.Visible));
+            }
+            finally
+            {
+                f.CloseLeftovers();
             }
         }
 
@@ -445,16 +474,21 @@ namespace Backuper.Tests
 
         // J8 rule (the size step with a custom filter): the wizard lists and counts what the task
         // will back up — a category, a custom include, a file exclude and a folder exclude (at
-        // any depth) as the backup scan applies them.
-        [Fact]
-        public void SizeScan_CustomFilterKeepsWhatTheBackupKeeps()
+        // any depth, also right under the Desktop of a Desktop task) as the backup scan applies them.
+        [Theory]
+        [InlineData(TaskPreset.Custom)]
+        [InlineData(TaskPreset.Desktop)]
+        public void SizeScan_CustomFilterKeepsWhatTheBackupKeeps(TaskPreset preset)
         {
-            string dir = h.NewFolder("scan-custom");
+            string dir = h.NewFolder("scan-custom"), desktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
             foreach (string n in new[] { "a.doc", "secret.doc", "b.xyz", "c.mp3", "cache/d.doc", "sub/e.doc", "sub/cache/f.doc" })
                 EngineKit.Write(dir, n, new byte[100]);
             string[] filters = { "*.xyz", "*", "secret*", "cache", "" };
+            if (preset == TaskPreset.Desktop)
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", dir);   // Mono's Desktop folder
             TaskWizardHelper twh = new TaskWizardHelper(new Dictionary<string, bool> { { dir, true } }, new List<string>(),
-                new List<TaskWizardHelper.FileCategory> { TaskWizardHelper.FileCategory.Dokumenty }, filters, TaskPreset.Custom);
+                new List<TaskWizardHelper.FileCategory> { TaskWizardHelper.FileCategory.Dokumenty }, filters, preset);
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
             Task t = new Task("scan", Int32.MaxValue, default(DateTime));
             t.addDirectory(dir, true);
             t.setPresetFilters(new List<PresetFilter> { PresetFilter.Dokumenty });
