@@ -142,7 +142,7 @@ namespace backuper_client
                 ErrorLog.minorError(ex.Message);
             }
 
-            if (fileList.Count == 0) // jeśli backup serwera nie zawiera plików do przywrócenia
+            if (fileList == null || fileList.Count == 0) // jeśli backup serwera nie zawiera plików do przywrócenia
             {
                 msg2("NoFiles");
                 return;
@@ -219,11 +219,11 @@ namespace backuper_client
         /// <summary>
         /// dopuszcza przy odczycie listy plików tylko oczekiwane typy
         /// </summary>
-        private sealed class FileListBinder : SerializationBinder
+        internal sealed class FileListBinder : SerializationBinder
         {
             /// <summary>
             /// Any type outside the allowed set throws SerializationException. That aborts the
-            /// whole read, and the catch below logs it.
+            /// whole read, and the reader's catch logs it.
             /// </summary>
             public override Type BindToType(string assemblyName, string typeName)
             {
@@ -697,6 +697,9 @@ namespace backuper_client
 
         private void DeleteForm_FormClosed(object sender, FormClosedEventArgs e)
         {
+            // Closed by the close box, the list thread may still wait for the server.
+            if (th.IsAlive)
+                th.Abort();
             GC.Collect();
         }
         #endregion

@@ -122,6 +122,7 @@ namespace backuper_client
             try
             {
                 formatter = new BinaryFormatter();
+                formatter.Binder = new DeleteForm.FileListBinder();
                 foldersList = (Dictionary<int, string>)formatter.Deserialize(data);
 
                 fileList = (List<DownFileInfo>)formatter.Deserialize(data);

@@ -3,8 +3,15 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using backuper_client;
+using backuper_client.pl.auto_backup.main;
 using BackuperCommons;
 using FileRestoreTree;
 using Xunit;
@@ -284,6 +291,89 @@ namespace Backuper.Tests
                 f.CloseLeftovers();
                 k.Remove(t);
             }
+        }
+
+        // J26/J27 list loading: a file list holding another serializable type is refused unread
+        // by the restore and the view form, which tell that no files are backed up; with the
+        // service unreachable, the view form closed by its close box ends its list thread.
+        [Fact]
+        public void FileList_OtherTypeRefused_UnreachableListThreadEndsOnClose()
+        {
+            MemoryStream other = new MemoryStream();
+            new BinaryFormatter().Serialize(other, new NotAFileList());
+            string url = AutoBackupWebService.ServiceUrl;
+            using (FileListService service = new FileListService(other.ToArray()))
+            {
+                try
+                {
+                    AutoBackupWebService.ServiceUrl = service.Url;
+                    foreach (string button in new[] { "btnRecover_Click", "button_viewFiles_Click" })
+                    {
+                        f.PostHandler(button);
+                        Form form = button == "btnRecover_Click" ? (Form)h.WaitForForm<RecoveryForm>(10) : h.WaitForForm<DeleteForm>(10);
+                        ClientHarness.WaitFor(() => h.UI(() => F<Label>(form, "label_please_wait").Text) == S("RFNoFilesBackedUp"), 20);
+                        h.UI(() => form.Close());
+                        f.WaitClosed(form);
+                    }
+                    Assert.Equal(0, NotAFileList.Read);
+
+                    service.Dispose();
+                    f.PostHandler("button_viewFiles_Click");
+                    DeleteForm df = h.WaitForForm<DeleteForm>(10);
+                    ClientHarness.WaitFor(() => h.UI(() => F<Label>(df, "label_please_wait").Text) == S("SFLCConnFailed"), 20);
+                    h.UI(() => df.Close());
+                    ClientHarness.WaitFor(() => !F<Thread>(df, "th").IsAlive, 10);
+                }
+                finally
+                {
+                    AutoBackupWebService.ServiceUrl = url;
+                    f.CloseLeftovers();
+                    h.Main.checkInternetConnection();
+                }
+            }
+        }
+
+        /// <summary>A serializable type that is no part of a file list; counts its readings.</summary>
+        [Serializable]
+        public sealed class NotAFileList
+        {
+            public static int Read;
+
+            [OnDeserialized]
+            private void Counted(StreamingContext c) => Read++;
+        }
+
+        /// <summary>A service that answers every call with the same file-list bytes.</summary>
+        private sealed class FileListService : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+            public readonly string Url;
+
+            public FileListService(byte[] list)
+            {
+                TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+                l.Start();
+                Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
+                l.Stop();
+                listener.Prefixes.Add(Url);
+                listener.Start();
+                byte[] answer = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                    + "<getFileListResponse xmlns=\"http://main.auto-backup.pl/\"><getFileListResult>" + Convert.ToBase64String(list) + "</getFileListResult></getFileListResponse></soap:Body></soap:Envelope>");
+                new Thread(() =>
+                {
+                    while (true)
+                    {
+                        HttpListenerContext c;
+                        try { c = listener.GetContext(); }
+                        catch (Exception) { return; }
+                        c.Response.ContentType = "text/xml; charset=utf-8";
+                        c.Response.OutputStream.Write(answer, 0, answer.Length);
+                        c.Response.Close();
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose() => listener.Close();
         }
 
         // FileRestoreTree rules per role: restore picks one version per file (a file or folder tick
