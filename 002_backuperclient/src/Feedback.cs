@@ -76,10 +76,13 @@ namespace backuper_client
 
         private void Feedback_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is always cancelled and the form only hides, so the same instance and its
-            // typed text are reused.
-            e.Cancel = true;
-            this.Hide();
+            // Closing by the user is cancelled and the form only hides, so the same instance and
+            // its typed text are reused; an exit or shutdown closes it.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         private void Feedback_Deactivate(object sender, EventArgs e)
@@ -98,12 +101,12 @@ namespace backuper_client
             localize();
             timer_update_gui.Enabled = true;
 
-            // wyslane is never reset here, so once any send has finished, every later activation
-            // clears the text box.
+            // The first activation after a sent text clears it; later drafts stay.
             if ( wyslane )
             {
                 label1_sending.Visible = false;
                 feedback_text.Clear();
+                wyslane = false;
             }
         }
 
@@ -156,8 +159,8 @@ namespace backuper_client
 
         private void feedbacksendstandelegate(bool stan)
         {
-            // Both outcomes set wyslane, so the next activation clears the text and the sending
-            // label even after a failed send.
+            // Only a sent text is cleared at the next activation; a failed one stays to be sent
+            // again.
             if (stan)
             {
                 this.wyslane = true;
@@ -165,7 +168,6 @@ namespace backuper_client
             }
             else
             {
-                this.wyslane = true;
                 MessageBox.Show(msgSendError, "Auto-Backup");
             }
         }
@@ -183,11 +185,11 @@ namespace backuper_client
                 // The fourth argument is an Md5.count hash of the same opinion text with a fixed
                 // suffix appended, so it changes whenever the text changes.
                 success = feed.expressYourSelfX(opinia, login, wersja, Md5.count(opinia + "FEEDBACK_SALT_PLACEHOLDER"));
-                this.wtrackie = false;
             }
             catch (Exception)
             {
             }
+            this.wtrackie = false;
             // Any exception from the service call leaves success false, so it is reported the same
             // way as a false reply.
             if (success == true)
@@ -204,7 +206,7 @@ namespace backuper_client
 
         private void timer_update_gui_Tick(object sender, EventArgs e)
         {
-            if ( this.wyslane )
+            if ( this.wyslane || !wtrackie )
             {
                 label1_sending.Visible = false;
 

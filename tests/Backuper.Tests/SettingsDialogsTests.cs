@@ -378,16 +378,46 @@ namespace Backuper.Tests
         public void Feedback_TextLandsWithTheService()
         {
             string text = "J24 feedback " + Guid.NewGuid();
-            Post(() => Handler(h.Window, "linkLabel_feedback_MouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-            Feedback f = h.WaitForForm<Feedback>(10);
-            // Activated as a window manager delivers it (none runs under Xvfb): the panel loads its texts.
-            h.UI(() => Handler(f, "OnActivated", EventArgs.Empty));
+            Feedback f = OpenFeedback();
             Type(f, "feedback_text", text);
             Click(f, "button_feedback_send");
             Assert.Equal(Str("Feedback_after_send_msg"), Message());
             string stored = File.ReadAllLines(Path.Combine(h.ServiceData, "feedback.txt")).Single(l => l.EndsWith("\t" + text));
             Assert.Equal(Login, stored.Split('\t')[1]);
             Assert.False(h.UI(() => f.Visible));
+        }
+
+        // J24 rules: a send the service does not get is told, and the text is still there when
+        // the panel opens again; after a sent text the panel opens empty, and a new draft stays
+        // when the panel is activated again.
+        [Fact]
+        public void Feedback_FailedSendKeepsTheText_NewDraftStays()
+        {
+            string url = AutoBackupWebService.ServiceUrl;
+            try
+            {
+                Feedback f = OpenFeedback();
+                Type(f, "feedback_text", "J24 unsent");
+                AutoBackupWebService.ServiceUrl = ClosedPortUrl();
+                Click(f, "button_feedback_send");
+                Assert.Equal(Str("Feedback_send_error"), Message());
+                AutoBackupWebService.ServiceUrl = url;
+                OpenFeedback();
+                Assert.Equal("J24 unsent", FeedbackText(f));
+
+                Click(f, "button_feedback_send");
+                Assert.Equal(Str("Feedback_after_send_msg"), Message());
+                OpenFeedback();
+                Assert.Equal("", FeedbackText(f));
+                Type(f, "feedback_text", "J24 next");
+                h.UI(() => Handler(f, "OnActivated", EventArgs.Empty));
+                Assert.Equal("J24 next", FeedbackText(f));
+            }
+            finally
+            {
+                AutoBackupWebService.ServiceUrl = url;
+                h.UI(() => F<Feedback>(h.Window, "FeedbackForm").Hide());
+            }
         }
 
         // J30: choosing Polish (then English again) in the settings sets the window thread's UI
@@ -436,6 +466,18 @@ namespace Backuper.Tests
             using (ExecutionContext.SuppressFlow())
                 return h.UI(f);
         }
+
+        /// <summary>The feedback panel from the window's link, activated as a window manager
+        /// delivers it (none runs under Xvfb): the panel loads its texts.</summary>
+        private Feedback OpenFeedback()
+        {
+            Post(() => Handler(h.Window, "linkLabel_feedback_MouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+            Feedback f = h.WaitForForm<Feedback>(10);
+            h.UI(() => Handler(f, "OnActivated", EventArgs.Empty));
+            return f;
+        }
+
+        private string FeedbackText(Feedback f) => h.UI(() => F<RichTextBox>(f, "feedback_text").Text);
 
         private SettingsForm OpenSettings()
         {
