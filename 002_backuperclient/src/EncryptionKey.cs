@@ -43,7 +43,7 @@ namespace backuper_client
 
 		private void button2_Click(object sender, EventArgs e) {
 			String files_path = String.Empty;
-			openFileDialog1.Filter = "*.txt |";
+			openFileDialog1.Filter = "*.txt|*.txt";
 			openFileDialog1.Multiselect = false;
 			openFileDialog1.Title = Config.Cfg.RM.GetString("EKform_OpenDialog_Title");
 			openFileDialog1.FileName = "";

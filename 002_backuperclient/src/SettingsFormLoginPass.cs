@@ -244,7 +244,9 @@ namespace backuper_client
         {
             // A previous result left the label bold. Reset it to the regular "checking" style
             // before each new check.
+            Font old = this.chomikCheckLabel.Font;
             this.chomikCheckLabel.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0xee);
+            old.Dispose();
             this.chomikCheckLabel.ForeColor = Color.Black;
             this.chomikCheckLabel.Text = Config.Cfg.RM.GetString("SFLCChecking");
             this.chomikCheckLabel.Visible = true;
@@ -391,7 +393,9 @@ namespace backuper_client
         /// </summary>
         private void loginDBCheckD(Color color, string str, LoginResult lr)
         {
+            Font old = this.chomikCheckLabel.Font;
             this.chomikCheckLabel.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
+            old.Dispose();
             this.chomikCheckLabel.ForeColor = color;
             this.chomikCheckLabel.Text = str;
             // These four results mean the server accepted the credentials, even if the account
