@@ -382,13 +382,17 @@ namespace backuper_client
 
         private void startTh()
         {
-            Dictionary<int, RecoverFileInfo> fileList = fileRestoreTree1.FinalnaListaPlikow;
-
+            Dictionary<int, RecoverFileInfo> fileList = null;
             RecoveryType rType = RecoveryType.Original;
-            if (location_temp.Checked) rType = RecoveryType.Temp;
-            if (location_temp_flat.Checked) rType = RecoveryType.Flat;
-
-            string targetPath = location_tbx.Text;
+            string targetPath = null;
+            // The choices are read on the window's thread.
+            this.Invoke((MethodInvoker)delegate
+            {
+                fileList = fileRestoreTree1.FinalnaListaPlikow;
+                if (location_temp.Checked) rType = RecoveryType.Temp;
+                if (location_temp_flat.Checked) rType = RecoveryType.Flat;
+                targetPath = location_tbx.Text;
+            });
             if (!targetPath.EndsWith("/") && !targetPath.EndsWith("\\")) targetPath += '\\';
 
             // odpalenie procedury
@@ -469,8 +473,8 @@ namespace backuper_client
                     }
 
                 }
-
-                btnBack.Enabled = false;
+                else
+                    btnBack.Enabled = false;
                 stepIndex++;
             }
             else if (stepIndex == 2)        // drugi krok, użytkownik wybrał pliki i kliknął dalej
