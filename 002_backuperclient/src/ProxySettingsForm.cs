@@ -299,10 +299,9 @@ namespace backuper_client
             if (checkBox_proxy_require_auth.Checked)
             {
                 ps.Login = textBox_proxy_login.Text.Trim();
-                // Saving with the box checked stores strings (the login trimmed, the password as
-                // typed), possibly empty, so the box is checked again on the next load; unchecked
-                // stores null.
-                ps.Password = textBox_proxy_password.Text;
+                // Saving with the box checked stores trimmed strings, possibly empty, so the box
+                // is checked again on the next load; unchecked stores null.
+                ps.Password = textBox_proxy_password.Text.Trim();
             }
             else
             {
