@@ -10,17 +10,19 @@ namespace Backuper.Tests
     public class FileTreeListTests
     {
         [Fact]
-        public void FFList_Files_NoDuplicates_DirectCount_AndSubstringRemoval()
+        public void FFList_Files_NoDuplicates_DirectCount_AndFolderRemoval()
         {
             FFList l = new FFList();
             l.ListaPlikow_DodajPlik(@"C:\a\f1.txt");
             l.ListaPlikow_DodajPlik(@"C:\a\f1.txt");
             l.ListaPlikow_DodajPlik(@"C:\a\b\f2.txt");
-            l.ListaPlikow_DodajPlik(@"D:\x\a\f3.txt");
+            l.ListaPlikow_DodajPlik(@"C:\ab\f3.txt");
             Assert.Equal(3, l.files_List.Count);
             Assert.Equal(1, l.ListaPlikow_ZliczPlikiWFolderze(@"C:\a"));    // only direct children
 
-            l.ListaPlikow_KasujPlikiZawierajace(@"\a\");                    // a match anywhere removes
+            l.ListaPlikow_KasujPlikiZawierajace(@"C:\a");                    // the folder's files at any depth, not its sibling's
+            Assert.Equal(new[] { @"C:\ab\f3.txt" }, l.files_List);
+            l.ListaPlikow_KasujPlikiZawierajace(@"C:\");
             Assert.Empty(l.files_List);
 
             l.ListaPlikow_DodajPlik(@"C:\q.txt");
@@ -55,11 +57,11 @@ namespace Backuper.Tests
             l.ListaPlikow_DodajPlik(@"D:\a\f.txt");
             l.ListaPlikow_DodajPlik(@"C:\f.txt");
 
-            l.Lista_Folderow_KasujZawierajace(@"C:\a");                      // plain prefix: C:\ab goes too
-            Assert.Equal(new[] { @"C:\z", @"D:\a" }, l.dirs_List.Keys);
+            l.Lista_Folderow_KasujZawierajace(@"C:\a");                      // the folder and those inside it, not C:\ab
+            Assert.Equal(new[] { @"C:\ab", @"C:\z", @"D:\a" }, l.dirs_List.Keys);
 
             l.UsunZListZawierajaceDysk(@"D:\");
-            Assert.Equal(new[] { @"C:\z" }, l.dirs_List.Keys);
+            Assert.Equal(new[] { @"C:\ab", @"C:\z" }, l.dirs_List.Keys);
             Assert.Equal(new[] { @"C:\f.txt" }, l.files_List);
         }
 

@@ -24,6 +24,14 @@ namespace FileTree
         /// <summary>The separators of a path: the backslash, and this system's own.</summary>
         internal static readonly char[] PathSeparators = { '\\', System.IO.Path.DirectorySeparatorChar };
 
+        /// <summary>True for the folder itself and any path inside it, not for a sibling whose name
+        /// only starts the same ("C:\ab" is not inside "C:\a").</summary>
+        internal static bool JestWFolderze(string path, string folder)
+        {
+            return path.StartsWith(folder, StringComparison.Ordinal) && (path.Length == folder.Length
+                || folder.LastIndexOfAny(PathSeparators) == folder.Length - 1 || Array.IndexOf(PathSeparators, path[folder.Length]) >= 0);
+        }
+
         //Skladowe
         public Dictionary<string, bool> dirs_List = new Dictionary<string,bool>();
         public List<string> parentOfSelectedDirs_List = new List<string>();
@@ -193,9 +201,8 @@ namespace FileTree
             List<string> toRem = new List<string>();
             foreach (KeyValuePair<string,bool> a in dirs_List)
             {
-                // This is a plain prefix test, so "C:\ab" is removed along with "C:\a\..." when
-                // sciezka is "C:\a".
-                if (a.Key.Length >= sciezka.Length && a.Key.Substring(0, sciezka.Length) == sciezka)
+                // The folder and the folders inside it, so "C:\ab" stays when sciezka is "C:\a".
+                if (JestWFolderze(a.Key, sciezka))
                 {
                     toRem.Add(a.Key);
                 }
@@ -229,8 +236,9 @@ namespace FileTree
             foreach (String i in files_List)
             {
                 // Counts only files directly in sciezka by comparing the text before the last
-                // separator. A path with no separator throws.
-                if (i.Remove(i.LastIndexOfAny(PathSeparators)) == sciezka)
+                // separator. A path with no separator throws. A drive root "C:\" is compared without
+                // its separator, as "C:\f.txt" gives "C:".
+                if (i.Remove(i.LastIndexOfAny(PathSeparators)) == sciezka.TrimEnd(PathSeparators))
                 {
                     ilosc++;
                 }
@@ -241,8 +249,8 @@ namespace FileTree
         //pomocnicza metoda usuwająca pliki w folderze
         private bool ListaPlikow_KasujPlikiZawierajace_sprawdz(string str)
         {
-            // Uses Contains, not a prefix check, so a match anywhere in the path removes the file.
-            if (str.Length >= sciezka_dopliku_temp.Length && str.Contains(sciezka_dopliku_temp))
+            // Files inside the folder at any depth, not those of a sibling whose name starts the same.
+            if (JestWFolderze(str, sciezka_dopliku_temp))
             {
                 return true;
             }
