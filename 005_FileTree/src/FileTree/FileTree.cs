@@ -1380,7 +1380,7 @@ namespace FileTree
                     FFlist.ListaFolderow_DodajFolder(parentPath, false);
                 }
             }
-            else if (checkedSiblings <= siblingCount && checkedSiblings > 0 || checkedFiles < fileCount && checkedFiles > 0)
+            else if (checkedSiblings <= siblingCount && checkedSiblings > 0 || checkedFiles <= fileCount && checkedFiles > 0)
             {
                 node.Parent.Checked = false;
                 ((ThreeStateTreeNode)node.Parent).ThreeStateChecked = ThreeState.Indeterminate;
@@ -1575,17 +1575,17 @@ namespace FileTree
             }
 
             string folderNodePath = Popraw_litery_dyskow(folderNode.FullPath);
-            // State rules: when every file and every subfolder is checked, the folder is stored as
-            // true and its single file entries are dropped, because the folder entry covers them.
-            // When anything is left unchecked, the file is stored on its own and the folder as
-            // false (Indeterminate).
-            if (childCount == checkedChildren && itemCount == checkedItems)
+            // State rules: when every file and every subfolder is fully checked, the folder is stored
+            // as true and its single file entries are dropped, because the folder entry covers them.
+            // When anything is left unchecked or partial, the file is stored on its own and the
+            // folder as false (Indeterminate).
+            if (childCount == checkedChildren && itemCount == checkedItems && !hasIndeterminateChild)
             {
                 FFlist.ListaPlikow_KasujPlikiZawierajace(folderNodePath);
-                folderNode.ThreeStateChecked = hasIndeterminateChild ? ThreeState.Indeterminate : ThreeState.Checked;
+                folderNode.ThreeStateChecked = ThreeState.Checked;
                 FFlist.ListaFolderow_DodajFolder(folderNodePath, true);
             }
-            if (checkedItems < itemCount || checkedChildren < childCount)
+            if (checkedItems < itemCount || checkedChildren < childCount || hasIndeterminateChild)
             {
                 FFlist.ListaPlikow_DodajPlik(file.FullName);
                 FFlist.ListaFolderow_KasujFolder(folderNodePath);
@@ -1637,9 +1637,16 @@ namespace FileTree
                 FFlist.ListaPlikow_KasujPlik(file.FullName);
                 FFlist.ListaFolderow_KasujFolder(folderNodePath);
                 FFlist.ListaFolderow_DodajFolder(folderNodePath, false);
-                // The folder is no longer stored as true, so its checked subfolders must now be
-                // recorded one by one or they would drop out of the selection.
+                // The folder is no longer stored as true, so its checked subfolders and files must now
+                // be recorded one by one or they would drop out of the selection.
                 Foldery_dzieci_dodaj_do_listy(folderNode);
+                foreach (ListViewItem item in listView_files.Items)
+                {
+                    if (item.Checked && changedItem.Index != item.Index)
+                    {
+                        FFlist.ListaPlikow_DodajPlik(((FileInfo)item.Tag).FullName);
+                    }
+                }
                 folderNode.ThreeStateChecked = ThreeState.Indeterminate;
             }
             if (checkedItems == 0 && checkedChildren == 0)
@@ -2081,8 +2088,9 @@ namespace FileTree
         }
 
         /// <summary>
-        /// Drive polling runs only while the control is visible. The timer does not exist yet while
-        /// InitializeComponent wires this event.
+        /// Drive polling runs only while the control is visible, and only once updater_Tick has
+        /// attached the first roots: a drive added earlier would keep its empty-tree test from ever
+        /// passing. The timer does not exist yet while InitializeComponent wires this event.
         /// </summary>
         private void FileTree_VisibleChanged(object sender, EventArgs e)
         {
@@ -2090,7 +2098,7 @@ namespace FileTree
             {
                 return;
             }
-            if (this.Visible)
+            if (this.Visible && Ft_dirs.Nodes.Count > 0)
             {
                 timer_DiskDrivesUpdater.Start();
             }
