@@ -122,6 +122,7 @@ namespace Backuper.Tests
         private static string NewFolder(params string[] files)
         {
             string dir = Path.Combine(Path.GetTempPath(), "filetree-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(dir);
             foreach (string file in files)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
@@ -169,6 +170,31 @@ namespace Backuper.Tests
                 s.TickFile("b.doc", true);
                 Assert.Empty(s.Whole());
                 Assert.Equal(new[] { a, b, Path.Combine(sub, "s2.doc") }, s.Files());
+            }
+        }
+
+        // The Desktop root, with no folder at the first load, gets a folder and a file; the root
+        // clicked, its file ticked in the list is selected.
+        [Fact]
+        public void RootWithoutFoldersAtLoad_FileTickedInItsList_IsSelected()
+        {
+            string desk = NewFolder(), before = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desk);
+            try
+            {
+                using (Shown s = new Shown())
+                {
+                    s.Loaded();
+                    File.WriteAllText(Path.Combine(desk, "x.doc"), "x");
+                    Directory.CreateDirectory(Path.Combine(desk, "sub"));
+                    s.Click(s.Tree.Nodes.Find(desk, false).Single());
+                    s.TickFile("x.doc", true);
+                    Assert.Equal(new[] { Path.Combine(desk, "x.doc") }, s.Files());
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", before);
             }
         }
     }

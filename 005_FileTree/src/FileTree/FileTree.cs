@@ -1813,7 +1813,7 @@ namespace FileTree
                     {
                         if (Directory.GetDirectories(e.Node.Name).Length > 0)
                         {
-                            TreeNode placeholder = new TreeNode();
+                            ThreeStateTreeNode placeholder = new ThreeStateTreeNode();
                             placeholder.Name = tempnodename;
                             placeholder.Text = tempnodename;
                             e.Node.Nodes.Add(placeholder);
@@ -2051,7 +2051,7 @@ namespace FileTree
                     {
                         if (Directory.GetDirectories(e.Node.Name).Length > 0)
                         {
-                            TreeNode placeholder = new TreeNode();
+                            ThreeStateTreeNode placeholder = new ThreeStateTreeNode();
                             placeholder.Name = tempnodename;
                             placeholder.Text = tempnodename;
                             e.Node.Nodes.Add(placeholder);
