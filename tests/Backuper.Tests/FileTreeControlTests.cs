@@ -27,6 +27,15 @@ namespace Backuper.Tests
             }
         }
 
+        // Executables, shortcuts and icon files show their own icons, whatever the case of the extension.
+        [Fact]
+        public void FileIcons_OwnPerExecutable_InAnyCase()
+        {
+            FileTree.IconLib lib = new FileTree.IconLib();
+            Assert.NotSame(lib.getFileIcon("/p/one.EXE", ".EXE"), lib.getFileIcon("/p/two.EXE", ".EXE"));
+            Assert.Same(lib.getFileIcon("/p/one.txt", ".txt"), lib.getFileIcon("/p/two.txt", ".txt"));
+        }
+
         private static T F<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

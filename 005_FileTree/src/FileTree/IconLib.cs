@@ -67,8 +67,9 @@ namespace FileTree
         public Icon getFileIcon(string FullName, string Extension)
         {
             // Executables, shortcuts and icon files each carry their own icon, so they are read
-            // per file and never cached by extension.
-            if (Extension == ".exe" || Extension == ".lnk" || Extension == ".ico")
+            // per file and never cached by extension, whatever the case of the extension.
+            string lowerExtension = Extension.ToLowerInvariant();
+            if (lowerExtension == ".exe" || lowerExtension == ".lnk" || lowerExtension == ".ico")
             {
                 try
                 {
