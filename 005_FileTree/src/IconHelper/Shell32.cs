@@ -6,10 +6,10 @@ namespace IconHelper
 	public class Shell32
 	{
 		/// <summary>
-		/// 0x100 is 256, the fixed buffer length for szDisplayName, which must match the native
-		/// struct layout.
+		/// 0x104 is 260, the native MAX_PATH and fixed buffer length for szDisplayName, which must
+		/// match the native struct layout.
 		/// </summary>
-		public const int MAX_PATH = 0x100;
+		public const int MAX_PATH = 0x104;
 		public const uint SHGFI_ICON = 0x0000000100;     // get icon
 		public const uint SHGFI_DISPLAYNAME = 0x0000000200;     // get display name
 		public const uint SHGFI_TYPENAME = 0x0000000400;     // get type name
@@ -35,7 +35,7 @@ namespace IconHelper
 		public const uint SHGFI_USEFILEATTRIBUTES = 0x0000000010;     // use passed dwFileAttribute
 		
 		/// <summary>
-		/// Field order and the fixed string sizes of 256 and 80 must match the native SHFILEINFO
+		/// Field order and the fixed string sizes of 260 and 80 must match the native SHFILEINFO
 		/// layout for Marshal.SizeOf and the call to work.
 		/// </summary>
 		public struct SHFILEINFO

@@ -6,7 +6,7 @@ namespace FileRestoreTree.IconHelper {
     /// The shell32 call and flags IconReader uses to read file and folder icons.
     /// </summary>
     public class Shell32 {
-        public const int MAX_PATH = 256;
+        public const int MAX_PATH = 260;
         public const uint SHGFI_ICON = 0x000000100;
         public const uint SHGFI_LINKOVERLAY = 0x000008000;
         public const uint SHGFI_LARGEICON = 0x000000000;
