@@ -52,6 +52,16 @@ namespace TreeViewThreeState {
             NativeMethods.SendMessage(new HandleRef(this, Handle), TVM_SETIMAGELIST, TVSIL_STATE, (int)_imageList.Handle);
 
         }
+
+        ///<summary>
+        /// The state image list belongs to this control and goes with it.
+        ///</summary>
+        protected override void Dispose(bool disposing) {
+            if (disposing) {
+                _imageList.Dispose();
+            }
+            base.Dispose(disposing);
+        }
         #endregion
         /// <summary>
         /// Called by a node after its native state image was written, so handlers see the new

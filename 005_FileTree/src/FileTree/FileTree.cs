@@ -726,8 +726,8 @@ namespace FileTree
 
         /// <summary>
         /// Reads the Explorer "Hidden" value, where "1" means show hidden items. It is read once in
-        /// the constructor, so later changes are not picked up. A missing key or value falls into
-        /// the catch, and hidden items stay hidden.
+        /// the constructor, so later changes are not picked up. A missing key falls into the catch,
+        /// and a missing value reads as empty (the key is still closed): hidden items stay hidden.
         /// </summary>
         private bool checkShowHiddenFiles()
         {
@@ -735,7 +735,7 @@ namespace FileTree
             try
             {
                 RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Advanced");
-                if (key.GetValue("Hidden").ToString() == "1")
+                if (Convert.ToString(key.GetValue("Hidden")) == "1")
                 {
                     showHidden = true;
                 }
@@ -1727,6 +1727,7 @@ namespace FileTree
             }
             catch
             {
+                this.Cursor = Cursors.Arrow;
             }
         }
 

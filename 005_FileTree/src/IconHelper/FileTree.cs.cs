@@ -58,14 +58,19 @@ namespace IconHelper
             }
             catch (Win32Exception)
             {
-                // On failure, ten icons are read from the start of shell32.dll and the small one
-                // at index 4 is returned. None of these handles is destroyed here.
+                // On failure, ten icons are read from the start of shell32.dll and a clone of the
+                // small one at index 4 is returned. All twenty handles are destroyed here.
                 int num4 = 10;
                 IntPtr[] largeIcon = new IntPtr[num4];
                 IntPtr[] smallIcon = new IntPtr[num4];
                 ExtractIconEx("shell32.dll", 0, largeIcon, smallIcon, num4);
                 Icon icon3 = Icon.FromHandle(largeIcon[4]);
-                icon2 = Icon.FromHandle(smallIcon[4]);
+                icon2 = (Icon) Icon.FromHandle(smallIcon[4]).Clone();
+                for (int i = 0; i < num4; i++)
+                {
+                    User32.DestroyIcon(largeIcon[i]);
+                    User32.DestroyIcon(smallIcon[i]);
+                }
             }
             return icon2;
         }

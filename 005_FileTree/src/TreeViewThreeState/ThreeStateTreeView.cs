@@ -30,6 +30,18 @@ namespace TreeViewThreeState
         }
 
         /// <summary>
+        /// The state image list belongs to this control and goes with it.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _imageList.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
         /// The native state list can only be set once a handle exists, and it must be set again
         /// whenever the handle is recreated.
         /// </summary>

@@ -125,8 +125,8 @@ namespace FileRestoreTree.IconHelper {
             return icon;
         }
         /// <summary>
-        /// Extracts one large and one small icon from shell32.dll at a fixed index and returns the
-        /// small one.
+        /// Extracts one large and one small icon from shell32.dll at a fixed index and returns a
+        /// clone of the small one; both native handles are destroyed.
         /// </summary>
         public static Icon DesktopIcon() {
             int numberIcons = 1;
@@ -136,7 +136,9 @@ namespace FileRestoreTree.IconHelper {
             ExtractIconEx("shell32.dll", 34, iconsLarge, iconsSmall, numberIcons);
 
             Icon myIconLarge = Icon.FromHandle(iconsLarge[0]);
-            Icon myIconSmall = Icon.FromHandle(iconsSmall[0]);
+            Icon myIconSmall = (Icon)Icon.FromHandle(iconsSmall[0]).Clone();
+            User32.DestroyIcon(iconsLarge[0]);
+            User32.DestroyIcon(iconsSmall[0]);
             return myIconSmall;
         }
         /// <summary>
@@ -150,7 +152,9 @@ namespace FileRestoreTree.IconHelper {
             ExtractIconEx("shell32.dll", 126, iconsLarge, iconsSmall, numberIcons);
 
             Icon myIconLarge = Icon.FromHandle(iconsLarge[0]);
-            Icon myIconSmall = Icon.FromHandle(iconsSmall[0]);
+            Icon myIconSmall = (Icon)Icon.FromHandle(iconsSmall[0]).Clone();
+            User32.DestroyIcon(iconsLarge[0]);
+            User32.DestroyIcon(iconsSmall[0]);
             return myIconSmall;
         }
         /// <summary>
@@ -164,7 +168,9 @@ namespace FileRestoreTree.IconHelper {
             ExtractIconEx("shell32.dll", 22, iconsLarge, iconsSmall, numberIcons);
 
             Icon myIconLarge = Icon.FromHandle(iconsLarge[0]);
-            Icon myIconSmall = Icon.FromHandle(iconsSmall[0]);
+            Icon myIconSmall = (Icon)Icon.FromHandle(iconsSmall[0]).Clone();
+            User32.DestroyIcon(iconsLarge[0]);
+            User32.DestroyIcon(iconsSmall[0]);
             return myIconSmall;
         }
     }
