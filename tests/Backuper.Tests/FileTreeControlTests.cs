@@ -180,6 +180,25 @@ namespace Backuper.Tests
                 Assert.Empty(s.Whole());
                 Assert.Equal(new[] { a, b, Path.Combine(sub, "s2.doc") }, s.Files());
             }
+            Directory.Delete(dir, true);
+        }
+
+        // A task's whole folder given to the tree (its files not listed one by one, as a task keeps
+        // them): its only subfolder unticked leaves the folder partly ticked with its own files.
+        [Fact]
+        public void WholeFolderOfATask_SubfolderUnticked_KeepsItsFiles()
+        {
+            string dir = NewFolder("a.doc", "sub/s1.doc");
+            using (Shown s = new Shown())
+            {
+                s.Ft.lista_Folderow = new Dictionary<string, bool> { { dir, true } };
+                s.Loaded();
+                TreeNode node = s.Open(dir);
+                s.Tick(node.Nodes.Find(Path.Combine(dir, "sub"), false).Single(), false);
+                Assert.False(s.Ft.lista_Folderow[dir]);
+                Assert.Equal(new[] { Path.Combine(dir, "a.doc") }, s.Files());
+            }
+            Directory.Delete(dir, true);
         }
 
         // The Desktop root, with no folder at the first load, gets a folder and a file; the root
@@ -204,6 +223,7 @@ namespace Backuper.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", before);
+                Directory.Delete(desk, true);
             }
         }
     }

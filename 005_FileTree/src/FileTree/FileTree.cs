@@ -1354,6 +1354,16 @@ namespace FileTree
             DirectoryInfo parentDirectory = new DirectoryInfo(Popraw_litery_dyskow(node.Parent.FullPath));
             int fileCount = parentDirectory.GetFiles().Length;
             string parentPath = Popraw_litery_dyskow(node.Parent.FullPath);
+            // A folder covered whole holds its files without listing them one by one (a task's
+            // folder, or files dropped by Uporzadkuj_liste_plikow): they are listed now, before it
+            // stops being whole.
+            if (FFlist.ListaFolderow_SprawdzCzyRodzicTrue(parentPath))
+            {
+                foreach (FileInfo file in parentDirectory.GetFiles())
+                {
+                    FFlist.ListaPlikow_DodajPlik(file.FullName);
+                }
+            }
             foreach (string file in FFlist.files_List)
             {
                 // A file directly on a drive gives the drive, "C:\", to match the parent path.
