@@ -36,11 +36,6 @@ namespace Backuper.Tests
             Assert.Same(lib.getFileIcon("/p/one.txt", ".txt"), lib.getFileIcon("/p/two.txt", ".txt"));
         }
 
-        private static T F<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         /// <summary>Runs this thread's messages (the control's timers and its file listing) until the condition holds.</summary>
         private static void Pump(Func<bool> until)
         {
@@ -62,8 +57,8 @@ namespace Backuper.Tests
             public Shown()
             {
                 Directory.SetCurrentDirectory(Path.GetTempPath());   // an earlier test may have removed the one it left current
-                Tree = F<TreeView>(Ft, "Ft_dirs");
-                List = F<ListView>(Ft, "listView_files");
+                Tree = FormKit.F<TreeView>(Ft, "Ft_dirs");
+                List = FormKit.F<ListView>(Ft, "listView_files");
                 Form.Controls.Add(Ft);
                 Form.Show();
             }
@@ -76,7 +71,7 @@ namespace Backuper.Tests
             /// <summary>The node's files are listed before the user goes on.</summary>
             public void Listed()
             {
-                Pump(() => F<Thread>(Ft, "thread") != null && (F<Thread>(Ft, "thread").ThreadState & ThreadState.Stopped) != 0 && Ft.Cursor != Cursors.WaitCursor);
+                Pump(() => FormKit.F<Thread>(Ft, "thread") != null && (FormKit.F<Thread>(Ft, "thread").ThreadState & ThreadState.Stopped) != 0 && Ft.Cursor != Cursors.WaitCursor);
             }
 
             public TreeNode Open(string dir)
@@ -151,9 +146,9 @@ namespace Backuper.Tests
             string a = Path.Combine(dir, "a.doc"), b = Path.Combine(dir, "b.doc"), sub = Path.Combine(dir, "sub");
             using (Shown s = new Shown())
             {
-                Assert.False(F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);   // not before the first load
+                Assert.False(FormKit.F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);   // not before the first load
                 s.Loaded();
-                Assert.True(F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);
+                Assert.True(FormKit.F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);
                 TreeNode node = s.Open(dir);
                 s.Tick(node, true);
                 Assert.Equal(new[] { dir }, s.Whole());
