@@ -10,8 +10,18 @@ using Xunit;
 namespace Backuper.Tests
 {
     // The FileTree control P/Invokes user32/shell32, which stubs/win32 stands in for under Mono.
+    // A shown tree runs on the program's UI thread: under Mono a second thread pumping X events
+    // beside it can wait forever for an event the other one took.
+    [Collection("client")]
     public class FileTreeControlTests
     {
+        private readonly ClientHarness h;
+
+        public FileTreeControlTests(ClientHarness h)
+        {
+            this.h = h;
+        }
+
         [Fact]
         public void Selection_DropsEntriesCoveredByFullyCheckedFolders()
         {
@@ -36,7 +46,7 @@ namespace Backuper.Tests
             Assert.Same(lib.getFileIcon("/p/one.txt", ".txt"), lib.getFileIcon("/p/two.txt", ".txt"));
         }
 
-        /// <summary>Runs this thread's messages (the control's timers and its file listing) until the condition holds.</summary>
+        /// <summary>Runs the UI thread's messages (the control's timers and its file listing) until the condition holds.</summary>
         private static void Pump(Func<bool> until)
         {
             for (DateTime end = DateTime.Now.AddSeconds(20); !until(); Thread.Sleep(10))
@@ -56,7 +66,6 @@ namespace Backuper.Tests
 
             public Shown()
             {
-                Directory.SetCurrentDirectory(Path.GetTempPath());   // an earlier test may have removed the one it left current
                 Tree = FormKit.F<TreeView>(Ft, "Ft_dirs");
                 List = FormKit.F<ListView>(Ft, "listView_files");
                 Form.Controls.Add(Ft);
@@ -144,37 +153,40 @@ namespace Backuper.Tests
         {
             string dir = NewFolder("a.doc", "b.doc", "sub/s1.doc", "sub/s2.doc");
             string a = Path.Combine(dir, "a.doc"), b = Path.Combine(dir, "b.doc"), sub = Path.Combine(dir, "sub");
-            using (Shown s = new Shown())
+            h.UI(() =>
             {
-                Assert.False(FormKit.F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);   // not before the first load
-                s.Loaded();
-                Assert.True(FormKit.F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);
-                TreeNode node = s.Open(dir);
-                s.Tick(node, true);
-                Assert.Equal(new[] { dir }, s.Whole());
+                using (Shown s = new Shown())
+                {
+                    Assert.False(FormKit.F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);   // not before the first load
+                    s.Loaded();
+                    Assert.True(FormKit.F<System.Windows.Forms.Timer>(s.Ft, "timer_DiskDrivesUpdater").Enabled);
+                    TreeNode node = s.Open(dir);
+                    s.Tick(node, true);
+                    Assert.Equal(new[] { dir }, s.Whole());
 
-                s.Tick(node.Nodes.Find(sub, false).Single(), false);
-                Assert.Empty(s.Whole());
-                Assert.False(s.Ft.lista_Folderow[dir]);
-                Assert.Equal(new[] { a, b }, s.Files());
-                s.Tick(node.Nodes.Find(sub, false).Single(), true);
-                Assert.Equal(new[] { dir }, s.Whole());
+                    s.Tick(node.Nodes.Find(sub, false).Single(), false);
+                    Assert.Empty(s.Whole());
+                    Assert.False(s.Ft.lista_Folderow[dir]);
+                    Assert.Equal(new[] { a, b }, s.Files());
+                    s.Tick(node.Nodes.Find(sub, false).Single(), true);
+                    Assert.Equal(new[] { dir }, s.Whole());
 
-                s.Click(node);
-                s.TickFile("a.doc", false);
-                s.TickFile("a.doc", true);
-                Assert.Equal(new[] { dir }, s.Whole());
-                s.TickFile("b.doc", false);
-                Assert.Equal(new[] { sub }, s.Whole());
-                Assert.Equal(new[] { a }, s.Files());
+                    s.Click(node);
+                    s.TickFile("a.doc", false);
+                    s.TickFile("a.doc", true);
+                    Assert.Equal(new[] { dir }, s.Whole());
+                    s.TickFile("b.doc", false);
+                    Assert.Equal(new[] { sub }, s.Whole());
+                    Assert.Equal(new[] { a }, s.Files());
 
-                s.Click(node.Nodes.Find(sub, false).Single());
-                s.TickFile("s1.doc", false);
-                s.Click(node);
-                s.TickFile("b.doc", true);
-                Assert.Empty(s.Whole());
-                Assert.Equal(new[] { a, b, Path.Combine(sub, "s2.doc") }, s.Files());
-            }
+                    s.Click(node.Nodes.Find(sub, false).Single());
+                    s.TickFile("s1.doc", false);
+                    s.Click(node);
+                    s.TickFile("b.doc", true);
+                    Assert.Empty(s.Whole());
+                    Assert.Equal(new[] { a, b, Path.Combine(sub, "s2.doc") }, s.Files());
+                }
+            });
             Directory.Delete(dir, true);
         }
 
@@ -184,15 +196,18 @@ namespace Backuper.Tests
         public void WholeFolderOfATask_SubfolderUnticked_KeepsItsFiles()
         {
             string dir = NewFolder("a.doc", "sub/s1.doc");
-            using (Shown s = new Shown())
+            h.UI(() =>
             {
-                s.Ft.lista_Folderow = new Dictionary<string, bool> { { dir, true } };
-                s.Loaded();
-                TreeNode node = s.Open(dir);
-                s.Tick(node.Nodes.Find(Path.Combine(dir, "sub"), false).Single(), false);
-                Assert.False(s.Ft.lista_Folderow[dir]);
-                Assert.Equal(new[] { Path.Combine(dir, "a.doc") }, s.Files());
-            }
+                using (Shown s = new Shown())
+                {
+                    s.Ft.lista_Folderow = new Dictionary<string, bool> { { dir, true } };
+                    s.Loaded();
+                    TreeNode node = s.Open(dir);
+                    s.Tick(node.Nodes.Find(Path.Combine(dir, "sub"), false).Single(), false);
+                    Assert.False(s.Ft.lista_Folderow[dir]);
+                    Assert.Equal(new[] { Path.Combine(dir, "a.doc") }, s.Files());
+                }
+            });
             Directory.Delete(dir, true);
         }
 
@@ -205,15 +220,18 @@ namespace Backuper.Tests
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desk);
             try
             {
-                using (Shown s = new Shown())
+                h.UI(() =>
                 {
-                    s.Loaded();
-                    File.WriteAllText(Path.Combine(desk, "x.doc"), "x");
-                    Directory.CreateDirectory(Path.Combine(desk, "sub"));
-                    s.Click(s.Tree.Nodes.Find(desk, false).Single());
-                    s.TickFile("x.doc", true);
-                    Assert.Equal(new[] { Path.Combine(desk, "x.doc") }, s.Files());
-                }
+                    using (Shown s = new Shown())
+                    {
+                        s.Loaded();
+                        File.WriteAllText(Path.Combine(desk, "x.doc"), "x");
+                        Directory.CreateDirectory(Path.Combine(desk, "sub"));
+                        s.Click(s.Tree.Nodes.Find(desk, false).Single());
+                        s.TickFile("x.doc", true);
+                        Assert.Equal(new[] { Path.Combine(desk, "x.doc") }, s.Files());
+                    }
+                });
             }
             finally
             {
