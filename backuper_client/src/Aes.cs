@@ -1,6 +1,5 @@
 namespace backuper_client
 {
-    using AutoBackupUnInstallQuestion;
     using System;
     using System.IO;
     using System.IO.IsolatedStorage;

@@ -1,6 +1,5 @@
 namespace backuper_client
 {
-    using AutoBackupUnInstallQuestion;
     using System;
 
     public enum AccountVersion : int

@@ -1,6 +1,5 @@
 namespace backuper_client
 {
-    using AutoBackupUnInstallQuestion;
     using System;
     using System.Collections.Generic;
 
@@ -47,8 +46,6 @@ namespace backuper_client
 
             set
             {
-                System.Text.ASCIIEncoding D = new System.Text.ASCIIEncoding();
-
                 if (serializeCipherKey)
                 {
                     AESkey = value;
