@@ -23,7 +23,7 @@ namespace FileRestoreTree {
         #region Component Designer generated code
 
         private void InitializeComponent() {
-            this.tree = new TreeViewThreeState.ThreeStateThreeView();
+            this.tree = new TreeViewThreeState.ThreeStateTreeView();
             this.infoLabel = new System.Windows.Forms.Label();
             this.searchRow = new System.Windows.Forms.FlowLayoutPanel();
             this.searchBox = new System.Windows.Forms.TextBox();
@@ -89,7 +89,7 @@ namespace FileRestoreTree {
 
         #endregion
 
-        private TreeViewThreeState.ThreeStateThreeView tree;
+        private TreeViewThreeState.ThreeStateTreeView tree;
         private System.Windows.Forms.Label infoLabel;
         private System.Windows.Forms.FlowLayoutPanel searchRow;
         private System.Windows.Forms.TextBox searchBox;

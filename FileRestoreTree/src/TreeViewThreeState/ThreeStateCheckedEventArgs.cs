@@ -4,7 +4,7 @@ namespace TreeViewThreeState {
 
     /// <summary>
     /// A <see cref="EventArgs"/> class for applications handling the
-    /// <see cref="ThreeStateThreeView.AfterThreeStateCheck"/> event.
+    /// <see cref="ThreeStateTreeView.AfterThreeStateCheck"/> event.
     /// </summary>
     public class ThreeStateCheckedEventArgs : EventArgs {
 

@@ -80,7 +80,7 @@ namespace TreeViewThreeState {
         // Sets the new three state status to the interal tree node.
         private void SetInternalState(ThreeState state) {
             // Bail if this is not a ThreeStateTreeView
-            ThreeStateThreeView tree = TreeView as ThreeStateThreeView;
+            ThreeStateTreeView tree = TreeView as ThreeStateTreeView;
             // Under a plain TreeView only the field changes; nothing is drawn and no event is
             // raised.
             if (tree == null)

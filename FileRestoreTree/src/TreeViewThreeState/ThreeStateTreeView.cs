@@ -9,7 +9,7 @@ namespace TreeViewThreeState {
     /// <summary>
     /// A <see cref="TreeView"/> with tristate checkboxes.
     /// </summary>
-    public class ThreeStateThreeView : TreeView {
+    public class ThreeStateTreeView : TreeView {
 
         /// <summary>
         /// The state image list must hold the four checkbox images in this order. Bits 12–15 of a
@@ -25,7 +25,7 @@ namespace TreeViewThreeState {
 
         #region Constructors
 
-        public ThreeStateThreeView() {
+        public ThreeStateTreeView() {
             _imageList = new ImageList();
             _imageList.ImageSize = new Size(16, 16);
             _imageList.ColorDepth = ColorDepth.Depth32Bit;
