@@ -1,13 +1,3 @@
-using System.Resources;
-using System.Windows.Forms;
-using System.Diagnostics.CodeAnalysis;
-using System.Security.Authentication;
-using System.Security.AccessControl;
-using BackuperCommons;
-using System.Runtime.CompilerServices;
-using TreeViewThreeState;
-using FileRestoreTree.IconHelper;
-
 namespace FileRestoreTree {
     /// <summary>
     /// The purpose the tree is shown for; the values run from Restore = 0 in declared order, and the

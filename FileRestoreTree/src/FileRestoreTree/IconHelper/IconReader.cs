@@ -66,7 +66,7 @@ namespace FileRestoreTree.IconHelper {
             uint flags = Shell32.SHGFI_ICON | Shell32.SHGFI_USEFILEATTRIBUTES;
 
             // The flags are distinct bits, so += gives the same result as |.
-            if (true == linkOverlay)
+            if (linkOverlay)
                 flags += Shell32.SHGFI_LINKOVERLAY;
 
             /* Check the size specified for return. */
