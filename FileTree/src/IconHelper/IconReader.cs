@@ -24,10 +24,9 @@ namespace IconHelper
 
         public static Icon GetFileIcon(string name, IconSize size, bool linkOverlay)
         {
-            Icon icon2;
+            Icon icon;
             try
             {
-                Icon icon = null;
                 Shell32.SHFILEINFO psfi = new Shell32.SHFILEINFO();
                 // 0x110 is SHGFI_ICON plus SHGFI_USEFILEATTRIBUTES, so the shell picks the icon
                 // from the name and attributes and the file need not exist.
@@ -35,13 +34,13 @@ namespace IconHelper
                 if (linkOverlay)
                 {
                     // Adds SHGFI_LINKOVERLAY to draw the shortcut arrow on the icon.
-                    uFlags += 0x8000;
+                    uFlags += Shell32.SHGFI_LINKOVERLAY;
                 }
                 // SHGFI_SMALLICON is 1; Large adds its enum value 0, which matches
                 // SHGFI_LARGEICON, so the flag stays unchanged.
                 if (IconSize.Small == size)
                 {
-                    uFlags += 1;
+                    uFlags += Shell32.SHGFI_SMALLICON;
                 }
                 else
                 {
@@ -53,26 +52,25 @@ namespace IconHelper
                 // The icon is cloned before DestroyIcon runs, so the returned Icon does not depend
                 // on the shell handle released on the next line.
                 icon = (Icon) Icon.FromHandle(psfi.hIcon).Clone();
-                icon2 = icon;
                 User32.DestroyIcon(psfi.hIcon);
             }
             catch (Win32Exception)
             {
                 // On failure, ten icons are read from the start of shell32.dll and a clone of the
                 // small one at index 4 is returned. All twenty handles are destroyed here.
-                int num4 = 10;
-                IntPtr[] largeIcon = new IntPtr[num4];
-                IntPtr[] smallIcon = new IntPtr[num4];
-                ExtractIconEx("shell32.dll", 0, largeIcon, smallIcon, num4);
-                Icon icon3 = Icon.FromHandle(largeIcon[4]);
-                icon2 = (Icon) Icon.FromHandle(smallIcon[4]).Clone();
-                for (int i = 0; i < num4; i++)
+                int iconCount = 10;
+                IntPtr[] largeIcon = new IntPtr[iconCount];
+                IntPtr[] smallIcon = new IntPtr[iconCount];
+                ExtractIconEx("shell32.dll", 0, largeIcon, smallIcon, iconCount);
+                Icon large = Icon.FromHandle(largeIcon[4]);
+                icon = (Icon) Icon.FromHandle(smallIcon[4]).Clone();
+                for (int i = 0; i < iconCount; i++)
                 {
                     User32.DestroyIcon(largeIcon[i]);
                     User32.DestroyIcon(smallIcon[i]);
                 }
             }
-            return icon2;
+            return icon;
         }
 
         /// <summary>
@@ -86,11 +84,11 @@ namespace IconHelper
             uint uFlags = 0x110;
             if (folderType == FolderType.Open)
             {
-                uFlags += 2;
+                uFlags += Shell32.SHGFI_OPENICON;
             }
             if (IconSize.Small == size)
             {
-                uFlags += 1;
+                uFlags += Shell32.SHGFI_SMALLICON;
             }
             else
             {
@@ -100,7 +98,6 @@ namespace IconHelper
             // 0x10 marks the path as a directory, so with SHGFI_USEFILEATTRIBUTES the current
             // directory only supplies a name and the generic folder icon comes back.
             Shell32.SHGetFileInfo(Environment.CurrentDirectory, 0x10, ref psfi, (uint) Marshal.SizeOf(psfi), uFlags);
-            Icon icon2 = Icon.FromHandle(psfi.hIcon);
             // Cloned before DestroyIcon, so the result outlives the released handle.
             Icon icon = (Icon) Icon.FromHandle(psfi.hIcon).Clone();
             User32.DestroyIcon(psfi.hIcon);
@@ -116,9 +113,9 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("shell32.dll", 0x2d, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
-            Icon icon = (Icon) icon2.Clone();
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
+            Icon icon = (Icon) large.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
@@ -129,9 +126,9 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("timedate.cpl", 0, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
-            Icon icon = (Icon) icon2.Clone();
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
+            Icon icon = (Icon) large.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
@@ -142,11 +139,11 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("shell32.dll", 0x22, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
             // The small icon is returned here; DesktopIconLarge returns the large icon from the
             // same index.
-            Icon icon = (Icon) icon3.Clone();
+            Icon icon = (Icon) small.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
@@ -157,9 +154,9 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("shell32.dll", 0x22, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
-            Icon icon = (Icon) icon2.Clone();
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
+            Icon icon = (Icon) large.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
@@ -170,10 +167,10 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("shell32.dll", 0x7e, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
             // Small variant; MyDocumentsIconLarge returns the large icon from the same index.
-            Icon icon = (Icon) icon3.Clone();
+            Icon icon = (Icon) small.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
@@ -184,9 +181,9 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("shell32.dll", 0x45, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
-            Icon icon = (Icon) icon2.Clone();
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
+            Icon icon = (Icon) large.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
@@ -197,9 +194,9 @@ namespace IconHelper
             IntPtr[] largeIcon = new IntPtr[1];
             IntPtr[] smallIcon = new IntPtr[1];
             ExtractIconEx("shell32.dll", 0x7e, largeIcon, smallIcon, 1);
-            Icon icon2 = Icon.FromHandle(largeIcon[0]);
-            Icon icon3 = Icon.FromHandle(smallIcon[0]);
-            Icon icon = (Icon) icon2.Clone();
+            Icon large = Icon.FromHandle(largeIcon[0]);
+            Icon small = Icon.FromHandle(smallIcon[0]);
+            Icon icon = (Icon) large.Clone();
             User32.DestroyIcon(largeIcon[0]);
             User32.DestroyIcon(smallIcon[0]);
             return icon;
