@@ -17,7 +17,7 @@ namespace FileTree
         private FFList FFlist;
         private Thread thread;
         private Thread FRthread;
-        private string selectedTreeNodeP;
+        private string selectedTreeNodePath;
         private TreeNode selectedTreeNode;
         private ListViewItem[] itemColection;
         private bool showHiddenFoldersFiles;
@@ -828,13 +828,13 @@ namespace FileTree
         /// DesktopPath + "\Projects\A". A FullPath with no backslash makes Substring throw, which
         /// leaves rest empty. The backslashes of the display path end as this system's separator.
         /// </summary>
-        private string Popraw_litery_dyskow(string abc)
+        private string Popraw_litery_dyskow(string displayPath)
         {
-            string path = abc;
+            string path = displayPath;
             string rest;
             try
             {
-                rest = abc.Substring(abc.IndexOf('\\'));
+                rest = displayPath.Substring(displayPath.IndexOf('\\'));
             }
             catch
             {
@@ -874,9 +874,9 @@ namespace FileTree
             return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
-        private string Popraw_litery_dyskow_dla_wypelnij_drzewko(string abc)
+        private string Popraw_litery_dyskow_dla_wypelnij_drzewko(string folderPath)
         {
-            string path = abc;
+            string path = folderPath;
             if (path.Contains(":") && path.Length < 3)
             {
                 path += '\\';
@@ -940,9 +940,9 @@ namespace FileTree
         private void GetFilesThread()
         {
             itemColection = null;
-            // Reads selectedTreeNodeP once at start. FillWithFiles sets it before starting the
+            // Reads selectedTreeNodePath once at start. FillWithFiles sets it before starting the
             // thread.
-            string folderPath = selectedTreeNodeP;
+            string folderPath = selectedTreeNodePath;
             string sizeText = "";
             int fileCount = 0;
             bool parentChecked = FFlist.ListaFolderow_SprawdzCzyRodzicTrue(Popraw_litery_dyskow(folderPath));
@@ -1092,7 +1092,7 @@ namespace FileTree
         {
             string path = Popraw_litery_dyskow(node.FullPath);
             // GetFilesThread and listView_files_Fill read these two fields.
-            selectedTreeNodeP = path;
+            selectedTreeNodePath = path;
             selectedTreeNode = node;
             panel_noFiles.Visible = false;
             try
