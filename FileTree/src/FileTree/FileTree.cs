@@ -974,8 +974,7 @@ namespace FileTree
 
             if (fileCount == 0)
             {
-                ThisCursorDelegate setCursor = new ThisCursorDelegate(ThisCursorMethod);
-                setCursor(false);
+                ThisCursorMethod(false);
                 return;
             }
 
@@ -1049,7 +1048,7 @@ namespace FileTree
                 updateProgress(Convert.ToInt16(percent));
             }
 
-            updateProgress(Convert.ToInt16(99));
+            updateProgress(99);
 
             // Skipped files leave gaps in items, so the array is compacted. For example, 10 files
             // with 2 hidden give an array of 8.
@@ -1079,7 +1078,7 @@ namespace FileTree
             }
             if (thread.ThreadState != ThreadState.AbortRequested)
             {
-                updateProgress(Convert.ToInt16(100));
+                updateProgress(100);
             }
         }
 
@@ -1274,7 +1273,7 @@ namespace FileTree
             {
                 try
                 {
-                    result.Add((string)folder.Key.Clone(), Convert.ToBoolean(folder.Value.ToString()));
+                    result.Add(folder.Key, folder.Value);
                 }
                 catch
                 {

@@ -74,24 +74,21 @@ namespace FileTree
                 try
                 {
                     // Get the small icon for the given file
-                    NewIconHelper help = new NewIconHelper();
                     // IcoToReturn is static, so it is shared by every IconLib instance and is
                     // overwritten on each call.
                     IcoToReturn = IconHelper.IconReader.GetFileIcon(FullName, IconHelper.IconReader.IconSize.Small, false);
                 }
                 catch (Exception)
                 {
-                    Size siz = new Size(16, 16);
                     // Any failure reading the file's icon falls back to a 16x16 copy of the
                     // placeholder.
-                    return new Icon(Resource1.noIcon, siz);
+                    return new Icon(Resource1.noIcon, new Size(16, 16));
                 }
                 if (IcoToReturn != null)
                     return IcoToReturn;
 
                 
-                Size size = new Size(16, 16);
-                return new Icon(Resource1.noIcon, size);
+                return new Icon(Resource1.noIcon, new Size(16, 16));
 
                 
             }
