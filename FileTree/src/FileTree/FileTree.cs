@@ -17,7 +17,7 @@ namespace FileTree
         private FFList FFlist;
         private Thread thread;
         private Thread FRthread;
-        private string selectedTreeNodeP;
+        private string selectedTreeNodePath;
         private TreeNode selectedTreeNode;
         private ListViewItem[] itemColection;
         private bool showHiddenFoldersFiles;
@@ -828,13 +828,13 @@ namespace FileTree
         /// DesktopPath + "\Projects\A". A FullPath with no backslash makes Substring throw, which
         /// leaves rest empty. The backslashes of the display path end as this system's separator.
         /// </summary>
-        private string Popraw_litery_dyskow(string abc)
+        private string Popraw_litery_dyskow(string displayPath)
         {
-            string path = abc;
+            string path = displayPath;
             string rest;
             try
             {
-                rest = abc.Substring(abc.IndexOf('\\'));
+                rest = displayPath.Substring(displayPath.IndexOf('\\'));
             }
             catch
             {
@@ -874,9 +874,9 @@ namespace FileTree
             return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
-        private string Popraw_litery_dyskow_dla_wypelnij_drzewko(string abc)
+        private string Popraw_litery_dyskow_dla_wypelnij_drzewko(string folderPath)
         {
-            string path = abc;
+            string path = folderPath;
             if (path.Contains(":") && path.Length < 3)
             {
                 path += '\\';
@@ -940,9 +940,9 @@ namespace FileTree
         private void GetFilesThread()
         {
             itemColection = null;
-            // Reads selectedTreeNodeP once at start. FillWithFiles sets it before starting the
+            // Reads selectedTreeNodePath once at start. FillWithFiles sets it before starting the
             // thread.
-            string folderPath = selectedTreeNodeP;
+            string folderPath = selectedTreeNodePath;
             string sizeText = "";
             int fileCount = 0;
             bool parentChecked = FFlist.ListaFolderow_SprawdzCzyRodzicTrue(Popraw_litery_dyskow(folderPath));
@@ -974,8 +974,7 @@ namespace FileTree
 
             if (fileCount == 0)
             {
-                ThisCursorDelegate setCursor = new ThisCursorDelegate(ThisCursorMethod);
-                setCursor(false);
+                ThisCursorMethod(false);
                 return;
             }
 
@@ -1049,7 +1048,7 @@ namespace FileTree
                 updateProgress(Convert.ToInt16(percent));
             }
 
-            updateProgress(Convert.ToInt16(99));
+            updateProgress(99);
 
             // Skipped files leave gaps in items, so the array is compacted. For example, 10 files
             // with 2 hidden give an array of 8.
@@ -1079,7 +1078,7 @@ namespace FileTree
             }
             if (thread.ThreadState != ThreadState.AbortRequested)
             {
-                updateProgress(Convert.ToInt16(100));
+                updateProgress(100);
             }
         }
 
@@ -1092,7 +1091,7 @@ namespace FileTree
         {
             string path = Popraw_litery_dyskow(node.FullPath);
             // GetFilesThread and listView_files_Fill read these two fields.
-            selectedTreeNodeP = path;
+            selectedTreeNodePath = path;
             selectedTreeNode = node;
             panel_noFiles.Visible = false;
             try
@@ -1274,7 +1273,7 @@ namespace FileTree
             {
                 try
                 {
-                    result.Add((string)folder.Key.Clone(), Convert.ToBoolean(folder.Value.ToString()));
+                    result.Add(folder.Key, folder.Value);
                 }
                 catch
                 {
