@@ -29,7 +29,7 @@ namespace FileTree
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.listView_ikony = new System.Windows.Forms.ListView();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.Ft_dirs = new TreeViewThreeState.ThreeStateThreeView();
+            this.Ft_dirs = new TreeViewThreeState.ThreeStateTreeView();
             this.progressBar1 = new System.Windows.Forms.ProgressBar();
             this.panel_noFiles = new System.Windows.Forms.Panel();
             this.label_noFiles = new System.Windows.Forms.Label();
@@ -279,7 +279,7 @@ namespace FileTree
         private System.Windows.Forms.ColumnHeader column_size;
         private System.Windows.Forms.ListBox listBox1;
         private System.Windows.Forms.ListBox listBox2;
-        private TreeViewThreeState.ThreeStateThreeView Ft_dirs;
+        private TreeViewThreeState.ThreeStateTreeView Ft_dirs;
         private System.Windows.Forms.ImageList Ft1_customstate;
         private System.Windows.Forms.ToolTip toolTip1;
         private System.Windows.Forms.ImageList ListView_imageList;

@@ -8,7 +8,7 @@ namespace TreeViewThreeState
     /// Provides tristate functionality. The tristate behaviour is accomplished by dynamically managing the image list and
     /// the state index values according to the current state index of the node.
     /// </summary>
-    public class ThreeStateThreeView : TreeView
+    public class ThreeStateTreeView : TreeView
     {
         /// <summary>
         /// State image list: index 0 is unused by the native control, and indexes 1 to 3 map to
@@ -16,7 +16,7 @@ namespace TreeViewThreeState
         /// </summary>
         private ImageList _imageList;
 
-        public ThreeStateThreeView()
+        public ThreeStateTreeView()
         {
             CheckBoxes = true;
             _imageList = new ImageList();
@@ -215,8 +215,8 @@ namespace TreeViewThreeState
         private void SetInternalState(ThreeState state)
         {
 
-            // Only a ThreeStateThreeView has the extra image used for the indeterminate state.
-            var tree = (TreeView as ThreeStateThreeView);
+            // Only a ThreeStateTreeView has the extra image used for the indeterminate state.
+            var tree = (TreeView as ThreeStateTreeView);
             if (tree == null)
             {
                 return;
