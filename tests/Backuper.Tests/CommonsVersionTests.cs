@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Backuper.Tests
 {
-    // The version rules that the restore and delete lists rest on (003 BackuperCommons).
+    // The version rules that the restore and delete lists rest on (BackuperCommons).
     public class CommonsVersionTests
     {
         static readonly DateTime T0 = new DateTime(2020, 1, 2, 3, 4, 5);

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Backuper.Tests
 {
-    // The selection list and the list-view sorting of 005 FileTree (no Windows API needed).
+    // The selection list and the list-view sorting of the FileTree library (no Windows API needed).
     public class FileTreeListTests
     {
         [Fact]

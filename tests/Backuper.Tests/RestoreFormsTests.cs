@@ -21,7 +21,7 @@ using Task = backuper_client.Task;
 namespace Backuper.Tests
 {
     /// <summary>Restore, view and delete through the forms the main window opens (RecoveryForm,
-    /// DeleteForm, DeleteLatestVersion, the 004 FileRestoreTree in them); application settings.</summary>
+    /// DeleteForm, DeleteLatestVersion, the FileRestoreTree control in them); application settings.</summary>
     [Collection("client")]
     public class RestoreFormsTests
     {
