@@ -19,8 +19,8 @@ namespace backuper_client
         private Main main;
         private Thread th;
         private bool listsDownloaded = false;
-        private List<DownFileInfo> f;
-        private Dictionary<int, string> fp;
+        private List<DownFileInfo> allFiles;
+        private Dictionary<int, string> allFolders;
         private bool AppSettingsInFileList = false;
 
         // ========= Kroki okna =============== //
@@ -163,14 +163,14 @@ namespace backuper_client
                 foldersList[el] = foldersList[el].Replace("*mydocs*", personalFolderPath);
             }            
            
-            f = new List<DownFileInfo>();
-            fp = new Dictionary<int, string>();
+            allFiles = new List<DownFileInfo>();
+            allFolders = new Dictionary<int, string>();
             DownFileInfo[] f2 = new DownFileInfo[fileList.Count];
             fileList.CopyTo(f2);
-            f.AddRange(f2);
-            foreach(KeyValuePair<int, string> var in foldersList)
+            allFiles.AddRange(f2);
+            foreach(KeyValuePair<int, string> pair in foldersList)
             {
-                fp.Add(var.Key, var.Value);
+                allFolders.Add(pair.Key, pair.Value);
             }
             bool appSettingsInFileList = false;
             
@@ -241,16 +241,16 @@ namespace backuper_client
 
         private void location_path_btn_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog btn = new FolderBrowserDialog();
-            btn.RootFolder = Environment.SpecialFolder.Desktop;
-            btn.SelectedPath = btn.RootFolder.ToString();
-            btn.ShowNewFolderButton = true;
-            if (btn.ShowDialog() == DialogResult.OK)
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.RootFolder = Environment.SpecialFolder.Desktop;
+            dialog.SelectedPath = dialog.RootFolder.ToString();
+            dialog.ShowNewFolderButton = true;
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                location_tbx.Text = btn.SelectedPath;
+                location_tbx.Text = dialog.SelectedPath;
                 location_tbx.BackColor = Color.White;
             }
-            btn.Dispose();
+            dialog.Dispose();
         }
 
         public void progressUpdate(double progress, double speed, double eta)
@@ -674,8 +674,8 @@ namespace backuper_client
 
             string query = searchTbx.Text.Trim().ToLower();
 
-            List<DownFileInfo> backup_list = f;
-            Dictionary<int, string> backup_folders = fp;
+            List<DownFileInfo> backup_list = allFiles;
+            Dictionary<int, string> backup_folders = allFolders;
 
             List<DownFileInfo> new_List = new List<DownFileInfo>();
             Dictionary<int, string> new_folders = new Dictionary<int, string>();
@@ -741,7 +741,7 @@ namespace backuper_client
             nFullPaths.Add(folderID, path);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void searchBtnClr_Click(object sender, EventArgs e)
         {
             if (!fileRestoreTree1.AfterSearch || !listsDownloaded)
                 return;
@@ -751,13 +751,13 @@ namespace backuper_client
             List<DownFileInfo> new_list = new List<DownFileInfo>();
             Dictionary<int, string> new_folders = new Dictionary<int, string>();
 
-            DownFileInfo[] backup_f = new DownFileInfo[f.Count];
-            f.CopyTo(backup_f);
+            DownFileInfo[] backup_f = new DownFileInfo[allFiles.Count];
+            allFiles.CopyTo(backup_f);
             new_list.AddRange(backup_f);
 
-            foreach (var var in fp)
+            foreach (var pair in allFolders)
             {
-                new_folders.Add(var.Key, var.Value);
+                new_folders.Add(pair.Key, pair.Value);
             }
 
             fileRestoreTree1.AfterSearch = false;
@@ -1251,7 +1251,7 @@ namespace backuper_client
             this.searchBtnClr.TabIndex = 3;
             this.searchBtnClr.Text = "Wyczyść";
             this.searchBtnClr.UseVisualStyleBackColor = true;
-            this.searchBtnClr.Click += new System.EventHandler(this.button1_Click);
+            this.searchBtnClr.Click += new System.EventHandler(this.searchBtnClr_Click);
             // 
             // RecoveryForm
             // 
