@@ -132,7 +132,7 @@ namespace backuper_client
 			this.button_browse.TabIndex = 6;
 			this.button_browse.Text = "Przeglądaj...";
 			this.button_browse.UseVisualStyleBackColor = false;
-			this.button_browse.Click += new System.EventHandler(this.button2_Click);
+			this.button_browse.Click += new System.EventHandler(this.button_browse_Click);
 			// 
 			// label2
 			// 
@@ -152,7 +152,7 @@ namespace backuper_client
 			this.button_zapisz.TabIndex = 5;
 			this.button_zapisz.Text = "OK";
 			this.button_zapisz.UseVisualStyleBackColor = false;
-			this.button_zapisz.Click += new System.EventHandler(this.button1_Click);
+			this.button_zapisz.Click += new System.EventHandler(this.button_zapisz_Click);
 			// 
 			// label1
 			// 

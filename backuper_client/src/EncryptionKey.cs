@@ -41,7 +41,7 @@ namespace backuper_client
 			button_browse.Text = Config.Cfg.RM.GetString("EKformBtn_browse");
 		}
 
-		private void button2_Click(object sender, EventArgs e) {
+		private void button_browse_Click(object sender, EventArgs e) {
 			String files_path = String.Empty;
 			openFileDialog1.Filter = "*.txt|*.txt";
 			openFileDialog1.Multiselect = false;
@@ -100,7 +100,7 @@ namespace backuper_client
 			return builder.ToString();
 		}
 
-		private void button1_Click(object sender, EventArgs e) {
+		private void button_zapisz_Click(object sender, EventArgs e) {
 			
 			// Each box must hold exactly four characters. With MaxLength 4, only shorter input can
 			// reach this check.

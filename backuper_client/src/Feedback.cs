@@ -89,7 +89,7 @@ namespace backuper_client
         {
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void button_feedback_cancel_Click(object sender, EventArgs e)
         {
             this.Hide();
         }
@@ -363,7 +363,7 @@ namespace backuper_client
             this.button_feedback_cancel.TabIndex = 3;
             this.button_feedback_cancel.UseVisualStyleBackColor = false;
             this.button_feedback_cancel.MouseLeave += new System.EventHandler(this.button_feedback_cancel_MouseLeave);
-            this.button_feedback_cancel.Click += new System.EventHandler(this.button2_Click);
+            this.button_feedback_cancel.Click += new System.EventHandler(this.button_feedback_cancel_Click);
             this.button_feedback_cancel.MouseEnter += new System.EventHandler(this.button_feedback_cancel_MouseEnter);
             // 
             // panel1
