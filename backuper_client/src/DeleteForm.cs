@@ -805,7 +805,7 @@ namespace backuper_client
                 {
                     // Percentage of the file list downloaded so far, e.g. 512 of 2048 bytes gives
                     // 25. Any failure while formatting is ignored.
-                    int procent = (int)Math.Abs(((double)bytesRead / (double)size) * 100);
+                    int procent = (int)Math.Abs(((double)bytesRead / size) * 100);
                     label_please_wait.Text = Config.Cfg.RM.GetString("RM_label_please_wait") + " (" + procent + "%)";
                 }
                 catch { }

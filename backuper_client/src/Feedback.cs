@@ -145,15 +145,14 @@ namespace backuper_client
             label1_sending.Visible = true;
             // The form hides while sending; the result is shown afterwards in a message box.
             Hide();
-            login = Config.Cfg.Settings.ChomikName.ToString();
+            login = Config.Cfg.Settings.ChomikName;
             // An empty account name is sent as a single space, so the service never receives an
             // empty login.
             if (login.Length == 0)
                 login = " ";
-            wersja = GatherUserInfo.getAssemblyInfo().ToString();
+            wersja = GatherUserInfo.getAssemblyInfo();
 
-            ThreadStart thder = new ThreadStart(sendFeedback);
-            thread = new Thread(thder);
+            thread = new Thread(new ThreadStart(sendFeedback));
             thread.Start();
         }
 

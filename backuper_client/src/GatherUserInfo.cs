@@ -10,8 +10,7 @@ namespace backuper_client
     {
         public static string getAssemblyInfo()
         {
-            Version ver = Assembly.GetExecutingAssembly().GetName().Version;
-            return ver.ToString();
+            return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
         public static string getWindowsCurrentUserID()
@@ -19,7 +18,7 @@ namespace backuper_client
             // Returns the current Windows user's SID string.
             try
             {
-                return Convert.ToString(WindowsIdentity.GetCurrent().User.Value);
+                return WindowsIdentity.GetCurrent().User.Value;
             }
             catch (NotImplementedException)
             {

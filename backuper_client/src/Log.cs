@@ -69,7 +69,7 @@ private List<string> noUpdate, updated, accesFailed,limitExceeded;
 			{
 				Directory.CreateDirectory(Config.Cfg.AppDataDir + "logs\\");
 			}
-			string path = Config.Cfg.AppDataDir + "logs\\" + task.ShortLogName.ToString();
+			string path = Config.Cfg.AppDataDir + "logs\\" + task.ShortLogName;
 
 			string log = System.DateTime.Now + " " + file.FullName;
 			if (file.UploadFailedReason != UploadFailedReason.EveryThingOK)

@@ -789,7 +789,7 @@ namespace backuper_client
             {
                 try
                 {
-                    int procent = (int)Math.Abs(((double)bytesRead / (double)size) * 100);
+                    int procent = (int)Math.Abs(((double)bytesRead / size) * 100);
                     label_please_wait.Text = Config.Cfg.RM.GetString("RM_label_please_wait") + " (" + procent + "%)";
                 }
                 catch { }

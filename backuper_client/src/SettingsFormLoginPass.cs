@@ -250,8 +250,7 @@ namespace backuper_client
             this.chomikCheckLabel.ForeColor = Color.Black;
             this.chomikCheckLabel.Text = Config.Cfg.RM.GetString("SFLCChecking");
             this.chomikCheckLabel.Visible = true;
-            System.Threading.ThreadStart start = new System.Threading.ThreadStart(this.loginDBCheck);
-            this.thread = new System.Threading.Thread(start);
+            this.thread = new System.Threading.Thread(new System.Threading.ThreadStart(this.loginDBCheck));
             // The worker gets the UI thread's culture, so the messages it looks up come out in the
             // same language as the rest of the dialog.
             this.thread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;

@@ -109,8 +109,6 @@ namespace backuper_client
             string hours = string.Empty;
             string minutes = string.Empty;
             string seconds = string.Empty;
-            string ret;
-
             TimeSpan myTS;
             try
             {
@@ -120,27 +118,20 @@ namespace backuper_client
             }
             catch
             {
-                ret = "...";
-                return ret;
+                return "...";
             }
 
             if (myTS.Days > 0)
             {
-                int temp;
-                temp = myTS.Days;
-                day = temp.ToString() + " d ";
+                day = myTS.Days.ToString() + " d ";
             }
             if (myTS.Hours > 0 || myTS.Days > 0)
             {
-                int temp;
-                temp = myTS.Hours;
-                hours = temp.ToString() + " h ";
+                hours = myTS.Hours.ToString() + " h ";
             }
             if (myTS.Minutes > 0 || myTS.Hours > 0)
             {
-                int temp;
-                temp = myTS.Minutes;
-                minutes = temp.ToString() + " m ";
+                minutes = myTS.Minutes.ToString() + " m ";
             }
             // Seconds are dropped once the span reaches an hour. Example: 3725 s gives "1 h 2 m ",
             // 125 s gives "2 m 5 s".
@@ -148,9 +139,7 @@ namespace backuper_client
             {
                 seconds = myTS.Seconds.ToString() + " s";
             }
-            ret = day + hours + minutes + seconds;
-
-            return (ret.ToString());
+            return day + hours + minutes + seconds;
         }
 
         /// <summary>

@@ -126,7 +126,7 @@ namespace backuper_client {
             foreach (string dir in directories.Keys) {
                 // A directory whose flag is false contributes nothing, because getUpDir returns an
                 // empty result for it.
-                DictionaryAdd(allFiles, getUpDir(dir, dir, (bool)directories[dir]));
+                DictionaryAdd(allFiles, getUpDir(dir, dir, directories[dir]));
             }
 
             DictionaryAdd(allFiles, getUpFiles());
