@@ -347,7 +347,7 @@ namespace backuper_client
             {
                 btnNext.Enabled = true;
 
-                if (AppSettingsInFileList == true)
+                if (AppSettingsInFileList)
                 {
                     panel_delete_type.Visible = true;
                     StepIndex = 1;
@@ -383,13 +383,13 @@ namespace backuper_client
         {
             if (StepIndex == 1)
             {
-                if (panel_delete_type.Visible == true)
+                if (panel_delete_type.Visible)
                 {
-                    if (radioButton_r_t_programy.Checked == true)
+                    if (radioButton_r_t_programy.Checked)
                     {
                         panel_delete_type.Visible = false;
                         fileRestoreTree1.Visible = true;
-                        if (viewOnly == true)
+                        if (viewOnly)
                         {
                             fileRestoreTree1.FileTreeRole = TreeRole.AppSettingsInfo;
                         }
@@ -399,9 +399,9 @@ namespace backuper_client
                         }
                     }
 
-                    if (radioButton_r_t_samodzielnie.Checked == true)
+                    if (radioButton_r_t_samodzielnie.Checked)
                     {
-                        if (viewOnly == true)
+                        if (viewOnly)
                         {
                             fileRestoreTree1.FileTreeRole = TreeRole.NormalInfo;
                         }
@@ -417,7 +417,7 @@ namespace backuper_client
                     btnBack.Enabled = true;
                     // In view-only mode the Next text becomes the finish text, and step 2 then
                     // closes the form instead of building a summary.
-                    if(viewOnly == true)
+                    if(viewOnly)
                     {
                         btnNext.Text = Config.Cfg.RM.GetString("RFFinish");
                         cancButton.Enabled = false;
@@ -493,7 +493,7 @@ namespace backuper_client
                 if (f.IDReal == -1)
                     select_latest = true;
             }
-            if (select_latest == true && fileRestoreTree1.FileTreeRole != TreeRole.AppSettingsDelete)
+            if (select_latest && fileRestoreTree1.FileTreeRole != TreeRole.AppSettingsDelete)
                 this.showLatestVersionForm();
 
             foreach (RecoverFileInfo f in files.Values)
@@ -653,7 +653,7 @@ namespace backuper_client
             btnNext.Text = Config.Cfg.RM.GetString("WIZNavNext");
             btnBack.Text = Config.Cfg.RM.GetString("WIZNavBack");
             cancButton.Text = Config.Cfg.RM.GetString("AScancelButton");
-            if(viewOnly == true)
+            if(viewOnly)
             {
                 Text = Config.Cfg.RM.GetString("DFViewText");
                 label_recovery_type.Text = Config.Cfg.RM.GetString("DF_view_type");
@@ -737,7 +737,7 @@ namespace backuper_client
                 btnBack.Enabled = false;
                 btnNext.Enabled = false;
             }
-            if (groupBox2.Visible == false)
+            if (!groupBox2.Visible)
             {
                 groupBox1.Visible = false;
                 groupBox2.Visible = true;
@@ -746,7 +746,7 @@ namespace backuper_client
                 btnNext.Font = new Font(btnNext.Font, FontStyle.Regular);
                 btnNext.ForeColor = Color.Black;
             }
-            if (fileRestoreTree1.Visible == true)
+            if (fileRestoreTree1.Visible)
             {
                 fileRestoreTree1.Visible = false;
                 panel_delete_type.Visible = true;
@@ -781,7 +781,7 @@ namespace backuper_client
         {
             // A new panel is created only when none is showing, so repeated clicks do not stack
             // panels.
-            if (whitePanel == null || whitePanel.Visible == false)
+            if (whitePanel == null || !whitePanel.Visible)
             {
                 whitePanel = new WhitePanel(WhitePanelMessage.ColorInfo, 20);
                 whitePanel.Show();

@@ -179,7 +179,7 @@ namespace backuper_client
             try
             {
                 AutoBackupWebService feed = new AutoBackupWebService();
-                if (Config.Cfg.Settings.UseProxy == true)
+                if (Config.Cfg.Settings.UseProxy)
                     feed.Proxy = Config.Cfg.Settings.ProxySettings.WebProxy;
                 // The fourth argument is an Md5.count hash of the same opinion text with a fixed
                 // suffix appended, so it changes whenever the text changes.
@@ -191,7 +191,7 @@ namespace backuper_client
             this.wtrackie = false;
             // Any exception from the service call leaves success false, so it is reported the same
             // way as a false reply.
-            if (success == true)
+            if (success)
                 del(true);
             else
                 del(false);
@@ -211,7 +211,7 @@ namespace backuper_client
 
             }
             // The timer switches itself off once no send is in progress.
-            if (wtrackie == false)
+            if (!wtrackie)
                 timer_update_gui.Enabled = false;
         }
 

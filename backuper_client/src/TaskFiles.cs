@@ -343,7 +343,7 @@ namespace backuper_client
         /// </summary>
         public static int checkTaskDB(string dbFilePath)
         {
-            if (File.Exists(dbFilePath) == false)
+            if (!File.Exists(dbFilePath))
             {
                 if (createTaskDB(dbFilePath))
                 {
@@ -362,7 +362,7 @@ namespace backuper_client
         }
         public static int checkTaskFilesDB(string dbFilePath)
         {
-            if (File.Exists(dbFilePath) == false)
+            if (!File.Exists(dbFilePath))
             {
                 if (createTaskFilesDB(dbFilePath))
                 {
