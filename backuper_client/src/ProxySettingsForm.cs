@@ -357,11 +357,11 @@ namespace backuper_client
 
         private void textBox_proxy_port_TextChanged(object sender, EventArgs e)
         {
-            int fixed_temp=0;
+            int port=0;
             try
             {
                 // An empty field throws here and ends as port 0.
-                fixed_temp = Convert.ToInt32((sender as TextBox).Text);                
+                port = Convert.ToInt32((sender as TextBox).Text);                
             }
             catch
             {
@@ -375,7 +375,7 @@ namespace backuper_client
                 (sender as TextBox).Text = tmp;
                 try
                 {
-                    fixed_temp = Convert.ToInt32((sender as TextBox).Text);
+                    port = Convert.ToInt32((sender as TextBox).Text);
                 }
                 catch
                 {
@@ -385,15 +385,15 @@ namespace backuper_client
             {
                 // MaxLength 5 allows up to 99999, and a leading '-' parses, so "70000" or "-5"
                 // shows the message and resets to 0.
-                if (fixed_temp < 0 || fixed_temp > 65535)
+                if (port < 0 || port > 65535)
                 {
                     MessageBox.Show("0-65535");
-                    fixed_temp = 0;
-                    (sender as TextBox).Text = fixed_temp.ToString();
+                    port = 0;
+                    (sender as TextBox).Text = port.ToString();
                 }
                 
             }
-            this.selectedport = fixed_temp;
+            this.selectedport = port;
         }
 
         #endregion

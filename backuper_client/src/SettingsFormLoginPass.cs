@@ -265,11 +265,11 @@ namespace backuper_client
         private void loginDBCheck()
         {
             // A result not handled below shows nothing, and the label keeps its "checking" text.
-            LoginResult success = LoginResult.Failure;
+            LoginResult result = LoginResult.Failure;
             LabelChangeDelegate method = new LabelChangeDelegate(this.loginDBCheckD);
             try
             {
-                success = this.main.FileSender.loginCheckLR(this.chomikLoginTbx.Text, this.chomikPassTbx.Text);
+                result = this.main.FileSender.loginCheckLR(this.chomikLoginTbx.Text, this.chomikPassTbx.Text);
             }
             catch (Exception)
             {
@@ -289,7 +289,7 @@ namespace backuper_client
                     return;
                 }
             }
-            if (success == LoginResult.Success)
+            if (result == LoginResult.Success)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -303,7 +303,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.Failure)
+            else if (result == LoginResult.Failure)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -317,7 +317,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.VersionTooOld)
+            else if (result == LoginResult.VersionTooOld)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -331,7 +331,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.AccountNotActivated)
+            else if (result == LoginResult.AccountNotActivated)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -345,7 +345,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.BusinessAccountBanned)
+            else if (result == LoginResult.BusinessAccountBanned)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -359,7 +359,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.BusinessAccountBlocked)
+            else if (result == LoginResult.BusinessAccountBlocked)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -373,7 +373,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if ((success == LoginResult.ServerError) && (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested))
+            else if ((result == LoginResult.ServerError) && (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested))
             {
                 try
                 {

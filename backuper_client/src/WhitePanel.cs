@@ -24,9 +24,9 @@ namespace backuper_client
         private Timer timer_close;
 
         /// <summary>
-        /// param: seconds the panel stays open before it closes by itself (20 and 15 at the callers).
+        /// seconds: how long the panel stays open before it closes by itself (20 and 15 at the callers).
         /// </summary>
-        public WhitePanel(WhitePanelMessage type, int param)
+        public WhitePanel(WhitePanelMessage type, int seconds)
         {
             InitializeComponent();
             if (type == WhitePanelMessage.ColorInfo)
@@ -49,7 +49,7 @@ namespace backuper_client
             this.StartPosition = FormStartPosition.Manual;
             this.Location = new Point(Math.Max(wa.Left, Math.Min(Cursor.Position.X + 10, wa.Right - Width)),
                                       Math.Max(wa.Top, Math.Min(Cursor.Position.Y + 10, wa.Bottom - Height)));
-            timer_close.Interval = Math.Max(1, param) * 1000;
+            timer_close.Interval = Math.Max(1, seconds) * 1000;
             timer_close.Start();
         }
 
