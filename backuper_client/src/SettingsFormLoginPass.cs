@@ -373,7 +373,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if ((result == LoginResult.ServerError) && (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested))
+            else if (result == LoginResult.ServerError && this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
             {
                 try
                 {
@@ -400,7 +400,7 @@ namespace backuper_client
             // These four results mean the server accepted the credentials, even if the account
             // itself is limited, so they are saved and the dialog closes. Failure, VersionTooOld
             // and ServerError keep the dialog open for another try.
-            if (((lr == LoginResult.Success) || (lr == LoginResult.AccountNotActivated)) || ((lr == LoginResult.BusinessAccountBanned) || (lr == LoginResult.BusinessAccountBlocked)))
+            if (lr == LoginResult.Success || lr == LoginResult.AccountNotActivated || lr == LoginResult.BusinessAccountBanned || lr == LoginResult.BusinessAccountBlocked)
             {
                 Config.Cfg.Settings.ChomikName = this.chomikLoginTbx.Text;
                 if (this.sf != null)
