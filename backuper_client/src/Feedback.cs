@@ -89,7 +89,7 @@ namespace backuper_client
         {
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void button_feedback_cancel_Click(object sender, EventArgs e)
         {
             this.Hide();
         }
@@ -145,15 +145,14 @@ namespace backuper_client
             label1_sending.Visible = true;
             // The form hides while sending; the result is shown afterwards in a message box.
             Hide();
-            login = Config.Cfg.Settings.ChomikName.ToString();
+            login = Config.Cfg.Settings.ChomikName;
             // An empty account name is sent as a single space, so the service never receives an
             // empty login.
             if (login.Length == 0)
                 login = " ";
-            wersja = GatherUserInfo.getAssemblyInfo().ToString();
+            wersja = GatherUserInfo.getAssemblyInfo();
 
-            ThreadStart thder = new ThreadStart(sendFeedback);
-            thread = new Thread(thder);
+            thread = new Thread(new ThreadStart(sendFeedback));
             thread.Start();
         }
 
@@ -180,7 +179,7 @@ namespace backuper_client
             try
             {
                 AutoBackupWebService feed = new AutoBackupWebService();
-                if (Config.Cfg.Settings.UseProxy == true)
+                if (Config.Cfg.Settings.UseProxy)
                     feed.Proxy = Config.Cfg.Settings.ProxySettings.WebProxy;
                 // The fourth argument is an Md5.count hash of the same opinion text with a fixed
                 // suffix appended, so it changes whenever the text changes.
@@ -192,7 +191,7 @@ namespace backuper_client
             this.wtrackie = false;
             // Any exception from the service call leaves success false, so it is reported the same
             // way as a false reply.
-            if (success == true)
+            if (success)
                 del(true);
             else
                 del(false);
@@ -212,7 +211,7 @@ namespace backuper_client
 
             }
             // The timer switches itself off once no send is in progress.
-            if (wtrackie == false)
+            if (!wtrackie)
                 timer_update_gui.Enabled = false;
         }
 
@@ -363,7 +362,7 @@ namespace backuper_client
             this.button_feedback_cancel.TabIndex = 3;
             this.button_feedback_cancel.UseVisualStyleBackColor = false;
             this.button_feedback_cancel.MouseLeave += new System.EventHandler(this.button_feedback_cancel_MouseLeave);
-            this.button_feedback_cancel.Click += new System.EventHandler(this.button2_Click);
+            this.button_feedback_cancel.Click += new System.EventHandler(this.button_feedback_cancel_Click);
             this.button_feedback_cancel.MouseEnter += new System.EventHandler(this.button_feedback_cancel_MouseEnter);
             // 
             // panel1

@@ -250,8 +250,7 @@ namespace backuper_client
             this.chomikCheckLabel.ForeColor = Color.Black;
             this.chomikCheckLabel.Text = Config.Cfg.RM.GetString("SFLCChecking");
             this.chomikCheckLabel.Visible = true;
-            System.Threading.ThreadStart start = new System.Threading.ThreadStart(this.loginDBCheck);
-            this.thread = new System.Threading.Thread(start);
+            this.thread = new System.Threading.Thread(new System.Threading.ThreadStart(this.loginDBCheck));
             // The worker gets the UI thread's culture, so the messages it looks up come out in the
             // same language as the rest of the dialog.
             this.thread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
@@ -266,11 +265,11 @@ namespace backuper_client
         private void loginDBCheck()
         {
             // A result not handled below shows nothing, and the label keeps its "checking" text.
-            LoginResult success = LoginResult.Failure;
+            LoginResult result = LoginResult.Failure;
             LabelChangeDelegate method = new LabelChangeDelegate(this.loginDBCheckD);
             try
             {
-                success = this.main.FileSender.loginCheckLR(this.chomikLoginTbx.Text, this.chomikPassTbx.Text);
+                result = this.main.FileSender.loginCheckLR(this.chomikLoginTbx.Text, this.chomikPassTbx.Text);
             }
             catch (Exception)
             {
@@ -290,7 +289,7 @@ namespace backuper_client
                     return;
                 }
             }
-            if (success == LoginResult.Success)
+            if (result == LoginResult.Success)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -304,7 +303,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.Failure)
+            else if (result == LoginResult.Failure)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -318,7 +317,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.VersionTooOld)
+            else if (result == LoginResult.VersionTooOld)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -332,7 +331,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.AccountNotActivated)
+            else if (result == LoginResult.AccountNotActivated)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -346,7 +345,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.BusinessAccountBanned)
+            else if (result == LoginResult.BusinessAccountBanned)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -360,7 +359,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if (success == LoginResult.BusinessAccountBlocked)
+            else if (result == LoginResult.BusinessAccountBlocked)
             {
                 if (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
@@ -374,7 +373,7 @@ namespace backuper_client
                     }
                 }
             }
-            else if ((success == LoginResult.ServerError) && (this.thread.ThreadState != System.Threading.ThreadState.AbortRequested))
+            else if (result == LoginResult.ServerError && this.thread.ThreadState != System.Threading.ThreadState.AbortRequested)
             {
                 try
                 {
@@ -401,7 +400,7 @@ namespace backuper_client
             // These four results mean the server accepted the credentials, even if the account
             // itself is limited, so they are saved and the dialog closes. Failure, VersionTooOld
             // and ServerError keep the dialog open for another try.
-            if (((lr == LoginResult.Success) || (lr == LoginResult.AccountNotActivated)) || ((lr == LoginResult.BusinessAccountBanned) || (lr == LoginResult.BusinessAccountBlocked)))
+            if (lr == LoginResult.Success || lr == LoginResult.AccountNotActivated || lr == LoginResult.BusinessAccountBanned || lr == LoginResult.BusinessAccountBlocked)
             {
                 Config.Cfg.Settings.ChomikName = this.chomikLoginTbx.Text;
                 if (this.sf != null)
