@@ -10,10 +10,9 @@ namespace backuper_client
 {
     internal partial class TaskWizard : Form
     {
-        // Methods
         private void btnPrevStep_Click(object sender, EventArgs e)
         {
-            bool flag = false;
+            bool jumpedToFirstStep = false;
             // Leaving tab 1 in Main mode or tab 4 in Context mode reaches that mode's first step,
             // so Back is disabled there.
             if (((this.tabControlEx1.SelectedIndex == 1) && (this.mode == TaskWizardMode.Main)) || ((this.tabControlEx1.SelectedIndex == 4) && (this.mode == TaskWizardMode.Context)))
@@ -25,7 +24,7 @@ namespace backuper_client
             // goes straight to step 1; the twh worker is stopped first.
             if ((this.tabControlEx1.SelectedIndex == 3) && (!this.presetCustom.Checked && !this.presetAppSettings.Checked))
             {
-                flag = true;
+                jumpedToFirstStep = true;
                 if (this.twh != null)
                 {
                     this.twh.ThreadKillRequest();
@@ -42,7 +41,7 @@ namespace backuper_client
             }
             // The jump above already placed the wizard on step 1, so the one-step decrement is
             // skipped.
-            if (!flag)
+            if (!jumpedToFirstStep)
             {
                 this.PrepareStep(this.tabControlEx1.SelectedIndex - 1);
                 this.tabControlEx1.SelectedIndex--;
@@ -72,48 +71,36 @@ namespace backuper_client
                 }
                 // The worker is stopped and dropped before the shared lists change.
                 this.twh = null;
-                foreach (string str in paths)
+                foreach (string path in paths)
                 {
-                    object obj2;
-                    if (Directory.Exists(str))
+                    if (Directory.Exists(path))
                     {
-                        Monitor.Enter(obj2 = AddLocker);
-                        try
+                        lock (AddLocker)
                         {
-                            if (!this.dirs.ContainsKey(str))
+                            if (!this.dirs.ContainsKey(path))
                             {
                                 // true marks a folder added whole; false, added below, marks only
                                 // the parent of single files.
-                                this.dirs.Add(str, true);
+                                this.dirs.Add(path, true);
                             }
-                            // The continue skips the file branch; finally still releases
+                            // The continue skips the file branch; leaving the lock still releases
                             // AddLocker.
                             continue;
                         }
-                        finally
-                        {
-                            Monitor.Exit(obj2);
-                        }
                     }
-                    object obj3;
-                    Monitor.Enter(obj3 = AddLocker);
-                    try
+                    lock (AddLocker)
                     {
-                        if (!this.files.Contains(str))
+                        if (!this.files.Contains(path))
                         {
-                            this.files.Add(str);
+                            this.files.Add(path);
                         }
-                        string key = new FileInfo(str).DirectoryName;
+                        string key = new FileInfo(path).DirectoryName;
                         // An existing entry is kept, so a folder added whole stays true rather
                         // than becoming a file's parent.
                         if (!this.dirs.ContainsKey(key))
                         {
                             this.dirs.Add(key, false);
                         }
-                    }
-                    finally
-                    {
-                        Monitor.Exit(obj3);
                     }
                 }
                 this.dirsOrFilesListsChanged = true;
