@@ -55,23 +55,23 @@ namespace backuper_client
             base.WndProc(ref m);
             switch (m.Msg)
             {
-                case 1:
+                case WM_CREATE:
                     // RegisterWindowMessage returns the same id for the same string across the
                     // system, so the default branch can match the shell's broadcast against it.
                     taskbarRestart = RegisterWindowMessage("TaskbarCreated");
                     break;
 
-                case 17:
+                case WM_QUERYENDSESSION:
                     //Shutdown
                     main.closeAppExternal();
                     break;
 
-                case 22:
+                case WM_ENDSESSION:
                     //EndSession - Vista Shutdown
                     main.closeAppExternal();
                     break;
 
-                case 536:
+                case WM_POWERBROADCAST:
 
                     IntPtr ptr = m.WParam;
                     switch ((PowerBroadcastStatus)ptr.ToInt64())
