@@ -32,12 +32,12 @@ namespace backuper_client
            label_inspection_info.Visible = true;
 
             label_inspection_after_info.Visible = false;
-            label_sizeOfMovies.Text = Convert.ToString(SizeConverter.bytesToString(twh.SizeOfMovies));
-            label_sizeOfMusic.Text = Convert.ToString(SizeConverter.bytesToString(twh.SizeOfMusic));
-            label_sizeOfPhotos.Text = Convert.ToString(SizeConverter.bytesToString(twh.SizeOfPhotos));
-            label_sizeOfDocuments.Text = Convert.ToString(SizeConverter.bytesToString(twh.SizeOfDocuments));
-            label_sizeOfArchives.Text = Convert.ToString(SizeConverter.bytesToString(twh.SizeOfArchives));
-            label_sizeOfOthers.Text = Convert.ToString(SizeConverter.bytesToString(twh.SizeOfOthers));
+            label_sizeOfMovies.Text = SizeConverter.bytesToString(twh.SizeOfMovies);
+            label_sizeOfMusic.Text = SizeConverter.bytesToString(twh.SizeOfMusic);
+            label_sizeOfPhotos.Text = SizeConverter.bytesToString(twh.SizeOfPhotos);
+            label_sizeOfDocuments.Text = SizeConverter.bytesToString(twh.SizeOfDocuments);
+            label_sizeOfArchives.Text = SizeConverter.bytesToString(twh.SizeOfArchives);
+            label_sizeOfOthers.Text = SizeConverter.bytesToString(twh.SizeOfOthers);
 
             // Once the scan reports done, the timer stops and disposes itself. The per-category
             // sizes are then copied into form fields, so later selection sums read stable numbers

@@ -619,7 +619,7 @@ namespace backuper_client
                 {
                     _path += Path.DirectorySeparatorChar;
                 }
-                _path += folders[numer_folderu].ToString();
+                _path += folders[numer_folderu];
                 // A path that starts at the root ("/home/a") has an empty first piece, no folder.
                 if (_path.Length == 0) continue;
                 // czy mam dany folder
@@ -773,8 +773,7 @@ namespace backuper_client
         {
             foreach (PresetFilter filtr in task.FilterTypes)
             {
-                PresetFilter filtr1 = filtr;
-                switch (filtr1)
+                switch (filtr)
                 {
                     case PresetFilter.Filmy:
                         btnTypFilmy.Checked = true;
