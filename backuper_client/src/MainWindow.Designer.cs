@@ -33,7 +33,7 @@ namespace backuper_client
             this.pokazLogtoolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
             this.trayMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.asdfasdfToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.showWindowToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.przywroctoolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.przegladajtoolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.usunPlikiToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -362,7 +362,7 @@ namespace backuper_client
             this.notifyIcon1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon1_MouseClick);
             this.notifyIcon1.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon1_MouseDoubleClick);
             this.trayMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.asdfasdfToolStripMenuItem,
+            this.showWindowToolStripMenuItem,
             new System.Windows.Forms.ToolStripSeparator(),
             this.przywroctoolStripMenuItem1,
             this.przegladajtoolStripMenuItem1,
@@ -374,9 +374,9 @@ namespace backuper_client
             this.zamknijToolStripMenuItem});
             this.trayMenu.Name = "trayMenu";
             this.trayMenu.Opening += new System.ComponentModel.CancelEventHandler(this.trayMenu_Opening);
-            this.asdfasdfToolStripMenuItem.Font = new System.Drawing.Font(SystemFonts.MenuFont, System.Drawing.FontStyle.Bold);
-            this.asdfasdfToolStripMenuItem.Text = "Show";
-            this.asdfasdfToolStripMenuItem.Click += new System.EventHandler(this.asdfasdfToolStripMenuItem_Click);
+            this.showWindowToolStripMenuItem.Font = new System.Drawing.Font(SystemFonts.MenuFont, System.Drawing.FontStyle.Bold);
+            this.showWindowToolStripMenuItem.Text = "Show";
+            this.showWindowToolStripMenuItem.Click += new System.EventHandler(this.showWindowToolStripMenuItem_Click);
             this.przywroctoolStripMenuItem1.Text = "Restore files";
             this.przywroctoolStripMenuItem1.Click += new System.EventHandler(this.przywroctoolStripMenuItem1_Click);
             this.przegladajtoolStripMenuItem1.Text = "View files";

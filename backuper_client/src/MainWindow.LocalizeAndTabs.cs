@@ -78,7 +78,7 @@ namespace backuper_client
             }
             notifyIcon1.Text = Config.Cfg.RM.GetString("MWnotifyIcon1");
             pauzaToolStripMenuItem.Text = Config.Cfg.RM.GetString("MWpauzaToolStripMenuItem");
-            asdfasdfToolStripMenuItem.Text = Config.Cfg.RM.GetString("MWasdfasdfToolStripMenuItem");
+            showWindowToolStripMenuItem.Text = Config.Cfg.RM.GetString("MWasdfasdfToolStripMenuItem");
             zamknijToolStripMenuItem.Text = Config.Cfg.RM.GetString("MWzamknijToolStripMenuItem");
             this.Text = Config.Cfg.RM.GetString("MWTitle");
 

@@ -591,7 +591,7 @@ namespace backuper_client {
             catch { }
         }
 
-        private void asdfasdfToolStripMenuItem_Click(object sender, System.EventArgs e) {
+        private void showWindowToolStripMenuItem_Click(object sender, System.EventArgs e) {
             this.Show();
             try {
                 this.WindowState = FormWindowState.Normal;

@@ -80,7 +80,7 @@ namespace backuper_client
         private ToolStripMenuItem uruchomTerazToolStripMenuItem;
         private NotifyIcon notifyIcon1;
         private ContextMenuStrip trayMenu;
-        private ToolStripMenuItem asdfasdfToolStripMenuItem;
+        private ToolStripMenuItem showWindowToolStripMenuItem;
         private ToolStripMenuItem zamknijToolStripMenuItem;
         private ToolTip toolTip1;
         private Panel tab_control_current_task;

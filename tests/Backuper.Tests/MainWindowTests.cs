@@ -128,7 +128,7 @@ namespace Backuper.Tests
             Assert.False(w.IsDisposed || h.Main.ApplicationIsClosing);
             Form info = h.WaitForForm<MinimalizationInfoForm>(10);
 
-            h.UI(() => Field<ToolStripMenuItem>(w, "asdfasdfToolStripMenuItem").PerformClick());
+            h.UI(() => Field<ToolStripMenuItem>(w, "showWindowToolStripMenuItem").PerformClick());
             Assert.True(h.UI(() => w.Visible));
             h.UI(() => { if (!info.IsDisposed) info.Close(); });
         }
