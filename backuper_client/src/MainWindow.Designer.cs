@@ -779,7 +779,7 @@ namespace backuper_client
             this.pictureBox2.Size = new System.Drawing.Size(20, 20);
             this.pictureBox2.TabStop = false;
             // 
-            // panel_mw_security: replaces tableLayoutPanel4 for the password lock (J6) and the
+            // panel_mw_security: replaces tableLayoutPanel4 for the password lock and the
             // account-state pages (not activated / business banned / business blocked)
             // 
             this.panel_mw_security.Controls.Add(this.panel_mw_security_prompt);

@@ -147,7 +147,7 @@ namespace backuper_client {
                     if (!progressPanel.Visible) progressPanel.Visible = true; if (!taskProgressBar.Visible) taskProgressBar.Visible = true; if (!button_cancelTask.Visible) button_cancelTask.Visible = true;
 
                     String msg = String.Empty;
-                    msg = msg = Config.Cfg.RM.GetString("MWMTL_TaskIsRunngin");
+                    msg = Config.Cfg.RM.GetString("MWMTL_TaskIsRunngin");
 
                     foreach (DataGridViewRow r in mainTaskList.Rows) {
                         if (Int32.Parse(r.Cells[7].Value.ToString()) == currTask.ID) {
@@ -186,7 +186,7 @@ namespace backuper_client {
             progressPanel.Visible = false;
             button_cancelTask.Visible = false;
             taskProgressBar.Visible = false;
-            lblName.Text = lblName.Text = Config.Cfg.RM.GetString("MWNoCurrentTask");
+            lblName.Text = Config.Cfg.RM.GetString("MWNoCurrentTask");
 
             progressPanel.Visible = false;
 
@@ -339,8 +339,8 @@ namespace backuper_client {
             
             if (this.InvokeRequired) {
                 try {
-                    MainWindow.ContextNewTaskDelegate ASDDel = new ContextNewTaskDelegate(this.ContextNewTask);
-                    this.Invoke(ASDDel, new Object[] { paths });
+                    MainWindow.ContextNewTaskDelegate d = new ContextNewTaskDelegate(this.ContextNewTask);
+                    this.Invoke(d, new Object[] { paths });
                 }
                 catch { }
             } else {
@@ -377,8 +377,8 @@ namespace backuper_client {
         public void ContextEditTask(List<String> paths) {
             if (this.InvokeRequired) {
                 try {
-                    MainWindow.ContextEditTaskDelegate ASDDel = new ContextEditTaskDelegate(this.ContextEditTask);
-                    this.Invoke(ASDDel, new Object[] { paths });
+                    MainWindow.ContextEditTaskDelegate d = new ContextEditTaskDelegate(this.ContextEditTask);
+                    this.Invoke(d, new Object[] { paths });
                 } catch { }
             } else {
                 if (this.wizardContext == null) {
