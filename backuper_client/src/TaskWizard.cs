@@ -437,22 +437,22 @@ namespace backuper_client
         /// </summary>
         private List<string> sciezkiPosrednie(string fullpath)
         {
-            string[] temp = fullpath.Split('\\');
-            List<string> temp2 = new List<string>();
-            string ttt = string.Empty;
+            string[] segments = fullpath.Split('\\');
+            List<string> ancestors = new List<string>();
+            string ancestor = string.Empty;
             // The loop stops one short of the end, which leaves out the last segment.
-            for (int i = 0; i < temp.Length - 1; i++)
+            for (int i = 0; i < segments.Length - 1; i++)
             {
                 if (i == 0)
-                    ttt = temp[0];
+                    ancestor = segments[0];
                 else
-                    ttt += '\\' + temp[i];
+                    ancestor += '\\' + segments[i];
                 if (i == 0)
-                    temp2.Add(ttt + '\\');
+                    ancestors.Add(ancestor + '\\');
                 else
-                    temp2.Add(ttt);
+                    ancestors.Add(ancestor);
             }
-            return temp2;
+            return ancestors;
         }
 
         /// <summary>
