@@ -5,58 +5,42 @@ using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-
 namespace backuper_client
 {
     #region Main Window
 
     internal partial class MainWindow : System.Windows.Forms.Form
     {
-        #region RTempData
         /// <summary>
         /// Signature for marshalling an account-activation update onto the UI thread; the three
         /// flags are passed straight through to the handler.
         /// </summary>
         private delegate void ApplicationAccountActivateddel(bool nieaktywowane, bool zablokowacGUI, bool wersjabiznesowa);
-        #endregion
-        #region RTempData
         /// <summary>
         /// Parameterless signature used to marshal an account-blocked notification onto the UI
         /// thread.
         /// </summary>
         private delegate void ApplicationAccountBlockeddel();
-        #endregion
-        #region RTempData
         /// <summary>
         /// Carries the paths chosen from a context menu when an existing task is edited; the list
         /// may hold files and folders.
         /// </summary>
         private delegate void ContextEditTaskDelegate(List<string> paths);
-        #endregion
-        #region RTempData
         /// <summary>
         /// Carries the paths chosen from a context menu when a new task is created.
         /// </summary>
         private delegate void ContextNewTaskDelegate(List<string> paths);
-        #endregion
-        #region RTempData
         /// <summary>
         /// Used to hand a log event raised off the UI thread to the form for display.
         /// </summary>
         private delegate void EventAddedDelegate(MainLogEvent ev);
-        #endregion
-        #region RTempData
         private delegate void LocLimitsDelegate();
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// Lets a worker thread show a message box through the form's thread, since WinForms
         /// controls must be touched only by the thread that created them.
         /// </summary>
         private delegate void MessageBoxShowDelegate(string msg, MessageBoxIcon mbi);
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// Parameterless refresh call marshalled onto the UI thread.
@@ -125,50 +109,31 @@ namespace backuper_client
             PBT_POWERSETTINGCHANGE = 0x8013,
         }
 
-        #endregion
-        #region RTempData
-
         /// <summary>
         /// Refills the main log list, narrowed to the given event status.
         /// </summary>
         private delegate void PopulateMainLogListDelegate(MainLogEventStatus status);
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// Progress and speed figures are doubles so fractional values can be shown; units are set
         /// by the caller.
         /// </summary>
         private delegate void ProgressUpdateDelegate(double progress, double speed, double eta, double avgspeed);
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// Passes the task that is currently running to the UI thread.
         /// </summary>
         private delegate void RunningTaskDelegate(Task task);
-        #endregion
-        #region RTempData
 
         private delegate void SelectTaskDelegate(Task task);
-        #endregion
-        #region RTempData
         /// <summary>
         /// Switches the tray icon from a non-UI thread.
         /// </summary>
         private delegate void SetTrayIconDel(MainWindow.TrayIcon tr);
 
-        #endregion
-        #region RTempData
-
         private delegate void ShowUFDelegate(UpdaterForm uf);
-        #endregion
-        #region RTempData
 
         private delegate void TaskEndedDelegate(string msg, bool forced);
-
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// Tray icon states; the explicit values fix each member's integer, so casts to or from int
@@ -181,42 +146,27 @@ namespace backuper_client
             Paused = 2,
             Normal = 3
         }
-        #endregion
-        #region RTempData
         private delegate void UnpauseDelegate();
-        #endregion
-        #region RTempData
         private delegate void UpdateIconDelegate(Task task);
-        #endregion
-        #region RTempData
         private delegate void UpdateListDelegate();
 
-        #endregion
-        #region RTempData
         /// <summary>
         /// Passes the current ETA and the average speed for a notice about a long send.
         /// </summary>
         private delegate void longSendigTaskNotifierD(double curreta, double averageSpeed);
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// Selects a tab by its zero-based index on the UI thread.
         /// </summary>
         private delegate void setActiveTabDelegate(int index);
-        #endregion
-        #region RTempData
 
         private delegate void setActiveTabFlashingDelegate(int index);
-        #endregion
-        #region RTempData
 
         /// <summary>
         /// The last two flags let a caller force the tip to show, or suppress it while the main
         /// window is minimized.
         /// </summary>
         private delegate void showBalloonTipDel2(int timeOut, string title, string msg, ToolTipIcon icon, bool force, bool dontShowWhenMainWMinimized);
-        #endregion
     }
 
     #endregion
