@@ -401,10 +401,10 @@ namespace backuper_client
             try
             {
                 DirectoryInfo dirInfo = new DirectoryInfo(dirpath);
-                FileInfo[] files = dirInfo.GetFiles();
-                if (files.Length > 0)
+                FileInfo[] dirFiles = dirInfo.GetFiles();
+                if (dirFiles.Length > 0)
                 {
-                    foreach (FileInfo tempFi in files)
+                    foreach (FileInfo tempFi in dirFiles)
                     {
                         try
                         {
@@ -705,10 +705,10 @@ namespace backuper_client
                 try
                 {
                     DirectoryInfo dirInfo = new DirectoryInfo(temppath);
-                    FileInfo[] files = dirInfo.GetFiles();
-                    if (files.Length > 0)
+                    FileInfo[] dirFiles = dirInfo.GetFiles();
+                    if (dirFiles.Length > 0)
                     {
-                        foreach (FileInfo tempFi in files)
+                        foreach (FileInfo tempFi in dirFiles)
                         {
                             try
                             {
