@@ -73,8 +73,7 @@ namespace backuper_client
 
                 case WM_POWERBROADCAST:
 
-                    IntPtr ptr = m.WParam;
-                    switch ((PowerBroadcastStatus)ptr.ToInt64())
+                    switch ((PowerBroadcastStatus)m.WParam.ToInt64())
                     {
                         case PowerBroadcastStatus.BatteryLow:
                             // Pauses with SystemStandby as the reason and only if not already
