@@ -339,9 +339,7 @@ namespace backuper_client
         {
             if (checkBox_taskStartAfterWizard.Checked)
             {
-                DateTime time = DateTime.Now;
-                
-                return time.AddSeconds(5);
+                return DateTime.Now.AddSeconds(5);
             }
             else if (timeRequestOnly.Checked)
             {
